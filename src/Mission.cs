@@ -1,8 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using JMFUtils;
-using Extension;
+using static JMFUtils;
 using PriveLio.Diagnostics;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;

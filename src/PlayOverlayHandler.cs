@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using PriveLio.Diagnostics;
 using Data;
-using Data.GameData;
+using GameData;
 using PriveLio;
 using Holoville.HOTween;
 using Holoville.HOTween.Plugins;

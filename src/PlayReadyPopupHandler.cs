@@ -158,11 +158,11 @@ public class PlayReadyPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		// fields reset, so a second opening of the same level does not copy them again.
 		if (level.enableSpiralSnow)
 		{
-			level.blockerInfos[(int)BLOCKER_TYPE.SPIRAL_SNOW].enable = level.enableSpiralSnow;
-			level.blockerInfos[(int)BLOCKER_TYPE.SPIRAL_SNOW].interval = level.movePerSpiralSnow;
-			level.blockerInfos[(int)BLOCKER_TYPE.SPIRAL_SNOW].minCount = level.minSpiralSnowCount;
-			level.blockerInfos[(int)BLOCKER_TYPE.SPIRAL_SNOW].maxCount = level.maxSpiralSnowCount;
-			level.blockerInfos[(int)BLOCKER_TYPE.SPIRAL_SNOW].spawnCount = level.spiralSnowSpawnCountPerMove;
+			level.blockerInfos[(int)BLOCKER_TYPE.SPIRALSNOW].enable = level.enableSpiralSnow;
+			level.blockerInfos[(int)BLOCKER_TYPE.SPIRALSNOW].interval = level.movePerSpiralSnow;
+			level.blockerInfos[(int)BLOCKER_TYPE.SPIRALSNOW].minCount = level.minSpiralSnowCount;
+			level.blockerInfos[(int)BLOCKER_TYPE.SPIRALSNOW].maxCount = level.maxSpiralSnowCount;
+			level.blockerInfos[(int)BLOCKER_TYPE.SPIRALSNOW].spawnCount = level.spiralSnowSpawnCountPerMove;
 
 			level.enableSpiralSnow = false;
 			level.movePerSpiralSnow = 0;
@@ -382,7 +382,7 @@ public class PlayReadyPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 				if (level.specialJewels[i] <= 0) continue;
 
 				// The rainbow-with-line icon uses a smaller scale than other special jewels.
-				if (i == (int)SJ_COMBINE_TYPE.RAINBOW_WITH_LINE)
+				if (i == (int)SJ_COMBINE_TYPE.R)
 				{
 					missionIcons[index].gameObject.transform.localScale = Vector3.one * 0.7f;
 				}

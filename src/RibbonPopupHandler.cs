@@ -254,7 +254,7 @@ public class RibbonPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 				if( level.specialJewels[i] <= 0 )
 					continue;
 
-				if( (SJ_COMBINE_TYPE)i == SJ_COMBINE_TYPE.MATCH_SINGLE )
+				if( (SJ_COMBINE_TYPE)i == SJ_COMBINE_TYPE.R )
 					missionIcons[p].scale = 0.7f * Vector3.one;
 				else
 					missionIcons[p].scale = 0.85f * Vector3.one;

@@ -1,0 +1,6 @@
+public enum BLOCKER_TYPE
+{
+    SPIRALSNOW,
+    JOLLYFISH,
+    MAX_COUNT,
+}

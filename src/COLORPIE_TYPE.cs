@@ -1,0 +1,5 @@
+public enum COLORPIE_TYPE
+{
+    FIVE,
+    SIX,
+}

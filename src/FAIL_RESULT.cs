@@ -1,0 +1,5 @@
+public enum FAIL_RESULT
+{
+    CLOSE,
+    REPLAY,
+}

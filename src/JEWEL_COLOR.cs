@@ -1,0 +1,9 @@
+public enum JEWEL_COLOR
+{
+    RED,
+    YELLOW,
+    GREEN,
+    BLUE,
+    PURPLE,
+    ORANGE,
+}

@@ -1,0 +1,5 @@
+public enum READY_RESULT
+{
+    CLOSE,
+    PLAY,
+}

@@ -1,0 +1,5 @@
+public enum RibbonType
+{
+    GetMission,
+    Complete,
+}

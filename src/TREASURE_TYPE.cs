@@ -1,0 +1,8 @@
+public enum TREASURE_TYPE
+{
+    ICE_POP,
+    ICECREAM_CONE,
+    COLLECT_PENGUIN,
+    COLLECT04,
+    COLLECT05,
+}
