@@ -148,11 +148,10 @@ public class DailyPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
             }
         ));
 
-        // The wallet has already been credited above, so oldCount includes the reward. The
-        // animation target therefore adds the reward a second time.
+        // The wallet has already been credited above, so its count is the animation target.
         if (cell.Type == DAILY_ITEM_TYPE.COIN) {
-            int oldCount = Wallet.GetItemCount("coin");
-            PriveLio.tk2dTextMeshEx.IncreaseNumberWithAnimation(coinText, oldCount + cell.RewardCount, 0.5f, null);
+            int coinCount = Wallet.GetItemCount("coin");
+            PriveLio.tk2dTextMeshEx.IncreaseNumberWithAnimation(coinText, coinCount, 0.5f, null);
         }
     }
 

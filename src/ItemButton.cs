@@ -29,11 +29,11 @@ public class ItemButton : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The isLocked parameter shadows the field, so the field keeps its value and UpdateItem does
-	/// not see this lock.
+	/// A locked button hides its contents, and UpdateItem leaves it as it is.
 	/// </summary>
-	public void Reset(bool isLocked)
+	public void Reset(bool isLocked = false)
 	{
+		this.isLocked = isLocked;
 		// Sets the object name and sprites per item type; an unlisted type keeps the current ones.
 		switch(itemType)
 		{

@@ -42,7 +42,7 @@ public class Jollyfish2Piece : BlockerPiece
 
     private void OnPlayerMove()
     {
-        if (SpiralSnow.TotalCount < JMFUtils.GM.CurrentLevel.blockerInfos[(int)Type].maxCount)
+        if (Jollyfish.TotalCount < JMFUtils.GM.CurrentLevel.blockerInfos[(int)Type].maxCount)
         {
             interval++;
         }

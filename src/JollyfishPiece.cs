@@ -40,7 +40,7 @@ public class JollyfishPiece : BlockerPiece
 
     private void OnPlayerMove()
     {
-        if (SpiralSnow.TotalCount < JMFUtils.GM.CurrentLevel.blockerInfos[(int)Type].maxCount)
+        if (Jollyfish.TotalCount < JMFUtils.GM.CurrentLevel.blockerInfos[(int)Type].maxCount)
         {
             interval++;
         }

@@ -150,6 +150,11 @@ namespace UnityEngine
         {
         }
 
+        public float this[int index]
+        {
+            get { return index == 0 ? r : index == 1 ? g : index == 2 ? b : a; }
+        }
+
         public static Color white => new Color(1f, 1f, 1f, 1f);
         public static Color black => new Color(0f, 0f, 0f, 1f);
         public static Color clear => new Color(0f, 0f, 0f, 0f);

@@ -1,0 +1,229 @@
+// The host's part (stands in for the engine loading scenes and the phone): starts the game on MainScene, turns
+// typed commands into taps, swipes and the back key, runs the frames and prints what a player would see.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public static class Program
+{
+    /// <summary>
+    /// Frames run after each command so animations settle before the screen is printed.
+    /// </summary>
+    const float SettleSeconds = 1f;
+
+    static int logsShown;
+
+    public static void Main(string[] args)
+    {
+        Debug.Quiet = true;
+        PlayerPrefs.FilePath = "player.prefs.json";
+        if (args.Contains("--fresh"))
+        {
+            File.Delete(PlayerPrefs.FilePath);
+        }
+        PlayerPrefs.Load();
+        Prefabs.RegisterAll();
+        Scene.ChangeTo("MainScene", null);
+        Engine.Run(SettleSeconds);
+        Print();
+
+        string line;
+        while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                continue;
+            }
+            Console.WriteLine("> " + line.Trim());
+            if (words[0] == "quit")
+            {
+                break;
+            }
+            try
+            {
+                Command(words);
+                Engine.Run(SettleSeconds);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("  error: " + e.GetBaseException().Message);
+            }
+            Print();
+        }
+        // The engine saves the settings when the application ends.
+        PlayerPrefs.Save();
+    }
+
+    static void Command(string[] words)
+    {
+        switch (words[0])
+        {
+            case "tap":
+                if (Scene.IsBlocked)
+                {
+                    Console.WriteLine("  (input is off)");
+                }
+                else if (words.Length < 2 || !Tap(words[1]))
+                {
+                    Console.WriteLine("  (no such button)");
+                }
+                break;
+            case "back":
+                Input.PressKey(KeyCode.Escape);
+                Engine.Step(1f / 30f);
+                break;
+            case "wait":
+                Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                break;
+            case "swipe":
+                Swipe(int.Parse(words[1]), int.Parse(words[2]), words[3]);
+                break;
+            case "touch":
+                Touch(int.Parse(words[1]), int.Parse(words[2]));
+                break;
+            case "scene":
+                Scene.ChangeTo(words[1], null);
+                break;
+            case "look":
+                break;
+            default:
+                Console.WriteLine("  commands: tap NAME, back, wait SECONDS, swipe X Y up|down|left|right, touch X Y, look, scene NAME, quit");
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Taps the button named so (by object or message name), top popup first; an object without a button taps the
+    /// first button under it. Refused while input is off or the button's collider is off.
+    /// </summary>
+    public static bool Tap(string name)
+    {
+        foreach (var layer in Layers().Reverse())
+        {
+            var items = Items(layer.Value).Where(i => Enabled(i)).ToList();
+            var item = items.FirstOrDefault(i => i.name == name || i.SendMessageOnClickMethodName == name || i.SendMessageOnClickMethodName == "OnClick" + name
+                || Toggle(i) != null && (Toggle(i).SendMessageOnToggleMethodName == name || Toggle(i).SendMessageOnToggleMethodName == "OnToggle" + name));
+            if (item == null)
+            {
+                var holder = Find(layer.Value, name);
+                item = holder == null ? null : Items(holder).FirstOrDefault(i => Enabled(i));
+            }
+            if (item != null)
+            {
+                return item.SimulateClick();
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// A board swipe from cell (x, y) in a direction, through the board engine's PieceTracker.
+    /// </summary>
+    public static void Swipe(int x, int y, string direction)
+    {
+        Console.WriteLine("  (no board to swipe)");
+    }
+
+    /// <summary>
+    /// A touch on board cell (x, y).
+    /// </summary>
+    public static void Touch(int x, int y)
+    {
+        Console.WriteLine("  (no board to touch)");
+    }
+
+    /// <summary>
+    /// The scene, then the open popups bottom first, each with its object.
+    /// </summary>
+    static IEnumerable<KeyValuePair<string, GameObject>> Layers()
+    {
+        var scene = Scene.CurrentScene();
+        if (scene != null)
+        {
+            yield return new KeyValuePair<string, GameObject>("scene", scene.gameObject);
+        }
+        foreach (var popup in Scene.Popups)
+        {
+            yield return new KeyValuePair<string, GameObject>("popup", popup.gameObject);
+        }
+    }
+
+    static void Print()
+    {
+        foreach (var layer in Layers())
+        {
+            var go = layer.Value;
+            Console.WriteLine("[" + layer.Key + " " + go.name.Replace("(Clone)", "") + "]");
+            var buttons = Items(go).Where(i => Enabled(i)).Select(i => Toggle(i) == null ? i.name : i.name + (Toggle(i).IsOn ? "(on)" : "(off)"));
+            Line("buttons", buttons.Distinct());
+            Line("texts", Active<tk2dTextMesh>(go).Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + "=\"" + t.text.Replace("\n", " ") + "\""));
+            Line("sprites", Active<tk2dBaseSprite>(go).Where(s => !string.IsNullOrEmpty(s.spriteName)).Select(s => s.name + "=" + s.spriteName));
+        }
+        if (Scene.Message != null)
+        {
+            Console.WriteLine("  message: " + Scene.Message);
+        }
+        Line("sounds", BMSoundHelper.Played);
+        BMSoundHelper.Played.Clear();
+        Line("music", BMSoundHelper.CurrentBGM == null ? new string[0] : new[] { BMSoundHelper.CurrentBGM });
+        Line("urls", Application.OpenedURLs);
+        Application.OpenedURLs.Clear();
+        Line("log", Debug.Logs.Skip(logsShown));
+        logsShown = Debug.Logs.Count;
+        if (Application.QuitRequested)
+        {
+            Console.WriteLine("application quit");
+        }
+    }
+
+    static void Line(string label, IEnumerable<string> values)
+    {
+        var list = values.ToList();
+        if (list.Count > 0)
+        {
+            Console.WriteLine("  " + label + ": " + string.Join(", ", list));
+        }
+    }
+
+    static IEnumerable<T> Active<T>(GameObject go) where T : Component
+    {
+        return All(go).Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).Where(c => c != null);
+    }
+
+    static IEnumerable<tk2dUIItem> Items(GameObject go)
+    {
+        return Active<tk2dUIItem>(go);
+    }
+
+    static bool Enabled(tk2dUIItem item)
+    {
+        var collider = item.GetComponent<BoxCollider>();
+        return collider == null || collider.enabled;
+    }
+
+    static tk2dUIToggleButton Toggle(tk2dUIItem item)
+    {
+        return item.GetComponent<tk2dUIToggleButton>();
+    }
+
+    static GameObject Find(GameObject go, string name)
+    {
+        return All(go).FirstOrDefault(g => g.activeInHierarchy && g.name == name);
+    }
+
+    static IEnumerable<GameObject> All(GameObject go)
+    {
+        yield return go;
+        for (int i = 0; i < go.transform.childCount; ++i)
+        {
+            foreach (var child in All(go.transform.GetChild(i).gameObject))
+            {
+                yield return child;
+            }
+        }
+    }
+}

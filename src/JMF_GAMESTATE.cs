@@ -1,0 +1,7 @@
+public enum JMF_GAMESTATE
+{
+    READY,
+    PLAY,
+    BONUS,
+    GAMEOVER,
+}

@@ -1,0 +1,342 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Data;
+using GameData;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The board engine with the first commit's definitions on the host's play scene: moves, runs, hits,
+/// falls, spawns, goals and the end of a level.
+/// </summary>
+public class BoardTests
+{
+    List<string> events = new List<string>();
+
+    /// <summary>
+    /// A level whose colours (x + 2y) % 4 make no run.
+    /// </summary>
+    static Level NewLevel()
+    {
+        var lv = new Level
+        {
+            allowedMoves = 10, scoreToReach = new[] { 1000000, 2000000, 3000000 }, numOfColors = 4,
+            easyProbability = new[] { 1, 1, 1, 1, 0, 0 }, panels = new int[81], panelDurability = new int[81],
+            pieces = new int[81], colors = new int[81], shaded = new int[81], blockers = new int[2],
+            blockerInfos = new[] { new ImpressionInfo(), new ImpressionInfo() }, numToGet = new int[6],
+            treasures = new int[5], specialJewels = new int[14],
+        };
+        for (int i = 0; i < 81; i++)
+        {
+            lv.colors[i] = (i % 9 + 2 * (i / 9)) % 4;
+        }
+        // One move stays open in the top row (swipe (7, 7) up), so the board is not shuffled.
+        lv.colors[8 * 9 + 6] = 1;
+        return lv;
+    }
+
+    static void Set(Level lv, int x, int y, int color, int piece = 0)
+    {
+        lv.colors[y * 9 + x] = color;
+        lv.pieces[y * 9 + x] = piece;
+    }
+
+    GameManager Play(Level lv, int seed = 1)
+    {
+        Engine.Reset();
+        Debug.Quiet = true;
+        foreach (var field in typeof(JMFRelay).GetFields(BindingFlags.Public | BindingFlags.Static))
+        {
+            field.SetValue(null, null);
+        }
+        GameManager.OnEnableFrogJump = null;
+        Prefabs.RegisterAll();
+        UnityEngine.Random.InitState(seed);
+        Scene.ChangeTo("PlayScene", lv);
+        Engine.Step(0.05f);
+        while (Scene.Popups.Count > 0)
+        {
+            Scene.ClosePopup();
+        }
+        JMFRelay.OnPlayerMove += () => events.Add("move");
+        JMFRelay.OnFinishCombo += n => events.Add("combo " + n);
+        JMFRelay.OnStartBonus += () => events.Add("bonus");
+        JMFRelay.OnGameOver += (win, grade, score) => { events.Add("over " + win + " " + grade); return 0; };
+        var gm = JMFUtils.GM;
+        gm.StartGame(lv);
+        gm.StartPlay();
+        Engine.Run(0.5f);
+        return gm;
+    }
+
+    static void Swipe(int x, int y, JMF_DIRECTION dir)
+    {
+        BoardInput.Swipe(x, y, dir);
+        Engine.Run(3f);
+    }
+
+    [Fact]
+    public void SwipeMakingARunClearsItScoresAndCostsAMove()
+    {
+        var lv = NewLevel();
+        Set(lv, 0, 0, 1);
+        Set(lv, 1, 0, 1);
+        Set(lv, 2, 1, 1);
+        var gm = Play(lv);
+        var cleared = gm[0, 0].Piece;
+
+        Swipe(2, 1, JMF_DIRECTION.DOWN);
+
+        Assert.Equal(9, gm.MovesLeft);
+        Assert.True(gm.Score >= 60);
+        Assert.NotSame(cleared, gm[0, 0].Piece);
+        Assert.Equal("move", events[0]);
+        Assert.True(gm.IsAllBoardStable);
+        Assert.True(gm.Boards.All(b => b.Piece != null));
+    }
+
+    [Fact]
+    public void SwipeMakingNoRunSwapsBackAndCostsNothing()
+    {
+        var gm = Play(NewLevel());
+        var piece = gm[4, 4].Piece;
+
+        Swipe(4, 4, JMF_DIRECTION.RIGHT);
+        Swipe(8, 4, JMF_DIRECTION.RIGHT);
+
+        Assert.Same(piece, gm[4, 4].Piece);
+        Assert.Equal(10, gm.MovesLeft);
+        Assert.Empty(events);
+    }
+
+    [Theory]
+    [InlineData(4, typeof(HorizontalPiece))]
+    [InlineData(5, typeof(SpecialFive))]
+    public void LongRunsMakeTheirSpecialAtTheSwappedCell(int length, Type special)
+    {
+        var lv = NewLevel();
+        for (int x = 0; x < length; x++)
+        {
+            Set(lv, x, 0, x == 2 ? 3 : 1);
+        }
+        Set(lv, length, 0, 2);
+        Set(lv, 2, 1, 1);
+        var gm = Play(lv);
+
+        BoardInput.Swipe(2, 1, JMF_DIRECTION.DOWN);
+        Engine.Run(0.3f);
+
+        Assert.IsType(special, gm[2, 0].Piece.PD);
+    }
+
+    [Fact]
+    public void CrossOfTwoRunsMakesAnXPieceThatClearsItsDiagonalsWithALine()
+    {
+        var lv = NewLevel();
+        foreach (var p in new[] { (3, 4), (5, 4), (4, 3), (4, 2), (4, 6) })
+        {
+            Set(lv, p.Item1, p.Item2, 0);
+        }
+        Set(lv, 4, 4, 2);
+        Set(lv, 4, 5, 0);
+        var gm = Play(lv);
+
+        BoardInput.Swipe(4, 5, JMF_DIRECTION.DOWN);
+        Engine.Run(0.15f);
+        Assert.IsType<XPiece>(gm[4, 4].Piece.PD);
+
+        Engine.Run(3f);
+        var x = gm.Boards.First(b => b.Piece.PD is XPiece);
+        var line = x[JMF_DIRECTION.RIGHT];
+        line.ResetPiece(gm.GetComponent<HorizontalPiece>(), 1);
+        var diagonal = line.GetBoardsInDirection(JMF_DIRECTION.UPRIGHT, -1).Select(b => b.Piece).ToList();
+        Swipe(line.X, line.Y, JMF_DIRECTION.LEFT);
+
+        Assert.Equal(1, gm.SpecialMatchCounts[(int)SJ_COMBINE_TYPE.LX]);
+        Assert.NotEmpty(diagonal);
+        Assert.All(diagonal, p => Assert.DoesNotContain(gm.Boards, b => b.Piece == p));
+    }
+
+    [Fact]
+    public void BoostersAreAppliedOnceWhenPlayStarts()
+    {
+        var gm = Play(NewLevel());
+        GameManager.EquipItems(false, false, false);
+        GameManager.EquipItems(BOOST_ITEM_TYPE.EXTRA_MOVE, true);
+        GameManager.EquipItems(BOOST_ITEM_TYPE.BOMB_LOLLIPOP, true);
+        gm.StartGame(NewLevel());
+        gm.StartPlay();
+        Engine.Run(0.5f);
+        var bomb = gm.Boards.Single(b => b.Piece.PD is RainbowBombPiece);
+        var near = bomb.GetRhombusBoardsFromDistance(1).Select(b => b.Piece).ToList();
+
+        BoardInput.Touch(bomb.X, bomb.Y);
+        Engine.Run(3f);
+
+        Assert.Equal(15, gm.MovesLeft);
+        Assert.Equal(1, gm.SpecialMatchCounts[(int)SJ_COMBINE_TYPE.B]);
+        Assert.All(near, p => Assert.DoesNotContain(gm.Boards, b => b.Piece == p));
+        gm.StartGame(NewLevel());
+        gm.StartPlay();
+        Assert.Equal(10, gm.MovesLeft);
+    }
+
+    [Fact]
+    public void SpawnsFollowTheWeightsAndTheCapsOfEachDefinition()
+    {
+        var lv = NewLevel();
+        lv.easyProbability = new[] { 0, 0, 0, 5, 0, 0 };
+        lv.treasures[(int)TREASURE_TYPE.ICE_POP] = 1;
+        lv.blockerInfos[(int)BLOCKER_TYPE.SPIRALSNOW] = new ImpressionInfo { enable = true, maxCount = 1, minCount = 1, spawnCount = 1 };
+        var gm = Play(lv);
+
+        for (int y = 8; y >= 6; y--)
+        {
+            for (int x = 0; x < 9; x++)
+            {
+                gm[x, y].Hit();
+            }
+        }
+        Engine.Run(0.2f);
+
+        var spawned = gm.Boards.Where(b => b.Y >= 6).Select(b => b.Piece).ToList();
+        Assert.Equal(1, spawned.Count(p => p.PD is SpiralSnowPiece));
+        Assert.Equal(1, spawned.Count(p => p.PD is IcePopPiece));
+        Assert.All(spawned.Where(p => p.PD is NormalPiece), p => Assert.Equal(3, p.ColorIndex));
+    }
+
+    [Fact]
+    public void TreasureAtTheBottomIsCollectedAndCounted()
+    {
+        var lv = NewLevel();
+        lv.isTreasureGame = true;
+        lv.treasures[(int)TREASURE_TYPE.ICE_POP] = 1;
+        Set(lv, 0, 1, -1, 11);
+        var gm = Play(lv);
+        var remain = new List<int>();
+        JMFRelay.OnCollectTreasureForDisplay += (t, n) => remain.Add(n);
+
+        gm[0, 0].Hit();
+        Engine.Run(3f);
+
+        Assert.Equal(1, gm.TreasureCounts[(int)TREASURE_TYPE.ICE_POP]);
+        Assert.Equal(new[] { 0 }, remain);
+        Assert.Contains("bonus", events);
+    }
+
+    [Fact]
+    public void GoalCountersChangeAndRaiseTheirEvents()
+    {
+        var lv = NewLevel();
+        lv.isClearShadedGame = true;
+        lv.isGetTypesGame = true;
+        lv.numToGet[1] = 5;
+        lv.shaded[0] = 2;
+        lv.shaded[1] = 1;
+        Set(lv, 0, 0, 1);
+        Set(lv, 1, 0, 1);
+        Set(lv, 2, 1, 1);
+        var gm = Play(lv);
+        var jewels = new List<int>();
+        int shade = 0;
+        JMFRelay.OnCollectJewel += (c, n) => jewels.Add(n);
+        JMFRelay.OnChangeRemainShadeForDisplay += () => shade++;
+
+        Assert.Equal(2, gm.ShadedCount);
+        Swipe(2, 1, JMF_DIRECTION.DOWN);
+
+        Assert.Equal(1, gm.ShadedCount);
+        Assert.Equal(0, gm[0, 0].ShadedDurability);
+        Assert.Equal(1, shade);
+        Assert.Equal(new[] { 4, 3, 2 }, jewels.Take(3));
+    }
+
+    [Fact]
+    public void MetGoalsTurnMovesIntoPointsAndEndWithTheGrade()
+    {
+        var lv = NewLevel();
+        lv.scoreToReach = new[] { 10, 20, 3000 };
+        Set(lv, 0, 0, 1);
+        Set(lv, 1, 0, 1);
+        Set(lv, 2, 1, 1);
+        var gm = Play(lv);
+
+        Swipe(2, 1, JMF_DIRECTION.DOWN);
+        Engine.Run(5f);
+
+        Assert.Equal("move", events.First());
+        Assert.Equal(new[] { "bonus", "over True 3" }, events.Skip(events.Count - 2));
+        Assert.Equal(0, gm.MovesLeft);
+        Assert.True(gm.Score >= 9 * gm.bonusScore);
+        Assert.Equal(JMF_GAMESTATE.GAMEOVER, gm.State);
+    }
+
+    [Fact]
+    public void OutOfMovesEndsTheGameUntilAContinueBuysFiveMore()
+    {
+        var lv = NewLevel();
+        lv.allowedMoves = 1;
+        lv.isClearShadedGame = true;
+        lv.shaded[80] = 1;
+        Set(lv, 0, 0, 1);
+        Set(lv, 1, 0, 1);
+        Set(lv, 2, 1, 1);
+        var gm = Play(lv);
+
+        Swipe(2, 1, JMF_DIRECTION.DOWN);
+        Assert.Contains("over False 0", events);
+        Assert.Equal(JMF_GAMESTATE.GAMEOVER, gm.State);
+
+        GameManager.EquipItems(humblebee: false, bigger: true, stopTime: false);
+        Assert.Equal(5, gm.MovesLeft);
+        Assert.Equal(JMF_GAMESTATE.PLAY, gm.State);
+    }
+
+    [Fact]
+    public void ItemsChangeLollipopAndMysticPowderWorkOnTheNextTouch()
+    {
+        var gm = Play(NewLevel());
+        var handler = Scene.CurrentScene().GetComponentInChildren<PlayOverlayHandler>();
+        PriveLio.Wallet.Gain("change_lollipop", 1);
+        PriveLio.Wallet.Gain("mystic_powder", 1);
+        var a = gm[4, 4].Piece;
+
+        handler.equipment = GAME_ITEM.CHANGE_LOLLIPOP;
+        Swipe(4, 4, JMF_DIRECTION.RIGHT);
+        Assert.Same(a, gm[5, 4].Piece);
+        Assert.Equal(GAME_ITEM.NONE, handler.equipment);
+        Assert.Equal(0, PriveLio.Wallet.GetItemCount("change_lollipop"));
+
+        var around = gm[4, 4].GetRhombusBoardsFromDistance(1).Select(b => b.Piece).ToList();
+        handler.equipment = GAME_ITEM.MYSTIC_POWDER;
+        BoardInput.Touch(4, 4);
+        Engine.Run(3f);
+        Assert.All(around, p => Assert.DoesNotContain(gm.Boards, b => b.Piece == p));
+        Assert.Equal(10, gm.MovesLeft);
+    }
+
+    [Fact]
+    public void FedFrogJumpsToTheNextTouchedCell()
+    {
+        var lv = NewLevel();
+        Set(lv, 0, 1, -1, GameManager.FROG_PIECE);
+        Set(lv, 1, 1, 0);
+        Set(lv, 2, 1, 0);
+        Set(lv, 3, 2, 0);
+        var gm = Play(lv);
+        var jumps = new List<bool>();
+        GameManager.OnEnableFrogJump += jumps.Add;
+        gm[0, 1].Piece.GO.GetComponent<Frog>().EatingCount = 8;
+
+        Swipe(3, 2, JMF_DIRECTION.DOWN);
+        Assert.Equal(new[] { true }, jumps);
+        BoardInput.Touch(6, 6);
+        Engine.Run(3f);
+
+        Assert.True(gm.IsFrog(gm[6, 6]));
+        Assert.Equal(new[] { true, false }, jumps);
+        Assert.Equal(9, gm.MovesLeft);
+    }
+}

@@ -1,0 +1,310 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Data;
+using PriveLio;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The play scene's flows: the ribbon into play, a win, pause, continue and fail, play-ready
+/// boosters, and the items with their unlock rewards and BuyPopup.
+/// </summary>
+public class PlaySceneTests
+{
+    static void Setup()
+    {
+        Engine.Reset();
+        Debug.Quiet = true;
+        foreach (var field in typeof(JMFRelay).GetFields(BindingFlags.Public | BindingFlags.Static))
+        {
+            field.SetValue(null, null);
+        }
+        GameManager.OnEnableFrogJump = null;
+        Prefabs.RegisterAll();
+        // The map opens quietly: no daily reward or gift waiting.
+        PlayerPrefs.SetString("dailyRewardDate", DateTime.Now.AddDays(1).ToString("yyyy/MM/dd HH:mm:ss"));
+        PlayerPrefs.SetInt("PromotionPlanner.welcome", 1);
+        PlayerPrefs.SetInt("PromotionPlanner.thanks", 1);
+    }
+
+    static Level Level(int globalIndex)
+    {
+        return DataContainer<Root>.Data.themes.SelectMany(t => t.episodes).SelectMany(e => e.levels).First(l => l.GlobalIndex == globalIndex);
+    }
+
+    /// <summary>
+    /// Enters the level and lets the ribbon close.
+    /// </summary>
+    static GameManager Play(Level level)
+    {
+        Scene.ChangeTo("PlayScene", level);
+        Engine.Run(3f);
+        return JMFUtils.GM;
+    }
+
+    static string Scene_() { return Scene.CurrentScene().GetType().Name.Replace("Handler", ""); }
+
+    static string Top() { return Scene.Popups.Count == 0 ? null : Scene.Popups.Last().GetType().Name.Replace("Handler", ""); }
+
+    static T Popup<T>() { return Scene.Popups.OfType<T>().Single(); }
+
+    static void Tap(string name, float seconds = 0.5f)
+    {
+        Assert.True(Program.Tap(name), name);
+        Engine.Run(seconds);
+    }
+
+    static void Back()
+    {
+        Input.PressKey(KeyCode.Escape);
+        Engine.Run(0.5f);
+    }
+
+    static bool Paused(GameManager gm)
+    {
+        return (bool)typeof(GameManager).GetField("paused", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gm);
+    }
+
+    [Fact]
+    public void NewPlayerStartsLevelOneAndAWinRecordsTheGradeAndOpensLevelTwo()
+    {
+        Setup();
+        // Easy to win: the first star needs no score, the bonus of 21 moves (10,500) earns the second.
+        Level(1).scoreToReach = new[] { 0, 5000, 1000000 };
+        Scene.ChangeTo("MainScene", null);
+        Engine.Step(0.1f);
+
+        Tap("Start", 0.5f);
+        Assert.Equal("PlayScene", Scene_());
+        Assert.Equal("RibbonPopup", Top());
+        Assert.Equal(JMF_GAMESTATE.READY, JMFUtils.GM.State);
+        Assert.Equal("play_bgm", BMSoundHelper.CurrentBGM);
+
+        Engine.Run(3f);
+        Assert.NotEqual(JMF_GAMESTATE.READY, JMFUtils.GM.State);
+        Engine.Run(8f);
+        Assert.Equal("RibbonPopup", Top());
+        Assert.True(Popup<RibbonPopupHandler>().complete.activeSelf);
+        Assert.True(Level(1).record.Cleared);
+        Assert.Equal(2, Level(1).record.Grade);
+        Assert.True(Level(1).record.Score >= 10500);
+        Assert.True(Level(2).Opened);
+
+        Engine.Run(3f);
+        Assert.Equal("WorldScene", Scene_());
+        Scene.ChangeTo("MainScene", null);
+        Tap("Start");
+        Assert.Equal("WorldScene", Scene_());
+    }
+
+    [Fact]
+    public void AWinKeepsTheBetterGradeAndScoreAndSavesThem()
+    {
+        Setup();
+        var level = Level(3);
+        level.record.Grade = 3;
+        level.record.Score = 100;
+        Play(level);
+
+        JMFRelay.OnGameOver(true, 1, 2000);
+        DataContainer<Root>.Reload();
+
+        Assert.True(Level(3).record.Cleared);
+        Assert.Equal(3, Level(3).record.Grade);
+        Assert.Equal(2000, Level(3).record.Score);
+        Assert.True(Level(4).Opened);
+    }
+
+    [Fact]
+    public void PauseResumesRestartsHelpsAndQuits()
+    {
+        Setup();
+        var gm = Play(Level(1));
+        var scene = Scene.CurrentScene();
+
+        Back();
+        Assert.Equal("PausePopup", Top());
+        Assert.True(Paused(gm));
+        Tap("Help");
+        Assert.Equal("HowToPlayPopup", Top());
+        Back();
+        Tap("SFX");
+        Assert.False(BMSoundHelper.EnableSFX);
+        Tap("Resume");
+        Assert.Null(Top());
+        Assert.False(Paused(gm));
+
+        Tap("Pause");
+        Tap("Restart");
+        Assert.NotSame(scene, Scene.CurrentScene());
+        Assert.Equal("PlayScene", Scene_());
+        Assert.Equal("RibbonPopup", Top());
+
+        Engine.Run(3f);
+        Back();
+        Tap("Quit");
+        Assert.Equal("WorldScene", Scene_());
+    }
+
+    [Fact]
+    public void OutOfMovesContinuesForThirtyCoinsOrSendsToTheStore()
+    {
+        Setup();
+        Level(1).allowedMoves = 0;
+        Wallet.Use("coin", Wallet.GetItemCount("coin") - 29);
+        var gm = Play(Level(1));
+        Assert.Equal("ContinuePopup", Top());
+
+        Tap("Continue");
+        Assert.Equal("StorePopup", Top());
+        Assert.Equal(29, Wallet.GetItemCount("coin"));
+        Tap("Close");
+
+        Wallet.Gain("coin", 1);
+        Tap("Continue", 1.5f);
+        Assert.Equal(0, Wallet.GetItemCount("coin"));
+        Assert.Null(Top());
+        Assert.Equal(5, gm.MovesLeft);
+        Assert.Equal(JMF_GAMESTATE.PLAY, gm.State);
+    }
+
+    [Fact]
+    public void QuittingTheContinueFailsWithReplayOrBackToTheMap()
+    {
+        Setup();
+        Level(1).allowedMoves = 0;
+        Play(Level(1));
+        var scene = Scene.CurrentScene();
+
+        Tap("Quit");
+        Assert.Equal("FailPopup", Top());
+        Assert.Equal("Level 1", Popup<FailPopupHandler>().title.text);
+        Tap("Replay");
+        Assert.NotSame(scene, Scene.CurrentScene());
+        Assert.Equal("PlayScene", Scene_());
+
+        Engine.Run(3f);
+        Tap("Quit");
+        Tap("Level");
+        Assert.Equal("WorldScene", Scene_());
+        Assert.False(Level(1).record.Cleared);
+    }
+
+    [Fact]
+    public void PlayReadyShowsTheUnlockedBoostersAndSpendsTheChosenOnesOnlyOnPlay()
+    {
+        Setup();
+        var ready = (Action<int>)(n => { Scene.ShowPopup("PlayReadyPopup", Level(n), r => { if ((READY_RESULT)r == READY_RESULT.PLAY) Scene.ChangeTo("PlayScene", Level(n)); }); Engine.Run(2f); });
+        Scene.ChangeTo("WorldScene", "NONE");
+
+        ready(9);
+        var items = Popup<PlayReadyPopupHandler>().items;
+        Assert.All(items, i => Assert.Equal("item_lock", i.name));
+        Tap("Close");
+
+        ready(10);
+        Assert.True(Popup<PlayReadyPopupHandler>().tutorialRoot.activeSelf);
+        Assert.Equal(4, Wallet.GetItemCount("extra_move"));
+        Tap("Mask");
+        Assert.True(items[0].isOn);
+        Tap("Close");
+        ready(10);
+        Assert.False(Popup<PlayReadyPopupHandler>().tutorialRoot.activeSelf);
+        Assert.Equal(4, Wallet.GetItemCount("extra_move"));
+        Tap("Close");
+
+        ready(21);
+        Assert.Equal(new[] { "item_rainbow", "item_extra_move", "item_lock" }, items.Take(3).Select(i => i.name));
+        Tap("Close");
+
+        Wallet.Gain("rainbow", 1);
+        Wallet.Gain("bomb_lollipop", 1);
+        ready(24);
+        Assert.Equal(new[] { "item_bomb_lollipop", "item_rainbow", "item_extra_move" }, items.Take(3).Select(i => i.name));
+        Tap("item_rainbow");
+        Tap("item_extra_move");
+        Tap("Close");
+        Assert.Equal(1, Wallet.GetItemCount("rainbow"));
+        Assert.Equal("WorldScene", Scene_());
+
+        // The items are seen already, so play starts when the ribbon closes.
+        var record = DataContainer<Root>.Data.gameData.record;
+        record.HammerUnlocked = record.HoneyBrushUnlocked = record.HoneyStickUnlocked = record.MagicWandUnlocked = record.ChangeLollipopUnlocked = true;
+        ready(24);
+        Tap("item_rainbow");
+        Tap("item_extra_move");
+        Tap("Play", 3f);
+        Assert.Equal(0, Wallet.GetItemCount("rainbow"));
+        Assert.Equal(3, Wallet.GetItemCount("extra_move"));
+        Assert.Equal(1, Wallet.GetItemCount("bomb_lollipop"));
+        Assert.Equal(Level(24).allowedMoves + 5, JMFUtils.GM.MovesLeft);
+        Assert.Contains(JMFUtils.GM.Boards, b => b.Piece != null && b.Piece.PD is RainbowXPiece);
+    }
+
+    [Fact]
+    public void AnItemUnlocksWithARewardAndIsSpentOnTheBoard()
+    {
+        Setup();
+        var level = Level(6);
+        Scene.ChangeTo("PlayScene", level);
+        Engine.Run(3f);
+        Assert.Equal("RewardPopup", Top());
+        Assert.Equal("x 3", Popup<RewardPopupHandler>().itemCountText.text);
+        Assert.Equal("Hammer", Popup<RewardPopupHandler>().itemName.text);
+        Assert.Equal(JMF_GAMESTATE.READY, JMFUtils.GM.State);
+        Tap("OK");
+        var gm = JMFUtils.GM;
+        Assert.Equal(JMF_GAMESTATE.PLAY, gm.State);
+
+        var buttons = Scene.CurrentScene().GetComponentInChildren<PlayOverlayHandler>().itemButtons;
+        Assert.Equal("", string.Join("\n", Debug.Logs));
+        Assert.Equal("item_hammer", buttons[0].name);
+        Assert.Equal("5", buttons[0].itemCount.text);
+        Assert.False(buttons[1].gameObject.activeSelf);
+
+        var piece = gm[4, 4].Piece;
+        Tap("item_hammer");
+        BoardInput.Touch(4, 4);
+        Engine.Run(3f);
+        Assert.NotSame(piece, gm[4, 4].Piece);
+        Assert.Equal("4", buttons[0].itemCount.text);
+
+        // Seen once: the next play has no reward.
+        Play(level);
+        Assert.Null(Top());
+        Assert.Equal(4, Wallet.GetItemCount("hammer"));
+    }
+
+    [Fact]
+    public void BuyPopupSellsAnItemForCoinsOrSendsToTheStore()
+    {
+        Setup();
+        var gm = Play(Level(1));
+        Assert.Equal(500, Wallet.GetItemCount("coin"));
+        Wallet.Use("hammer", 2);
+        DataContainer<Root>.Data.gameData.record.HammerUnlocked = true;
+        Scene.CurrentScene().GetComponentInChildren<PlayOverlayHandler>().ArrangeItemButtons();
+
+        Tap("item_hammer");
+        Assert.Equal("BuyPopup", Top());
+        Assert.True(Paused(gm));
+        Assert.Equal("300", Popup<BuyPopupHandler>().priceText.text);
+        Tap("Buy");
+        Assert.Null(Top());
+        Assert.False(Paused(gm));
+        Assert.Equal(200, Wallet.GetItemCount("coin"));
+        Assert.Equal(3, Wallet.GetItemCount("hammer"));
+
+        Wallet.Use("hammer", 3);
+        Tap("item_hammer");
+        Tap("Buy");
+        Assert.Equal("StorePopup", Top());
+        Tap("Close");
+        Tap("Close");
+        Assert.Null(Top());
+        Assert.False(Paused(gm));
+        Assert.Equal(200, Wallet.GetItemCount("coin"));
+        Assert.Equal(0, Wallet.GetItemCount("hammer"));
+    }
+}

@@ -1,0 +1,238 @@
+using System;
+using System.Linq;
+using Data;
+using PriveLio;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The world map: level buttons, gates and areas, the popups waiting on entering, and the taps.
+/// </summary>
+public class WorldTests
+{
+    static Root Setup(bool quietEntry = true)
+    {
+        Engine.Reset();
+        Debug.Quiet = true;
+        Prefabs.RegisterAll();
+        if (quietEntry)
+        {
+            PlayerPrefs.SetString("dailyRewardDate", DateTime.Now.AddDays(1).ToString("yyyy/MM/dd HH:mm:ss"));
+            PlayerPrefs.SetInt("PromotionPlanner.welcome", 1);
+            PlayerPrefs.SetInt("PromotionPlanner.thanks", 1);
+        }
+        return DataContainer<Root>.Data;
+    }
+
+    static Level Level(int globalIndex)
+    {
+        return DataContainer<Root>.Data.themes.SelectMany(t => t.episodes).SelectMany(e => e.levels).First(l => l.GlobalIndex == globalIndex);
+    }
+
+    static void Clear(int first, int last, int grade)
+    {
+        for (int n = first; n <= last; n++)
+        {
+            Level(n).record.Cleared = true;
+            Level(n).record.Grade = grade;
+            Level(n).SaveContext();
+        }
+        DataContainer<Root>.Data.Initialize();
+    }
+
+    static void Enter(object param = null)
+    {
+        Scene.ChangeTo("WorldScene", param);
+        Engine.Step(0.1f);
+    }
+
+    static LevelItem Item(int globalIndex)
+    {
+        return Scene.CurrentScene().GetComponentsInChildren<LevelItem>().First(i => i.level.GlobalIndex == globalIndex);
+    }
+
+    static string Top()
+    {
+        return Scene.Popups.Count == 0 ? null : Scene.Popups.Last().GetType().Name.Replace("Handler", "");
+    }
+
+    [Fact]
+    public void MapShowsLevelsStarsGatesAndAreas()
+    {
+        Setup();
+        Clear(1, 1, 3);
+        Clear(2, 3, 1);
+        Enter();
+
+        Assert.Equal("1", Item(1).number.text);
+        Assert.Equal(3, Item(1).stars.Count(s => s.gameObject.activeSelf));
+        Assert.Equal(1, Item(2).stars.Count(s => s.gameObject.activeSelf));
+        Assert.NotEqual("btn_stage_gray", Item(4).background.spriteName);
+        Assert.Equal("btn_stage_gray", Item(5).background.spriteName);
+        Assert.False(Item(5).GetComponent<tk2dUIItem>().SimulateClick());
+        Assert.Empty(Scene.Popups);
+
+        Assert.True(Item(11).sign.gameObject.activeSelf);
+        Assert.Equal("15", Item(11).signNumber.text);
+        Assert.False(Item(10).sign.gameObject.activeSelf);
+        Assert.True(Item(10).jewelBox.activeSelf);
+        Item(11).sign.GetComponent<tk2dUIItem>().SimulateClick();
+        Assert.Equal("EpisodePurchasePopup", Top());
+        Assert.Equal("10", ((EpisodePurchasePopupHandler)Scene.Popups[0]).requireStarCountText.text);
+
+        var areas = ((WorldSceneHandler)Scene.CurrentScene()).themeAreas;
+        Assert.Equal("btn_episode_open1", areas[0].GetComponent<tk2dSprite>().spriteName);
+        Assert.True(areas[1].comingSoon.activeSelf);
+    }
+
+    [Fact]
+    public void TapsRouteOpenedLockedAndCheatLevels()
+    {
+        Setup();
+        Enter();
+        Item(1).GetComponent<tk2dUIItem>().SimulateClick();
+        Assert.Equal("PlayReadyPopup", Top());
+        Assert.True(Program.Tap("Close"));
+        Assert.IsType<WorldSceneHandler>(Scene.CurrentScene());
+
+        Assert.False(Item(2).GetComponent<tk2dUIItem>().SimulateClick());
+        PlayerPrefs.SetInt("Profile.IsEnableCheat", 1);
+        Enter();
+        Item(2).GetComponent<tk2dUIItem>().SimulateClick();
+        Assert.Equal("PlayReadyPopup", Top());
+        Assert.True(Program.Tap("Play"));
+        Engine.Step(0.1f);
+        Assert.IsType<PlaySceneHandler>(Scene.CurrentScene());
+
+        Scene.ChangeTo("WorldScene", null);
+        Input.PressKey(KeyCode.Escape);
+        Engine.Step(0.1f);
+        Assert.IsType<MainSceneHandler>(Scene.CurrentScene());
+    }
+
+    [Fact]
+    public void EnteringShowsDailyGiftEpisodeRewardAndHavingFunInTurn()
+    {
+        var root = Setup(false);
+        Clear(1, 10, 2);
+        Enter(Level(root.havingFunLevel));
+
+        foreach (var name in new[] { "DailyPopup", "GiftPopup", "EpisodeClearPopup", "HavingFunPopup" })
+        {
+            Assert.Equal(name, Top());
+            Scene.ClosePopup();
+        }
+        Assert.Null(Top());
+
+        Enter(Level(root.havingFunLevel));
+        foreach (var name in new[] { "DailyPopup", "GiftPopup", "EpisodeClearPopup" })
+        {
+            Assert.Equal(name, Top());
+            Scene.ClosePopup();
+        }
+        Assert.Null(Top());
+    }
+
+    [Fact]
+    public void DailyRewardGrantsOnePickAndWaitsForTheNextDate()
+    {
+        Setup(false);
+        PlayerPrefs.SetInt("PromotionPlanner.welcome", 1);
+        PlayerPrefs.SetInt("PromotionPlanner.thanks", 1);
+        Enter();
+        var daily = Assert.IsType<DailyPopupHandler>(Scene.Popups.Single());
+        Assert.Equal(new[] { 5, 10, 15, 20, 25, 30, 35, 40, 45 }, daily.dailyCells.Select(c => c.RewardCount).OrderBy(n => n));
+        Assert.All(daily.dailyCells, c => Assert.Equal(DAILY_ITEM_TYPE.COIN, c.Type));
+
+        int coins = Wallet.GetItemCount("coin");
+        var cell = daily.dailyCells[4];
+        cell.GetComponent<tk2dUIItem>().SimulateClick();
+        Assert.False(daily.dailyCells[0].GetComponent<tk2dUIItem>().SimulateClick());
+        Assert.Equal(coins + cell.RewardCount, Wallet.GetItemCount("coin"));
+        Engine.Run(4f);
+        Assert.Empty(Scene.Popups);
+        Assert.All(daily.dailyCells, c => Assert.True(c.Opend));
+        Assert.Equal((coins + cell.RewardCount).ToString("#,###0"), daily.coinText.text);
+        var next = DateTime.ParseExact(PlayerPrefs.GetString("dailyRewardDate"), "yyyy/MM/dd HH:mm:ss", null);
+        Assert.InRange(next, DateTime.Now.AddHours(23), DateTime.Now.AddHours(25));
+        Assert.Equal(PlayerPrefs.GetString("dailyRewardDate"), JPMAlarm.DailyReminder);
+
+        Enter();
+        Assert.Empty(Scene.Popups);
+        PlayerPrefs.SetString("dailyRewardDate", DateTime.Now.AddMinutes(-1).ToString("yyyy/MM/dd HH:mm:ss"));
+        Clear(1, 38, 3);
+        Enter();
+        var kinds = ((DailyPopupHandler)Scene.Popups.Single()).dailyCells.Select(c => c.Type).ToList();
+        Assert.Contains(DAILY_ITEM_TYPE.EXTRA_MOVE, kinds);
+        Assert.Contains(DAILY_ITEM_TYPE.HAMMER, kinds);
+        Assert.Equal(6, kinds.Count(k => k == DAILY_ITEM_TYPE.COIN));
+    }
+
+    [Fact]
+    public void EpisodeRewardAndGiftAreGrantedOnce()
+    {
+        Setup();
+        PlayerPrefs.SetInt("PromotionPlanner.thanks", 0);
+        Clear(1, 10, 1);
+        Enter();
+        int coins = Wallet.GetItemCount("coin");
+        Assert.Equal("GiftPopup", Top());
+        Assert.True(Program.Tap("Get"));
+        Engine.Run(4f);
+        Assert.Equal(coins + 1800, Wallet.GetItemCount("coin"));
+        Assert.Equal(1, PlayerPrefs.GetInt("PromotionPlanner.thanks"));
+
+        Assert.Equal("EpisodeClearPopup", Top());
+        Assert.True(Program.Tap("OK"));
+        Engine.Run(8f);
+        Assert.Empty(Scene.Popups);
+        Assert.Equal(coins + 1900, Wallet.GetItemCount("coin"));
+        Assert.True(Level(1).record.Cleared && DataContainer<Root>.Data.themes[0].episodes[0].record.GainedReward);
+        Assert.False(Item(10).jewelBox.activeSelf);
+
+        Enter();
+        Assert.Empty(Scene.Popups);
+        Assert.False(Item(10).jewelBox.activeSelf);
+    }
+
+    [Fact]
+    public void SettingsAndHavingFunRouteToRateAndFeedback()
+    {
+        var root = Setup();
+        Enter();
+        Assert.True(Program.Tap("Setting"));
+        Assert.Equal("SettingPopup", Top());
+        PlayerPrefs.SetString("dailyRewardDate", "2030/01/01 10:00:00");
+        Assert.True(Program.Tap("Daily"));
+        Assert.False(JPMAlarm.ReceiveDaily);
+        Assert.True(Program.Tap("Daily"));
+        Assert.Equal("2030/01/01 10:00:00", JPMAlarm.DailyReminder);
+        Assert.True(Program.Tap("SFX"));
+        Assert.False(BMSoundHelper.EnableSFX);
+        Assert.True(Program.Tap("Suppoert"));
+        Assert.Contains(Application.OpenedURLs, u => u.StartsWith("mailto:"));
+        Assert.True(Program.Tap("HowToPlay"));
+        Assert.Equal("HowToPlayPopup", Top());
+        Scene.ClosePopup();
+        Scene.ClosePopup();
+
+        int coins = Wallet.GetItemCount("coin");
+        Scene.ShowPopup("HavingFunPopup");
+        Assert.True(Program.Tap("Yes"));
+        Assert.Equal("RatePopup", Top());
+        Assert.True(Program.Tap("Rate"));
+        Engine.Run(1.5f);
+        Assert.True(root.gameData.record.Rated);
+        Assert.Contains(Debug.Logs, l => l.Contains("OpenStore"));
+        Assert.Equal("ThankyouPopup", Top());
+        Assert.Equal(coins + 50, Wallet.GetItemCount("coin"));
+        Scene.ClosePopup();
+
+        Application.OpenedURLs.Clear();
+        Scene.ShowPopup("HavingFunPopup");
+        Assert.True(Program.Tap("NO"));
+        Assert.Equal("SendFeedbackPopup", Top());
+        Assert.True(Program.Tap("Yes"));
+        Assert.Single(Application.OpenedURLs);
+    }
+}
