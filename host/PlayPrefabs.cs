@@ -79,13 +79,16 @@ public static partial class Prefabs
         }
         PrefabBuilder.Register("Shaded", typeof(SpriteRenderer));
 
-        // The overlay: level label, goal strip, five item buttons (toggles sending OnClickItem) and the board mask.
-        PrefabBuilder.NoButton.Add("OnClickItem");
+        // The overlay: level label, goal strip, five item buttons (toggles sending OnClickItem, which hands each to
+        // its item's handler) and the board mask.
+        var itemMethods = new[] { "OnClickItem", "OnClickHammer", "OnClickHoneyBrush", "OnClickHoneyStick", "OnClickMagicWand",
+            "OnClickChangeLollipop", "OnClickMysticPowder" };
+        PrefabBuilder.NoButton.UnionWith(itemMethods);
         int defaultCount = PrefabBuilder.DefaultCount;
         PrefabBuilder.DefaultCount = 5;
         var overlay = PrefabBuilder.AddChild(scene, "PlayOverlay", typeof(PlayOverlayHandler));
         PrefabBuilder.DefaultCount = defaultCount;
-        PrefabBuilder.NoButton.Remove("OnClickItem");
+        PrefabBuilder.NoButton.ExceptWith(itemMethods);
         foreach (var button in overlay.GetComponent<PlayOverlayHandler>().itemButtons)
         {
             PrefabBuilder.AddToggle(button.gameObject, overlay, "OnClickItem");
@@ -189,7 +192,9 @@ public static class BoardInput
     /// <summary>
     /// What the player sees of the board: a row of cells per line, top first (colour letter r y g b p o and the piece
     /// kind: - | line, * bomb, x cross, @ five, B rainbow bomb, X rainbow X, c chameleon, p penguin, S spiral snow,
-    /// J j jollyfish, I C 4 5 treasures, t time bomb, ? mystery, F frog, Y yeti, K cake; an empty cell shows its panel),
+    /// J j jollyfish, I C 4 5 treasures, t time bomb, ? mystery, F frog, Y yeti, K cake, then the first letter of a panel
+    /// under it other than the default; an empty cell shows its panel: Sm snowman, Cg cage, Sn snow, Ic icing, P5 P6
+    /// colour pies, Cr creator, Pi Po portal in and out, Cv conveyor, two blanks off the board),
     /// then the moves, score and goals.
     /// </summary>
     public static IEnumerable<string> Lines()
@@ -205,19 +210,20 @@ public static class BoardInput
             for (int x = 0; x < 9; x++)
             {
                 var bd = gm[x, y];
+                var panel = panelCodes[gm.PanelDefinitions.IndexOf(bd.PND)];
                 if (bd.Piece != null)
                 {
                     var color = bd.Piece.ColorIndex >= 0 ? colorLetters[bd.Piece.ColorIndex].ToString() : " ";
-                    row += " " + color + pieceCodes[Math.Max(0, gm.PieceDefinitions.IndexOf(bd.Piece.PD))];
+                    row += " " + color + pieceCodes[Math.Max(0, gm.PieceDefinitions.IndexOf(bd.Piece.PD))] + (panel == ".." ? " " : panel.Substring(0, 1));
                 }
                 else
                 {
-                    row += " " + panelCodes[gm.PanelDefinitions.IndexOf(bd.PND)];
+                    row += " " + panel + " ";
                 }
             }
             yield return row;
         }
-        yield return "   0  1  2  3  4  5  6  7  8";
+        yield return "   0   1   2   3   4   5   6   7   8";
         yield return string.Format("moves {0}  score {1}  state {2}  ice {3}{4}", gm.MovesLeft, gm.Score, gm.State, gm.ShadedCount,
             gm.IsAllBoardStable ? "" : "  (moving)");
     }

@@ -208,8 +208,8 @@ public static class PrefabBuilder
     }
 
     /// <summary>
-    /// OnClickX gets a child X (or the field's child named btnX, XButton, XToggle) sending its message to go;
-    /// OnClick alone makes go itself the button.
+    /// OnClickX gets a child X (or the field's child named btnX, XButton, XToggle, unless that is a label or a
+    /// sprite) sending its message to go; OnClick alone makes go itself the button.
     /// </summary>
     static void AddButtons(GameObject go, Type componentType)
     {
@@ -250,6 +250,10 @@ public static class PrefabBuilder
         for (int i = 0; i < go.transform.childCount; ++i)
         {
             var child = go.transform.GetChild(i).gameObject;
+            if (child.GetComponent<tk2dTextMesh>() != null || child.GetComponent<tk2dBaseSprite>() != null)
+            {
+                continue;
+            }
             foreach (var name in new[] { label, "btn" + label, label + "Button", label + "Btn", label + "Toggle" })
             {
                 if (string.Equals(child.name, name, StringComparison.OrdinalIgnoreCase))

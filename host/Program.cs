@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using UnityEngine;
 
 public static class Program
@@ -13,6 +12,10 @@ public static class Program
     /// Frames run after each command so animations settle before the screen is printed.
     /// </summary>
     const float SettleSeconds = 1f;
+    /// <summary>
+    /// A move on the board settles its falls and cascades in a few seconds.
+    /// </summary>
+    const float BoardSeconds = 3f;
 
     static int logsShown;
 
@@ -46,7 +49,7 @@ public static class Program
             try
             {
                 Command(words);
-                Engine.Run(SettleSeconds);
+                Engine.Run(words[0] == "swipe" || words[0] == "touch" ? BoardSeconds : SettleSeconds);
             }
             catch (Exception e)
             {
@@ -97,15 +100,15 @@ public static class Program
     }
 
     /// <summary>
-    /// Taps the button named so (by object or message name), top popup first; an object without a button taps the
-    /// first button under it. Refused while input is off or the button's collider is off.
+    /// Taps the button named so (by object or message name) on the top popup, else on the scene: a popup covers what
+    /// lies under it. An object without a button taps the first button under it. Refused while input is off or the button's collider is off.
     /// </summary>
     public static bool Tap(string name)
     {
-        foreach (var layer in Layers().Reverse())
+        foreach (var layer in Layers().Reverse().Take(1))
         {
             var items = Items(layer.Value).Where(i => Enabled(i)).ToList();
-            var item = items.FirstOrDefault(i => i.name == name || i.SendMessageOnClickMethodName == name || i.SendMessageOnClickMethodName == "OnClick" + name
+            var item = items.FirstOrDefault(i => Name(i.gameObject) == name || i.SendMessageOnClickMethodName == name || i.SendMessageOnClickMethodName == "OnClick" + name
                 || Toggle(i) != null && (Toggle(i).SendMessageOnToggleMethodName == name || Toggle(i).SendMessageOnToggleMethodName == "OnToggle" + name));
             if (item == null)
             {
@@ -125,7 +128,13 @@ public static class Program
     /// </summary>
     public static void Swipe(int x, int y, string direction)
     {
-        Console.WriteLine("  (no board to swipe)");
+        JMF_DIRECTION dir;
+        if (!Enum.TryParse(direction, true, out dir))
+        {
+            Console.WriteLine("  (no such direction)");
+            return;
+        }
+        BoardInput.Swipe(x, y, dir);
     }
 
     /// <summary>
@@ -133,7 +142,7 @@ public static class Program
     /// </summary>
     public static void Touch(int x, int y)
     {
-        Console.WriteLine("  (no board to touch)");
+        BoardInput.Touch(x, y);
     }
 
     /// <summary>
@@ -157,11 +166,18 @@ public static class Program
         foreach (var layer in Layers())
         {
             var go = layer.Value;
-            Console.WriteLine("[" + layer.Key + " " + go.name.Replace("(Clone)", "") + "]");
-            var buttons = Items(go).Where(i => Enabled(i)).Select(i => Toggle(i) == null ? i.name : i.name + (Toggle(i).IsOn ? "(on)" : "(off)"));
+            Console.WriteLine("[" + layer.Key + " " + Name(go) + "]");
+            var buttons = Items(go).Where(i => Enabled(i)).Select(i => Name(i.gameObject) + (Toggle(i) == null ? "" : Toggle(i).IsOn ? "(on)" : "(off)"));
             Line("buttons", buttons.Distinct());
-            Line("texts", Active<tk2dTextMesh>(go).Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + "=\"" + t.text.Replace("\n", " ") + "\""));
-            Line("sprites", Active<tk2dBaseSprite>(go).Where(s => !string.IsNullOrEmpty(s.spriteName)).Select(s => s.name + "=" + s.spriteName));
+            Line("texts", Active<tk2dTextMesh>(go).Where(t => !string.IsNullOrEmpty(t.text)).Select(t => Label(t.gameObject) + "=\"" + t.text.Replace("\n", " ") + "\""));
+            Line("sprites", Active<tk2dBaseSprite>(go).Where(s => !string.IsNullOrEmpty(s.spriteName)).Select(s => Label(s.gameObject) + "=" + s.spriteName));
+            if (go.GetComponent<PlaySceneHandler>() != null)
+            {
+                foreach (var row in BoardInput.Lines())
+                {
+                    Console.WriteLine("  " + row);
+                }
+            }
         }
         if (Scene.Message != null)
         {
@@ -210,9 +226,22 @@ public static class Program
         return item.GetComponent<tk2dUIToggleButton>();
     }
 
+    static string Name(GameObject go)
+    {
+        return go.name.Replace("(Clone)", "");
+    }
+
+    /// <summary>
+    /// A label or sprite that its owner finds by name (Icon, Text, Count) is shown with its parent's name.
+    /// </summary>
+    static string Label(GameObject go)
+    {
+        return PrefabBuilder.ChildTypes.ContainsKey(go.name) && go.transform.parent != null ? Name(go.transform.parent.gameObject) + "/" + go.name : go.name;
+    }
+
     static GameObject Find(GameObject go, string name)
     {
-        return All(go).FirstOrDefault(g => g.activeInHierarchy && g.name == name);
+        return All(go).FirstOrDefault(g => g.activeInHierarchy && Name(g) == name);
     }
 
     static IEnumerable<GameObject> All(GameObject go)

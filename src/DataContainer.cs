@@ -13,6 +13,7 @@ public static class DataContainer<T> where T : class, IDataSet
 
 	static T data;
 
+	// A restart of the engine (tests) loads the data again.
 	static DataContainer()
 	{
 		Engine.Resetting += () => { data = null; };

@@ -111,15 +111,15 @@ namespace Data
 		/// <summary>
 		/// Position in its theme, from 0.
 		/// </summary>
-		public int Index { get; set; }
+		public int Index { get; internal set; }
 		/// <summary>
 		/// Position over all themes, from 1; also the number of its split file.
 		/// </summary>
-		public int GlobalIndex { get; set; }
+		public int GlobalIndex { get; internal set; }
 		/// <summary>
 		/// Set by Root.Initialize.
 		/// </summary>
-		public bool Opened { get; set; }
+		public bool Opened { get; internal set; }
 
 		/// <summary>
 		/// Gives every layout array left empty in the file its 81 default cells.

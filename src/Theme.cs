@@ -13,7 +13,7 @@ namespace Data
 		/// <summary>
 		/// Position in Root.themes.
 		/// </summary>
-		public int Index { get; set; }
+		public int Index { get; internal set; }
 
 		public int LevelCount
 		{

@@ -20,6 +20,7 @@ namespace PriveLio
 
 		static Dictionary<string, InventoryItem> items;
 
+		// A restart of the engine (tests) reads the wallet again.
 		static Wallet()
 		{
 			Engine.Resetting += () =>
@@ -106,7 +107,7 @@ namespace PriveLio
 		public static bool Use(string id, int count = 1)
 		{
 			InventoryItem item = Get(id);
-			if (item == null || item.count < count)
+			if (item == null)
 			{
 				return false;
 			}

@@ -60,6 +60,8 @@ public class BoardTests
         {
             Scene.ClosePopup();
         }
+        // The play scene's own win and loss flows are left out.
+        JMFRelay.OnGameOver = null;
         JMFRelay.OnPlayerMove += () => events.Add("move");
         JMFRelay.OnFinishCombo += n => events.Add("combo " + n);
         JMFRelay.OnStartBonus += () => events.Add("bonus");

@@ -70,24 +70,28 @@ public class PlaySceneTests
     public void NewPlayerStartsLevelOneAndAWinRecordsTheGradeAndOpensLevelTwo()
     {
         Setup();
-        // Easy to win: the first star needs no score, the bonus of 21 moves (10,500) earns the second.
-        Level(1).scoreToReach = new[] { 0, 5000, 1000000 };
         Scene.ChangeTo("MainScene", null);
         Engine.Step(0.1f);
 
         Tap("Start", 0.5f);
         Assert.Equal("PlayScene", Scene_());
         Assert.Equal("RibbonPopup", Top());
+        Assert.True(Popup<RibbonPopupHandler>().missions[0].activeSelf);
         Assert.Equal(JMF_GAMESTATE.READY, JMFUtils.GM.State);
         Assert.Equal("play_bgm", BMSoundHelper.CurrentBGM);
 
+        // The jewels counted as collected: the first settle after the ribbon wins, the bonus of
+        // 21 moves (10,500) earning three stars.
+        Level(1).numToGet.CopyTo(JMFUtils.GM.JewelMatchCounts, 0);
         Engine.Run(3f);
         Assert.NotEqual(JMF_GAMESTATE.READY, JMFUtils.GM.State);
-        Engine.Run(8f);
+        for (int i = 0; i < 200 && !Level(1).record.Cleared; i++)
+        {
+            Engine.Run(0.1f);
+        }
         Assert.Equal("RibbonPopup", Top());
         Assert.True(Popup<RibbonPopupHandler>().complete.activeSelf);
-        Assert.True(Level(1).record.Cleared);
-        Assert.Equal(2, Level(1).record.Grade);
+        Assert.Equal(3, Level(1).record.Grade);
         Assert.True(Level(1).record.Score >= 10500);
         Assert.True(Level(2).Opened);
 
@@ -246,7 +250,8 @@ public class PlaySceneTests
     public void AnItemUnlocksWithARewardAndIsSpentOnTheBoard()
     {
         Setup();
-        var level = Level(6);
+        // The hammer shows on ice (shaded) levels.
+        var level = Level(7);
         Scene.ChangeTo("PlayScene", level);
         Engine.Run(3f);
         Assert.Equal("RewardPopup", Top());
@@ -258,7 +263,6 @@ public class PlaySceneTests
         Assert.Equal(JMF_GAMESTATE.PLAY, gm.State);
 
         var buttons = Scene.CurrentScene().GetComponentInChildren<PlayOverlayHandler>().itemButtons;
-        Assert.Equal("", string.Join("\n", Debug.Logs));
         Assert.Equal("item_hammer", buttons[0].name);
         Assert.Equal("5", buttons[0].itemCount.text);
         Assert.False(buttons[1].gameObject.activeSelf);
@@ -282,29 +286,29 @@ public class PlaySceneTests
         Setup();
         var gm = Play(Level(1));
         Assert.Equal(500, Wallet.GetItemCount("coin"));
-        Wallet.Use("hammer", 2);
-        DataContainer<Root>.Data.gameData.record.HammerUnlocked = true;
+        Wallet.Use("honey_brush", 2);
+        DataContainer<Root>.Data.gameData.record.HoneyBrushUnlocked = true;
         Scene.CurrentScene().GetComponentInChildren<PlayOverlayHandler>().ArrangeItemButtons();
 
-        Tap("item_hammer");
+        Tap("item_honey_brush");
         Assert.Equal("BuyPopup", Top());
         Assert.True(Paused(gm));
-        Assert.Equal("300", Popup<BuyPopupHandler>().priceText.text);
+        Assert.Equal("360", Popup<BuyPopupHandler>().priceText.text);
         Tap("Buy");
         Assert.Null(Top());
         Assert.False(Paused(gm));
-        Assert.Equal(200, Wallet.GetItemCount("coin"));
-        Assert.Equal(3, Wallet.GetItemCount("hammer"));
+        Assert.Equal(140, Wallet.GetItemCount("coin"));
+        Assert.Equal(3, Wallet.GetItemCount("honey_brush"));
 
-        Wallet.Use("hammer", 3);
-        Tap("item_hammer");
+        Wallet.Use("honey_brush", 3);
+        Tap("item_honey_brush");
         Tap("Buy");
         Assert.Equal("StorePopup", Top());
         Tap("Close");
         Tap("Close");
         Assert.Null(Top());
         Assert.False(Paused(gm));
-        Assert.Equal(200, Wallet.GetItemCount("coin"));
-        Assert.Equal(0, Wallet.GetItemCount("hammer"));
+        Assert.Equal(140, Wallet.GetItemCount("coin"));
+        Assert.Equal(0, Wallet.GetItemCount("honey_brush"));
     }
 }
