@@ -83,7 +83,7 @@ namespace Data
 			{
 				foreach (Episode episode in theme.episodes)
 				{
-					if (episode.record.IsOpened == false && true)
+					if (episode.record.IsOpened == false && totalStarCount >= episode.requireStarCount)
 					{
 						episode.record.IsOpened = true;
 						episode.SaveContext();

@@ -83,6 +83,7 @@ namespace PriveLio
 				Items.Add(id, item);
 			}
 			item.count += count;
+			Keep();
 
 			if (itemChangedCallback != null)
 			{
@@ -107,11 +108,12 @@ namespace PriveLio
 		public static bool Use(string id, int count = 1)
 		{
 			InventoryItem item = Get(id);
-			if (item == null)
+			if (item == null || item.count < count)
 			{
 				return false;
 			}
 			item.count -= count;
+			Keep();
 
 			if (itemChangedCallback != null)
 			{
@@ -120,10 +122,20 @@ namespace PriveLio
 			return true;
 		}
 
+		/// <summary>
+		/// Writes the player settings out; every change is already in them.
+		/// </summary>
 		public static void Save()
 		{
-			PlayerPrefs.SetString(PREFS_KEY, JsonWriter.Serialize(new List<InventoryItem>(Items.Values).ToArray()));
 			PlayerPrefs.Save();
+		}
+
+		/// <summary>
+		/// Puts the wallet into the player settings, which the engine also writes out when the game quits.
+		/// </summary>
+		static void Keep()
+		{
+			PlayerPrefs.SetString(PREFS_KEY, JsonWriter.Serialize(new List<InventoryItem>(Items.Values).ToArray()));
 		}
 	}
 }

@@ -144,7 +144,7 @@ public class WalletTests
     }
 
     [Fact]
-    public void NewPlayerGetsTheStartItemsOnceAndOnlySavedChangesSurviveARestart()
+    public void NewPlayerGetsTheStartItemsOnceAndTheWalletSurvivesARestart()
     {
         PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "wallet-tests.prefs.json");
         File.Delete(PlayerPrefs.FilePath);
@@ -159,6 +159,7 @@ public class WalletTests
             Wallet.Gain(Context.UncleBill.GetShopItemByID("hammer"), "test");
             Wallet.Use("honey_stick");
             Wallet.Save();
+            // Not saved by its caller (as GiftPopup's grant): the settings written at quit keep it.
             Wallet.Gain("rainbow", 5, "test");
             PlayerPrefs.Save();
 
@@ -167,7 +168,7 @@ public class WalletTests
             Assert.Equal(1000, Wallet.GetItemCount("coin"));
             Assert.Equal(5, Wallet.GetItemCount("hammer"));
             Assert.Equal(1, Wallet.GetItemCount("honey_stick"));
-            Assert.Null(Wallet.Get("rainbow"));
+            Assert.Equal(5, Wallet.GetItemCount("rainbow"));
         }
         finally
         {
