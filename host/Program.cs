@@ -101,7 +101,8 @@ public static class Program
 
     /// <summary>
     /// Taps the button named so (by object or message name) on the top popup, else on the scene: a popup covers what
-    /// lies under it. An object without a button taps the first button under it. Refused while input is off or the button's collider is off.
+    /// lies under it. An object without a button taps the first button under it; a button may be named by its text.
+    /// Refused while input is off or the button's collider is off.
     /// </summary>
     public static bool Tap(string name)
     {
@@ -115,6 +116,8 @@ public static class Program
                 var holder = Find(layer.Value, name);
                 item = holder == null ? null : Items(holder).FirstOrDefault(i => Enabled(i));
             }
+            // A button may also be named by the text it shows, as a level button by its number.
+            item = item ?? items.FirstOrDefault(i => i.GetComponentsInChildren<tk2dTextMesh>().Any(t => t.text == name));
             if (item != null)
             {
                 return item.SimulateClick();
