@@ -4,9 +4,9 @@
 /// </summary>
 public abstract class BlockerPiece : PieceDefinition
 {
-    public abstract BLOCKER_TYPE Type { get; }
+	public abstract BLOCKER_TYPE Type { get; }
 
-    public abstract int AfterPieceIndex { get; }
+	public abstract int AfterPieceIndex { get; }
 
-    public abstract override bool CanSpawn();
+	public abstract override bool CanSpawn();
 }

@@ -1,7 +1,7 @@
 public enum JMF_GAMESTATE
 {
-    READY,
-    PLAY,
-    BONUS,
-    GAMEOVER,
+	READY,
+	PLAY,
+	BONUS,
+	GAMEOVER,
 }

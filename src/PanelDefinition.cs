@@ -7,60 +7,60 @@ using UnityEngine;
 /// </summary>
 public class PanelDefinition : MonoBehaviour
 {
-    /// <summary>
-    /// Pooled panel prefabs; the board shows prefabs[durability - 1] (the last one past the end). None
-    /// shows nothing.
-    /// </summary>
-    public GameObject[] prefabs;
-    public int destroyScore;
+	/// <summary>
+	/// Pooled panel prefabs; the board shows prefabs[durability - 1] (the last one past the end). None
+	/// shows nothing.
+	/// </summary>
+	public GameObject[] prefabs;
+	public int destroyScore;
 
-    public GameManager GM
-    { get { return JMFUtils.GM; } }
+	public GameManager GM
+	{ get { return JMFUtils.GM; } }
 
-    /// <summary>
-    /// A piece may stand in the cell and fall into it.
-    /// </summary>
-    public virtual bool IsFillable()
-    {
-        return true;
-    }
+	/// <summary>
+	/// A piece may stand in the cell and fall into it.
+	/// </summary>
+	public virtual bool IsFillable()
+	{
+		return true;
+	}
 
-    /// <summary>
-    /// The piece in the cell may be swapped and fall out of it.
-    /// </summary>
-    public virtual bool IsSwappable()
-    {
-        return true;
-    }
+	/// <summary>
+	/// The piece in the cell may be swapped and fall out of it.
+	/// </summary>
+	public virtual bool IsSwappable()
+	{
+		return true;
+	}
 
-    /// <summary>
-    /// A match beside the cell hits it.
-    /// </summary>
-    public virtual bool IsSplashHittable()
-    {
-        return false;
-    }
+	/// <summary>
+	/// A match beside the cell hits it.
+	/// </summary>
+	public virtual bool IsSplashHittable()
+	{
+		return false;
+	}
 
-    /// <summary>
-    /// A hit on the cell. True when the panel takes it, so the piece stays; score takes what it earns.
-    /// A panel worn out goes with bd.ResetPanel(GM.PanelDefinitions[0], 0).
-    /// </summary>
-    public virtual bool HitPanel(Board bd, ref int score)
-    {
-        return false;
-    }
+	/// <summary>
+	/// A hit on the cell. True when the panel takes it, so the piece stays; score takes what it earns.
+	/// A panel worn out goes with bd.ResetPanel(GM.PanelDefinitions[0], 0).
+	/// </summary>
+	public virtual bool HitPanel(Board bd, ref int score)
+	{
+		return false;
+	}
 
-    /// <summary>
-    /// The panel has been laid on bd (bd.PanelGO is its object, if it has a prefab).
-    /// </summary>
-    public virtual void OnPanelCreate(Board bd)
-    {
-    }
+	/// <summary>
+	/// The panel has been laid on bd (bd.PanelGO is its object, if it has a prefab).
+	/// </summary>
+	public virtual void OnPanelCreate(Board bd)
+	{
+	}
 
-    /// <summary>
-    /// The panel leaves bd; bd.PanelGO is still its object.
-    /// </summary>
-    public virtual void OnPanelDestroy(Board bd)
-    {
-    }
+	/// <summary>
+	/// The panel leaves bd; bd.PanelGO is still its object.
+	/// </summary>
+	public virtual void OnPanelDestroy(Board bd)
+	{
+	}
 }

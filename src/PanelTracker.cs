@@ -6,30 +6,30 @@ using UnityEngine;
 /// </summary>
 public class PanelTracker : MonoBehaviour
 {
-    Board Owner
-    { get { return enabled && JMFUtils.GM != null ? JMFUtils.GM.FindBoard(transform.localPosition) : null; } }
+	Board Owner
+	{ get { return enabled && JMFUtils.GM != null ? JMFUtils.GM.FindBoard(transform.localPosition) : null; } }
 
-    void OnMouseDown()
-    {
-        if (Owner != null)
-            JMFUtils.GM.TrackDown(Owner);
-    }
+	void OnMouseDown()
+	{
+		if (Owner != null)
+			JMFUtils.GM.TrackDown(Owner);
+	}
 
-    void OnMouseEnter()
-    {
-        if (Owner != null)
-            JMFUtils.GM.TrackEnter(Owner);
-    }
+	void OnMouseEnter()
+	{
+		if (Owner != null)
+			JMFUtils.GM.TrackEnter(Owner);
+	}
 
-    void OnMouseExit()
-    {
-        if (Owner != null)
-            JMFUtils.GM.TrackExit(Owner);
-    }
+	void OnMouseExit()
+	{
+		if (Owner != null)
+			JMFUtils.GM.TrackExit(Owner);
+	}
 
-    void OnMouseUp()
-    {
-        if (Owner != null)
-            JMFUtils.GM.TrackUp(Owner);
-    }
+	void OnMouseUp()
+	{
+		if (Owner != null)
+			JMFUtils.GM.TrackUp(Owner);
+	}
 }

@@ -7,36 +7,36 @@ using UnityEngine;
 /// </summary>
 public class PieceTracker : MonoBehaviour
 {
-    Board Owner
-    {
-        get
-        {
-            Block block = GetComponent<Block>();
-            return enabled && JMFUtils.GM != null && block != null && block.Owner != null ? block.Owner.Owner : null;
-        }
-    }
+	Board Owner
+	{
+		get
+		{
+			Block block = GetComponent<Block>();
+			return enabled && JMFUtils.GM != null && block != null && block.Owner != null ? block.Owner.Owner : null;
+		}
+	}
 
-    void OnMouseDown()
-    {
-        if (Owner != null)
-            JMFUtils.GM.TrackDown(Owner);
-    }
+	void OnMouseDown()
+	{
+		if (Owner != null)
+			JMFUtils.GM.TrackDown(Owner);
+	}
 
-    void OnMouseEnter()
-    {
-        if (Owner != null)
-            JMFUtils.GM.TrackEnter(Owner);
-    }
+	void OnMouseEnter()
+	{
+		if (Owner != null)
+			JMFUtils.GM.TrackEnter(Owner);
+	}
 
-    void OnMouseExit()
-    {
-        if (Owner != null)
-            JMFUtils.GM.TrackExit(Owner);
-    }
+	void OnMouseExit()
+	{
+		if (Owner != null)
+			JMFUtils.GM.TrackExit(Owner);
+	}
 
-    void OnMouseUp()
-    {
-        if (Owner != null)
-            JMFUtils.GM.TrackUp(Owner);
-    }
+	void OnMouseUp()
+	{
+		if (Owner != null)
+			JMFUtils.GM.TrackUp(Owner);
+	}
 }

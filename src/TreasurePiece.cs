@@ -3,7 +3,7 @@
 /// </summary>
 public abstract class TreasurePiece : PieceDefinition
 {
-    public abstract TREASURE_TYPE Type { get; }
+	public abstract TREASURE_TYPE Type { get; }
 
-    public abstract override bool CanSpawn();
+	public abstract override bool CanSpawn();
 }

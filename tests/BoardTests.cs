@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Data;
 using GameData;
 using UnityEngine;
@@ -47,11 +46,6 @@ public class BoardTests
     {
         Engine.Reset();
         Debug.Quiet = true;
-        foreach (var field in typeof(JMFRelay).GetFields(BindingFlags.Public | BindingFlags.Static))
-        {
-            field.SetValue(null, null);
-        }
-        GameManager.OnEnableFrogJump = null;
         Prefabs.RegisterAll();
         UnityEngine.Random.InitState(seed);
         Scene.ChangeTo("PlayScene", lv);
@@ -65,6 +59,7 @@ public class BoardTests
         JMFRelay.OnPlayerMove += () => events.Add("move");
         JMFRelay.OnFinishCombo += n => events.Add("combo " + n);
         JMFRelay.OnStartBonus += () => events.Add("bonus");
+        JMFRelay.OnShuffle += () => events.Add("shuffle");
         JMFRelay.OnGameOver += (win, grade, score) => { events.Add("over " + win + " " + grade); return 0; };
         var gm = JMFUtils.GM;
         gm.StartGame(lv);
@@ -161,28 +156,46 @@ public class BoardTests
         Assert.All(diagonal, p => Assert.DoesNotContain(gm.Boards, b => b.Piece == p));
     }
 
-    [Fact]
-    public void BoostersAreAppliedOnceWhenPlayStarts()
+    [Theory]
+    [InlineData(BOOST_ITEM_TYPE.BOMB_LOLLIPOP, typeof(RainbowBombPiece), SJ_COMBINE_TYPE.B)]
+    [InlineData(BOOST_ITEM_TYPE.RAINBOW, typeof(RainbowXPiece), SJ_COMBINE_TYPE.X)]
+    public void BoostersAreAppliedOnceWhenPlayStartsAndGoOffWhenTouched(BOOST_ITEM_TYPE booster, Type piece, SJ_COMBINE_TYPE type)
     {
         var gm = Play(NewLevel());
         GameManager.EquipItems(false, false, false);
         GameManager.EquipItems(BOOST_ITEM_TYPE.EXTRA_MOVE, true);
-        GameManager.EquipItems(BOOST_ITEM_TYPE.BOMB_LOLLIPOP, true);
+        GameManager.EquipItems(booster, true);
         gm.StartGame(NewLevel());
         gm.StartPlay();
         Engine.Run(0.5f);
-        var bomb = gm.Boards.Single(b => b.Piece.PD is RainbowBombPiece);
-        var near = bomb.GetRhombusBoardsFromDistance(1).Select(b => b.Piece).ToList();
+        var bd = gm.Boards.Single(b => b.Piece.PD.GetType() == piece);
+        var near = bd.GetBoardsInDirection(JMF_DIRECTION.UPRIGHT, 1).Concat(bd.GetBoardsInDirection(JMF_DIRECTION.DOWNLEFT, 1)).Select(b => b.Piece).ToList();
 
-        BoardInput.Touch(bomb.X, bomb.Y);
+        BoardInput.Touch(bd.X, bd.Y);
         Engine.Run(3f);
 
         Assert.Equal(15, gm.MovesLeft);
-        Assert.Equal(1, gm.SpecialMatchCounts[(int)SJ_COMBINE_TYPE.B]);
-        Assert.All(near, p => Assert.DoesNotContain(gm.Boards, b => b.Piece == p));
+        Assert.Equal(1, gm.SpecialMatchCounts[(int)type]);
+        Assert.DoesNotContain(gm.Boards, b => b.Piece.PD.GetType() == piece);
+        if (type == SJ_COMBINE_TYPE.X)
+            Assert.All(near, p => Assert.DoesNotContain(gm.Boards, b => b.Piece == p));
         gm.StartGame(NewLevel());
         gm.StartPlay();
         Assert.Equal(10, gm.MovesLeft);
+    }
+
+    [Fact]
+    public void BoardWithNoMoveIsShuffledIntoOneWithoutRuns()
+    {
+        var lv = NewLevel();
+        lv.colors[8 * 9 + 6] = 2;
+        var gm = Play(lv);
+        Engine.Run(2f);
+
+        Assert.Contains("shuffle", events);
+        Assert.Equal(81, gm.Boards.Select(b => b.Piece).Distinct().Count());
+        Assert.Equal(0, gm.Score);
+        Assert.True(gm.IsAllBoardStable);
     }
 
     [Fact]

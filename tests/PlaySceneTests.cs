@@ -205,6 +205,10 @@ public class PlaySceneTests
         ready(9);
         var items = Popup<PlayReadyPopupHandler>().items;
         Assert.All(items, i => Assert.Equal("item_lock", i.name));
+        Wallet.Gain("extra_move", 1);
+        Tap("item_lock");
+        Assert.False(items[0].isOn);
+        Wallet.Use("extra_move", 1);
         Tap("Close");
 
         ready(10);

@@ -1,12 +1,9 @@
-// Stand-in for DOTween's Ease, LoopType and RotateMode enums and its TweenCallback delegate.
+// Stand-in for DOTween's Ease, LoopType and RotateMode enums.
 namespace DG.Tweening
 {
-    public delegate void TweenCallback();
-
-    /// <summary>Kept for the callers; every ease plays as linear.</summary>
+    /// <summary>Every ease plays as linear.</summary>
     public enum Ease
     {
-        Unset,
         Linear,
         InCirc,
         InBack,
@@ -19,12 +16,9 @@ namespace DG.Tweening
         Yoyo
     }
 
-    /// <summary>Fast turns the short way; FastBeyond360 turns the full way to the angles; the Add modes turn by them.</summary>
+    /// <summary>Turns the full way to the angles.</summary>
     public enum RotateMode
     {
-        Fast,
-        FastBeyond360,
-        WorldAxisAdd,
-        LocalAxisAdd
+        FastBeyond360
     }
 }

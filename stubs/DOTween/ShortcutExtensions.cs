@@ -1,6 +1,5 @@
 // Stand-in for DOTween's Transform shortcuts and tween settings (SetEase, SetId, SetLoops, OnComplete).
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
+using System;
 using Holoville.HOTween.Core;
 using UnityEngine;
 
@@ -8,46 +7,35 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue,
-            float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            Track track = new Track(() => target.position, v => target.position = (Vector3)v, endValue, false);
-            return new TweenerCore<Vector3, Vector3, VectorOptions>(target, track, duration);
+            return new Tweener(target, new Track(() => target.position, v => target.position = (Vector3)v, typeof(Vector3), endValue), duration);
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveY(this Transform target, float endValue,
-            float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            Track track = new Track(() => target.localPosition.y, v =>
+            return new Tweener(target, new Track(() => target.localPosition.y, v =>
             {
                 Vector3 position = target.localPosition;
                 position.y = (float)v;
                 target.localPosition = position;
-            }, endValue, false);
-            return new TweenerCore<Vector3, Vector3, VectorOptions>(target, track, duration);
+            }, typeof(float), endValue), duration);
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, Vector3 endValue,
-            float duration)
+        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            Track track = new Track(() => target.localScale, v => target.localScale = (Vector3)v, endValue, false);
-            return new TweenerCore<Vector3, Vector3, VectorOptions>(target, track, duration);
+            return new Tweener(target, new Track(() => target.localScale, v => target.localScale = (Vector3)v, typeof(Vector3), endValue), duration);
         }
 
-        /// <summary>Turns the local rotation to (or, in the Add modes, by) the Euler angles.</summary>
-        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DOLocalRotate(this Transform target,
-            Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
-            bool relative = mode == RotateMode.LocalAxisAdd || mode == RotateMode.WorldAxisAdd;
-            Track track = new Track(() => target.localRotation, v => target.localRotation = (Quaternion)v, endValue,
-                relative, true, mode == RotateMode.Fast);
-            return new TweenerCore<Quaternion, Vector3, QuaternionOptions>(target, track, duration);
+            return new Tweener(target, new Track(() => target.localRotation, v => target.localRotation = (Quaternion)v, typeof(Quaternion), endValue), duration);
         }
     }
 
     public static class TweenSettingsExtensions
     {
-        /// <summary>Kept for the callers; every ease plays as linear.</summary>
+        /// <summary>Every ease plays as linear.</summary>
         public static T SetEase<T>(this T tween, Ease ease) where T : Tween
         {
             return tween;
@@ -67,9 +55,9 @@ namespace DG.Tweening
             return tween;
         }
 
-        public static T OnComplete<T>(this T tween, TweenCallback action) where T : Tween
+        public static T OnComplete<T>(this T tween, Action action) where T : Tween
         {
-            tween.core.OnComplete = action == null ? null : () => action();
+            tween.core.OnComplete = action;
             return tween;
         }
     }

@@ -1,4 +1,5 @@
 // Stand-in for DOTween's Tween, Tweener and Sequence classes: tweens that play as soon as they are made.
+using System;
 using Holoville.HOTween.Core;
 
 namespace DG.Tweening
@@ -8,10 +9,11 @@ namespace DG.Tweening
         internal TweenCore core;
 
         /// <summary>Any object (an int, a string) that DOTween.Kill, Complete and IsTweening find it by.</summary>
-        public object id;
-
-        /// <summary>The object it moves (set by the shortcut methods), found by DOTween.Kill too.</summary>
-        public object target;
+        public object id
+        {
+            get { return core.Id; }
+            set { core.Id = value; }
+        }
 
         public Tween Play()
         {
@@ -24,65 +26,45 @@ namespace DG.Tweening
             core.Playing = false;
             return this;
         }
-
-        /// <summary>Stops it where it is; with complete = true it jumps to the end and runs OnComplete first.</summary>
-        public void Kill(bool complete = false)
-        {
-            if (complete)
-            {
-                core.Finish();
-            }
-            core.Killed = true;
-        }
-
-        public void Complete()
-        {
-            core.Finish();
-        }
     }
 
     public class Tweener : Tween
     {
+        internal Tweener(object target, Track track, float duration)
+        {
+            core = new TweenCore(this, target, duration);
+            core.Tracks.Add(track);
+        }
     }
 
     public sealed class Sequence : Tween
     {
-        private readonly SequenceCore sequence;
-
         internal Sequence()
         {
-            sequence = new SequenceCore();
-            sequence.Owner = this;
-            core = sequence;
-            TweenRunner.Add(sequence);
+            core = new TweenCore(this);
         }
 
         /// <summary>Places the tween at the end of the sequence.</summary>
         public Sequence Append(Tween tween)
         {
-            return Insert(sequence.Duration, tween);
+            return Insert(core.Duration, tween);
         }
 
         public Sequence Insert(float atPosition, Tween tween)
         {
-            sequence.Insert(atPosition, tween.core, null);
+            core.Insert(atPosition, tween.core, null);
             return this;
         }
 
         public Sequence AppendInterval(float interval)
         {
-            sequence.Duration += interval;
+            core.Duration += interval;
             return this;
         }
 
-        public Sequence AppendCallback(TweenCallback callback)
+        public Sequence InsertCallback(float atPosition, Action callback)
         {
-            return InsertCallback(sequence.Duration, callback);
-        }
-
-        public Sequence InsertCallback(float atPosition, TweenCallback callback)
-        {
-            sequence.Insert(atPosition, null, () => callback());
+            core.Insert(atPosition, null, callback);
             return this;
         }
     }

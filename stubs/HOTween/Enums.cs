@@ -1,12 +1,10 @@
 // Stand-in for HOTween's EaseType, LoopType and PathType enums: the members the game names.
 namespace Holoville.HOTween
 {
-    /// <summary>Kept for the callers; every ease plays as linear.</summary>
+    /// <summary>Every ease plays as linear.</summary>
     public enum EaseType
     {
         Linear,
-        EaseInSine,
-        EaseOutSine,
         EaseInOutSine,
         EaseInQuad,
         EaseOutQuad,
@@ -22,10 +20,9 @@ namespace Holoville.HOTween
         Yoyo
     }
 
-    /// <summary>Kept for the callers; every path is followed as straight segments.</summary>
+    /// <summary>Every path is followed as straight segments.</summary>
     public enum PathType
     {
-        Linear,
         Curved
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Holoville.HOTween.Plugins
 {
-    /// <summary>Turns a Quaternion property to the given Euler angles.</summary>
+    /// <summary>Turns a Quaternion property to (or by) the given Euler angles.</summary>
     public class PlugQuaternion
     {
         internal readonly Vector3 EndValue;

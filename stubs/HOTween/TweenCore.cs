@@ -1,119 +1,142 @@
 // Stand-in for the tween engines inside HOTween and DOTween: one small shared core that both plug-in stand-ins drive.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
+using Holoville.HOTween.Core.Easing;
 using UnityEngine;
 
 namespace Holoville.HOTween.Core
 {
-    /// <summary>
-    /// One tween or sequence: a loop of Duration seconds played Loops times (-1 = forever).
-    /// Advance moves it on by time; Finish jumps it to its end. Every ease is linear.
-    /// </summary>
-    internal abstract class TweenCore
+    /// <summary>A tween of values (Tracks) or a sequence of tweens and callbacks: a loop of Duration seconds played Loops times (-1 = forever).</summary>
+    internal sealed class TweenCore
     {
+        private static readonly List<TweenCore> running = new List<TweenCore>();
+
         internal float Duration;
         internal int Loops = 1;
         internal bool Yoyo;
-        internal int Loop;
-        internal float Time;
         internal bool Playing = true;
         internal bool Killed;
-        internal bool IsComplete;
+        internal bool Done;
         internal bool Nested;
-        internal object Target;
         internal object Owner;
+        internal object Target;
+        internal object Id;
         internal Action OnStart;
         internal Action OnComplete;
-
+        internal readonly List<Track> Tracks = new List<Track>();
+        private readonly List<(float At, TweenCore Tween, Action Callback)> items = new List<(float, TweenCore, Action)>();
+        private int loop;
+        private float time;
         private bool started;
-        protected bool Fresh = true;
+        private bool fresh = true;
 
-        internal bool IsAlive
+        static TweenCore()
         {
-            get { return !Killed && !IsComplete; }
-        }
-
-        internal float FullDuration
-        {
-            get { return Loops < 0 ? float.PositiveInfinity : Duration * Loops; }
-        }
-
-        internal bool TargetGone
-        {
-            get
+            Engine.Ticked += Tick;
+            Engine.Resetting += () =>
             {
-                UnityEngine.Object o = Target as UnityEngine.Object;
-                return !ReferenceEquals(o, null) && o == null;
+                running.ForEach(t => t.Killed = true);
+                running.Clear();
+            };
+        }
+
+        internal TweenCore(object owner, object target = null, float duration = 0f)
+        {
+            Owner = owner;
+            Target = target;
+            Duration = duration;
+            running.Add(this);
+        }
+
+        /// <summary>The live tweens of that plug-in with this target or id; nested ones (even finished, as a loop may replay them) when asked.</summary>
+        internal static List<TweenCore> Find(Type kind, object targetOrId, bool nested)
+        {
+            var all = new List<TweenCore>();
+            running.FindAll(t => !t.Nested).ForEach(t => t.Collect(all, nested));
+            return all.FindAll(t => !t.Killed && (nested || !t.Done) && kind.IsInstanceOfType(t.Owner)
+                && targetOrId != null && (targetOrId.Equals(t.Id) || targetOrId.Equals(t.Target)));
+        }
+
+        private void Collect(List<TweenCore> all, bool nested)
+        {
+            all.Add(this);
+            if (nested)
+            {
+                items.ForEach(i => i.Tween?.Collect(all, true));
             }
         }
 
-        internal void Advance(float dt)
+        internal void Insert(float at, TweenCore tween, Action callback)
         {
-            Run(dt, false);
+            if (tween != null)
+            {
+                tween.Nested = true;
+            }
+            Duration = Math.Max(Duration, at + (tween == null ? 0f : tween.Loops < 0 ? tween.Duration : tween.Duration * tween.Loops));
+            items.Insert(items.FindLastIndex(i => i.At <= at) + 1, (at, tween, callback));
         }
 
+        /// <summary>Jumps to the end and runs OnComplete.</summary>
         internal void Finish()
         {
             Run(0f, true);
         }
 
-        /// <summary>Moves a nested tween to the given time from its own start.</summary>
-        internal void GotoFromParent(float position)
+        /// <summary>Stops where it is, without OnComplete (with its nested tweens).</summary>
+        internal void Kill()
         {
-            if (position >= FullDuration)
-            {
-                Finish();
-                return;
-            }
-            float now = Loop * Duration + Time;
-            Run(Math.Max(0f, position - now), false);
+            Killed = true;
+            items.ForEach(i => i.Tween?.Kill());
         }
 
-        internal void Rewind()
+        private void GoTo(float position)
         {
-            Loop = 0;
-            Time = 0f;
-            IsComplete = false;
-            Fresh = true;
+            if (Loops >= 0 && position >= Duration * Loops)
+            {
+                Finish();
+            }
+            else
+            {
+                Run(Math.Max(0f, position - (loop * Duration + time)), false);
+            }
         }
 
         private void Run(float dt, bool toEnd)
         {
-            if (!IsAlive)
+            if (Killed || Done)
             {
+                return;
+            }
+            if (Target is UnityEngine.Object o && o == null)
+            {
+                Killed = true;
                 return;
             }
             if (!started)
             {
                 started = true;
                 OnStart?.Invoke();
-                if (Killed)
-                {
-                    return;
-                }
             }
-            int last = Loops < 0 ? (toEnd ? Loop : int.MaxValue) : Loops - 1;
-            for (int guard = 0; guard < 10000; guard++)
+            for (int guard = 0; guard < 10000 && !Killed; guard++)
             {
-                float to = toEnd ? Duration : Math.Min(Time + dt, Duration);
-                dt -= to - Time;
-                Render(Time, to, Fresh);
-                Fresh = false;
-                Time = to;
-                if (Killed || Time < Duration)
+                float to = toEnd ? Duration : Math.Min(time + dt, Duration);
+                dt -= to - time;
+                Render(time, to);
+                fresh = false;
+                time = to;
+                if (Killed || time < Duration)
                 {
                     return;
                 }
-                if (Loop >= last)
+                if (Loops >= 0 ? loop >= Loops - 1 : toEnd)
                 {
-                    IsComplete = true;
+                    Done = true;
                     OnComplete?.Invoke();
                     return;
                 }
-                Loop++;
-                Time = 0f;
-                Fresh = true;
+                loop++;
+                time = 0f;
+                fresh = true;
                 if (!toEnd && dt <= 0f)
                 {
                     return;
@@ -121,416 +144,157 @@ namespace Holoville.HOTween.Core
             }
         }
 
-        /// <summary>Shows the loop's time span from..to; fresh means the loop has not been shown yet.</summary>
-        protected abstract void Render(float from, float to, bool fresh);
-
-        /// <summary>Stops nested tweens on the given target or id (sequences only).</summary>
-        internal virtual void KillNested(Func<TweenCore, bool> match)
+        /// <summary>Shows the loop's span from..to: values at its end, callbacks inside it, nested tweens up to it.</summary>
+        private void Render(float from, float to)
         {
-        }
-    }
-
-    /// <summary>A tween of one or more values on a target.</summary>
-    internal sealed class ValueTween : TweenCore
-    {
-        internal readonly List<Track> Tracks = new List<Track>();
-
-        protected override void Render(float from, float to, bool fresh)
-        {
-            if (TargetGone)
-            {
-                Killed = true;
-                return;
-            }
-            float f = Duration > 0f ? to / Duration : 1f;
-            if (Yoyo && Loop % 2 == 1)
-            {
-                f = 1f - f;
-            }
+            float f = Linear.EaseNone(to, 0f, 1f, Duration);
             foreach (Track track in Tracks)
             {
-                track.Apply(f);
+                track.Apply(Yoyo && loop % 2 == 1 ? 1f - f : f);
             }
-        }
-    }
-
-    /// <summary>A timeline of nested tweens and callbacks.</summary>
-    internal sealed class SequenceCore : TweenCore
-    {
-        private sealed class Item
-        {
-            internal float At;
-            internal TweenCore Tween;
-            internal Action Callback;
-        }
-
-        private readonly List<Item> items = new List<Item>();
-
-        internal void Insert(float at, TweenCore tween, Action callback)
-        {
-            if (tween != null)
-            {
-                tween.Nested = true;
-                tween.Playing = true;
-                Duration = Math.Max(Duration, at + (tween.Loops < 0 ? tween.Duration : tween.FullDuration));
-            }
-            else
-            {
-                Duration = Math.Max(Duration, at);
-            }
-            int index = items.Count;
-            while (index > 0 && items[index - 1].At > at)
-            {
-                index--;
-            }
-            items.Insert(index, new Item { At = at, Tween = tween, Callback = callback });
-        }
-
-        protected override void Render(float from, float to, bool fresh)
-        {
-            if (fresh && Loop > 0)
-            {
-                foreach (Item item in items)
-                {
-                    item.Tween?.Rewind();
-                }
-            }
-            foreach (Item item in items.ToArray())
+            foreach (var item in items.ToArray())
             {
                 if (Killed)
                 {
                     return;
                 }
+                if (fresh && loop > 0 && item.Tween != null)
+                {
+                    item.Tween.loop = 0;
+                    item.Tween.time = 0f;
+                    item.Tween.Done = false;
+                    item.Tween.fresh = true;
+                }
                 if (item.At > to)
                 {
                     continue;
                 }
-                if (item.Callback != null)
+                if (item.Callback != null && (fresh || item.At > from))
                 {
-                    if (item.At > from || (fresh && item.At >= from))
-                    {
-                        item.Callback();
-                    }
+                    item.Callback();
                 }
-                else if (item.Tween.IsAlive)
-                {
-                    if (item.Tween.TargetGone)
-                    {
-                        item.Tween.Killed = true;
-                        continue;
-                    }
-                    item.Tween.GotoFromParent(to - item.At);
-                }
+                item.Tween?.GoTo(to - item.At);
             }
-        }
-
-        internal override void KillNested(Func<TweenCore, bool> match)
-        {
-            foreach (Item item in items)
-            {
-                if (item.Tween == null)
-                {
-                    continue;
-                }
-                if (match(item.Tween))
-                {
-                    item.Tween.Killed = true;
-                }
-                item.Tween.KillNested(match);
-            }
-        }
-    }
-
-    /// <summary>
-    /// One tweened value: read on the first frame it plays, then set to the eased point between
-    /// the start and the end (or along a path of points).
-    /// </summary>
-    internal sealed class Track
-    {
-        private readonly Func<object> get;
-        private readonly Action<object> set;
-        private readonly object value;
-        private readonly bool relative;
-        private readonly bool euler;
-        private readonly bool shortest;
-        private readonly Vector3[] path;
-        private object from;
-        private object to;
-        private Vector3[] points;
-        private bool captured;
-
-        /// <param name="euler">The value is a Quaternion, tweened through its Euler angles.</param>
-        /// <param name="shortest">Euler targets are turned the short way (less than 180 degrees).</param>
-        internal Track(Func<object> get, Action<object> set, object value, bool relative,
-            bool euler = false, bool shortest = false, Vector3[] path = null)
-        {
-            this.get = get;
-            this.set = set;
-            this.value = euler && value is Quaternion q ? q.eulerAngles : value;
-            this.relative = relative;
-            this.euler = euler;
-            this.shortest = shortest && !relative;
-            this.path = path;
-        }
-
-        /// <summary>A track on a public field or property by name, or null if there is none.</summary>
-        internal static Track ForMember(object target, string name, object value, bool relative)
-        {
-            const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance;
-            Type type = target.GetType();
-            PropertyInfo property = type.GetProperty(name, flags);
-            FieldInfo field = property == null ? type.GetField(name, flags) : null;
-            if ((property == null || !property.CanRead || !property.CanWrite) && field == null)
-            {
-                Debug.LogWarning("HOTween: " + type.Name + " has no property or field " + name);
-                return null;
-            }
-            Type memberType = property != null ? property.PropertyType : field.FieldType;
-            Func<object> get = property != null
-                ? () => property.GetValue(target)
-                : (Func<object>)(() => field.GetValue(target));
-            Action<object> set = property != null
-                ? v => property.SetValue(target, v)
-                : (Action<object>)(v => field.SetValue(target, v));
-
-            if (value is Holoville.HOTween.Plugins.PlugQuaternion plugQ)
-            {
-                return new Track(get, set, plugQ.EndValue, plugQ.IsRelative, true, true);
-            }
-            if (value is Holoville.HOTween.Plugins.PlugVector3Path plugPath)
-            {
-                return new Track(get, set, null, false, path: plugPath.Points);
-            }
-            if (memberType == typeof(Quaternion))
-            {
-                return new Track(get, set, value, relative, true, true);
-            }
-            if (memberType == typeof(float) || memberType == typeof(int))
-            {
-                value = Convert.ChangeType(value, memberType);
-            }
-            return new Track(get, set, value, relative);
-        }
-
-        internal void Apply(float f)
-        {
-            if (!captured)
-            {
-                Capture();
-            }
-            if (points != null)
-            {
-                set(PointOnPath(f));
-                return;
-            }
-            object v = TweenMath.Lerp(from, to, f);
-            set(euler ? Quaternion.Euler(((Vector3)v).x, ((Vector3)v).y, ((Vector3)v).z) : v);
-        }
-
-        private void Capture()
-        {
-            captured = true;
-            object current = get();
-            if (euler)
-            {
-                current = ((Quaternion)current).eulerAngles;
-            }
-            from = current;
-            if (path != null)
-            {
-                points = new Vector3[path.Length + 1];
-                points[0] = (Vector3)current;
-                Array.Copy(path, 0, points, 1, path.Length);
-                return;
-            }
-            to = relative ? TweenMath.Add(current, value) : value;
-            if (shortest)
-            {
-                Vector3 a = (Vector3)from;
-                Vector3 b = (Vector3)to;
-                to = new Vector3(a.x + TweenMath.DeltaAngle(a.x, b.x), a.y + TweenMath.DeltaAngle(a.y, b.y),
-                    a.z + TweenMath.DeltaAngle(a.z, b.z));
-            }
-        }
-
-        private Vector3 PointOnPath(float f)
-        {
-            float total = 0f;
-            for (int i = 1; i < points.Length; i++)
-            {
-                total += TweenMath.Distance(points[i - 1], points[i]);
-            }
-            float left = f * total;
-            for (int i = 1; i < points.Length; i++)
-            {
-                float length = TweenMath.Distance(points[i - 1], points[i]);
-                if (left <= length && length > 0f)
-                {
-                    return (Vector3)TweenMath.Lerp(points[i - 1], points[i], left / length);
-                }
-                left -= length;
-            }
-            return points[points.Length - 1];
-        }
-    }
-
-    /// <summary>Arithmetic on the value types the tweens move.</summary>
-    internal static class TweenMath
-    {
-        internal static object Lerp(object a, object b, float t)
-        {
-            switch (a)
-            {
-                case float x:
-                    return x + ((float)b - x) * t;
-                case int x:
-                    return (int)Math.Round(x + ((int)b - x) * t);
-                case Vector2 x:
-                    Vector2 y2 = (Vector2)b;
-                    return new Vector2(x.x + (y2.x - x.x) * t, x.y + (y2.y - x.y) * t);
-                case Vector3 x:
-                    Vector3 y3 = (Vector3)b;
-                    return new Vector3(x.x + (y3.x - x.x) * t, x.y + (y3.y - x.y) * t, x.z + (y3.z - x.z) * t);
-                case Color x:
-                    Color c = (Color)b;
-                    return new Color(x.r + (c.r - x.r) * t, x.g + (c.g - x.g) * t, x.b + (c.b - x.b) * t,
-                        x.a + (c.a - x.a) * t);
-                default:
-                    return t < 1f ? a : b;
-            }
-        }
-
-        internal static object Add(object a, object b)
-        {
-            switch (a)
-            {
-                case float x:
-                    return x + Convert.ToSingle(b);
-                case int x:
-                    return x + Convert.ToInt32(b);
-                case Vector2 x:
-                    Vector2 y2 = (Vector2)b;
-                    return new Vector2(x.x + y2.x, x.y + y2.y);
-                case Vector3 x:
-                    Vector3 y3 = (Vector3)b;
-                    return new Vector3(x.x + y3.x, x.y + y3.y, x.z + y3.z);
-                case Color x:
-                    Color c = (Color)b;
-                    return new Color(x.r + c.r, x.g + c.g, x.b + c.b, x.a + c.a);
-                default:
-                    return b;
-            }
-        }
-
-        /// <summary>The turn from a to b in degrees, between -180 and 180.</summary>
-        internal static float DeltaAngle(float a, float b)
-        {
-            float d = (b - a) % 360f;
-            if (d > 180f)
-            {
-                d -= 360f;
-            }
-            else if (d < -180f)
-            {
-                d += 360f;
-            }
-            return d;
-        }
-
-        internal static float Distance(Vector3 a, Vector3 b)
-        {
-            float dx = b.x - a.x;
-            float dy = b.y - a.y;
-            float dz = b.z - a.z;
-            return (float)Math.Sqrt(dx * dx + dy * dy + dz * dz);
-        }
-    }
-
-    /// <summary>
-    /// The running top-level tweens of both plug-ins. Engine.Ticked advances them; Engine.Resetting
-    /// drops them all.
-    /// </summary>
-    internal static class TweenRunner
-    {
-        private static readonly List<TweenCore> running = new List<TweenCore>();
-
-        internal static void Add(TweenCore tween)
-        {
-            Engine.Ticked -= Tick;
-            Engine.Ticked += Tick;
-            Engine.Resetting -= Clear;
-            Engine.Resetting += Clear;
-            running.Add(tween);
-        }
-
-        /// <summary>The live top-level tweens that match, in the order they were made.</summary>
-        internal static List<TweenCore> Find(Func<TweenCore, bool> match)
-        {
-            return running.FindAll(t => t.IsAlive && !t.Nested && match(t));
-        }
-
-        internal static int Complete(Func<TweenCore, bool> match)
-        {
-            List<TweenCore> found = Find(match);
-            foreach (TweenCore tween in found)
-            {
-                tween.Finish();
-            }
-            return found.Count;
-        }
-
-        /// <summary>Kills matching tweens, and matching tweens nested in running sequences.</summary>
-        internal static int Kill(Func<TweenCore, bool> match, bool complete)
-        {
-            List<TweenCore> found = Find(match);
-            foreach (TweenCore tween in found)
-            {
-                if (complete)
-                {
-                    tween.Finish();
-                }
-                tween.Killed = true;
-            }
-            foreach (TweenCore tween in running.ToArray())
-            {
-                tween.KillNested(match);
-            }
-            return found.Count;
         }
 
         private static void Tick(float seconds)
         {
             foreach (TweenCore tween in running.ToArray())
             {
-                if (!tween.IsAlive || tween.Nested || !tween.Playing)
-                {
-                    continue;
-                }
-                if (tween.TargetGone)
-                {
-                    tween.Killed = true;
-                    continue;
-                }
                 try
                 {
-                    tween.Advance(seconds);
+                    if (!tween.Nested && tween.Playing)
+                    {
+                        tween.Run(seconds, false);
+                    }
                 }
                 catch (Exception e)
                 {
-                    // As the engine does for scripts: the error is logged and the frame goes on.
                     Debug.LogError("Tween: " + e);
                 }
             }
-            running.RemoveAll(t => !t.IsAlive || t.Nested);
+            running.RemoveAll(t => t.Killed || t.Done || t.Nested);
+        }
+    }
+
+    /// <summary>One value, moved from where it is when it first plays to the end value (or by it, or along a path of points).</summary>
+    internal sealed class Track
+    {
+        private readonly Func<object> get;
+        private readonly Action<object> set;
+        private readonly Type type;
+        private readonly float[] end;
+        private readonly bool relative;
+        private readonly Vector3[] path;
+        private float[] from;
+
+        internal Track(Func<object> get, Action<object> set, Type type, object end, bool relative = false, Vector3[] path = null)
+        {
+            this.get = get;
+            this.set = set;
+            this.type = type;
+            this.end = path == null ? Parts(end) : null;
+            this.relative = relative;
+            this.path = path;
         }
 
-        private static void Clear()
+        /// <summary>A track on the target's public property or field of that name (a PlugQuaternion or PlugVector3Path value too), or null.</summary>
+        internal static Track ForMember(object target, string name, object value, bool relative)
         {
-            foreach (TweenCore tween in running)
+            var property = target.GetType().GetProperty(name);
+            var field = property == null ? target.GetType().GetField(name) : null;
+            if (property == null && field == null)
             {
-                tween.Killed = true;
+                Debug.LogWarning("HOTween: " + target.GetType().Name + " has no property or field " + name);
+                return null;
             }
-            running.Clear();
+            Func<object> get = () => property != null ? property.GetValue(target) : field.GetValue(target);
+            Action<object> set = v =>
+            {
+                if (property != null)
+                {
+                    property.SetValue(target, v);
+                }
+                else
+                {
+                    field.SetValue(target, v);
+                }
+            };
+            Type type = property != null ? property.PropertyType : field.FieldType;
+            if (value is Plugins.PlugQuaternion q)
+            {
+                return new Track(get, set, type, q.EndValue, q.IsRelative);
+            }
+            if (value is Plugins.PlugVector3Path p)
+            {
+                return new Track(get, set, type, null, false, p.Points);
+            }
+            return new Track(get, set, type, value, relative);
+        }
+
+        /// <summary>Sets the value at the fraction f (0..1) of the way; a path is walked one segment per equal share of time.</summary>
+        internal void Apply(float f)
+        {
+            from = from ?? Parts(get());
+            var now = new float[from.Length];
+            if (path != null)
+            {
+                float at = f * path.Length;
+                int i = Math.Min((int)at, path.Length - 1);
+                Vector3 a = i == 0 ? new Vector3(from[0], from[1], from[2]) : path[i - 1];
+                Vector3 p = a + (path[i] - a) * (at - i);
+                now = Parts(p);
+            }
+            else
+            {
+                for (int i = 0; i < now.Length; i++)
+                {
+                    now[i] = from[i] + (relative ? end[i] : end[i] - from[i]) * f;
+                }
+            }
+            set(type == typeof(Vector2) ? new Vector2(now[0], now[1])
+                : type == typeof(Vector3) ? new Vector3(now[0], now[1], now[2])
+                : type == typeof(Quaternion) ? Quaternion.Euler(now[0], now[1], now[2])
+                : type == typeof(Color) ? new Color(now[0], now[1], now[2], now[3])
+                : Convert.ChangeType(now[0], type));
+        }
+
+        /// <summary>The numbers of a value: a rotation as its Euler angles.</summary>
+        private static float[] Parts(object v)
+        {
+            switch (v)
+            {
+                case Vector2 a:
+                    return new[] { a.x, a.y };
+                case Vector3 a:
+                    return new[] { a.x, a.y, a.z };
+                case Quaternion q:
+                    return Parts(q.eulerAngles);
+                case Color c:
+                    return new[] { c.r, c.g, c.b, c.a };
+                default:
+                    return new[] { Convert.ToSingle(v) };
+            }
         }
     }
 }

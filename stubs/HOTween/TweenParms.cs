@@ -1,34 +1,21 @@
 // Stand-in for HOTween's TweenParms and SequenceParms: the settings a tween or sequence is made with.
+using System;
 using System.Collections.Generic;
-using Holoville.HOTween.Core;
 
 namespace Holoville.HOTween
 {
     public class TweenParms
     {
-        internal struct PropEntry
-        {
-            internal string Name;
-            internal object Value;
-            internal bool Relative;
-        }
-
-        internal readonly List<PropEntry> Props = new List<PropEntry>();
-        internal string IdValue;
-        internal int IntIdValue = -1;
+        internal readonly List<(string Name, object Value, bool Relative)> Props = new List<(string, object, bool)>();
+        internal object IdValue;
         internal int LoopCount = 1;
-        internal LoopType LoopKind = LoopType.Restart;
-        internal TweenDelegate.TweenCallback CompleteCallback;
+        internal bool Yoyo;
+        internal Action CompleteCallback;
 
-        /// <summary>A property or field to tween to the value (or a PlugQuaternion / PlugVector3Path).</summary>
-        public TweenParms Prop(string propName, object endValue)
+        /// <summary>A property or field to tween to (or by) the value, or a PlugQuaternion / PlugVector3Path.</summary>
+        public TweenParms Prop(string propName, object endValue, bool isRelative = false)
         {
-            return Prop(propName, endValue, false);
-        }
-
-        public TweenParms Prop(string propName, object endValue, bool isRelative)
-        {
-            Props.Add(new PropEntry { Name = propName, Value = endValue, Relative = isRelative });
+            Props.Add((propName, endValue, isRelative));
             return this;
         }
 
@@ -40,35 +27,25 @@ namespace Holoville.HOTween
 
         public TweenParms IntId(int intId)
         {
-            IntIdValue = intId;
+            IdValue = intId;
             return this;
         }
 
-        /// <summary>Kept for the callers; every ease plays as linear.</summary>
-        public TweenParms Ease(EaseType easeType)
-        {
-            return this;
-        }
-
-        public TweenParms Ease(EaseType easeType, float amplitude, float period)
+        /// <summary>Every ease plays as linear.</summary>
+        public TweenParms Ease(EaseType easeType, float amplitude = 0f, float period = 0f)
         {
             return this;
         }
 
         /// <summary>Plays the tween the given number of times; -1 = forever.</summary>
-        public TweenParms Loops(int loops)
-        {
-            return Loops(loops, LoopType.Restart);
-        }
-
         public TweenParms Loops(int loops, LoopType loopType)
         {
             LoopCount = loops;
-            LoopKind = loopType;
+            Yoyo = loopType == LoopType.Yoyo;
             return this;
         }
 
-        public TweenParms OnComplete(TweenDelegate.TweenCallback callback)
+        public TweenParms OnComplete(Action callback)
         {
             CompleteCallback = callback;
             return this;
@@ -77,45 +54,23 @@ namespace Holoville.HOTween
 
     public class SequenceParms
     {
-        internal string IdValue;
-        internal int IntIdValue = -1;
-        internal int LoopCount = 1;
-        internal LoopType LoopKind = LoopType.Restart;
-        internal TweenDelegate.TweenCallback StartCallback;
-        internal TweenDelegate.TweenCallback CompleteCallback;
-
-        public SequenceParms Id(string id)
-        {
-            IdValue = id;
-            return this;
-        }
+        internal object IdValue;
+        internal Action StartCallback;
+        internal Action CompleteCallback;
 
         public SequenceParms IntId(int intId)
         {
-            IntIdValue = intId;
+            IdValue = intId;
             return this;
         }
 
-        /// <summary>Plays the sequence the given number of times; -1 = forever. Yoyo plays as Restart.</summary>
-        public SequenceParms Loops(int loops)
-        {
-            return Loops(loops, LoopType.Restart);
-        }
-
-        public SequenceParms Loops(int loops, LoopType loopType)
-        {
-            LoopCount = loops;
-            LoopKind = loopType;
-            return this;
-        }
-
-        public SequenceParms OnStart(TweenDelegate.TweenCallback callback)
+        public SequenceParms OnStart(Action callback)
         {
             StartCallback = callback;
             return this;
         }
 
-        public SequenceParms OnComplete(TweenDelegate.TweenCallback callback)
+        public SequenceParms OnComplete(Action callback)
         {
             CompleteCallback = callback;
             return this;

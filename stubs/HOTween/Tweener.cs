@@ -7,30 +7,15 @@ namespace Holoville.HOTween
     {
         internal Tweener(object target, float duration, TweenParms parms)
         {
-            ValueTween tween = new ValueTween();
-            tween.Owner = this;
-            tween.Target = target;
-            tween.Duration = duration;
-            tween.Loops = parms.LoopCount;
-            tween.Yoyo = parms.LoopKind == LoopType.Yoyo;
-            if (parms.CompleteCallback != null)
+            core = new TweenCore(this, target, duration) { Id = parms.IdValue, Loops = parms.LoopCount, Yoyo = parms.Yoyo, OnComplete = parms.CompleteCallback };
+            foreach (var prop in parms.Props)
             {
-                tween.OnComplete = () => parms.CompleteCallback();
-            }
-            foreach (TweenParms.PropEntry prop in parms.Props)
-            {
-                Track track = Track.ForMember(target, prop.Name, prop.Value, prop.Relative);
+                var track = Track.ForMember(target, prop.Name, prop.Value, prop.Relative);
                 if (track != null)
                 {
-                    tween.Tracks.Add(track);
+                    core.Tracks.Add(track);
                 }
             }
-            core = tween;
-            id = parms.IdValue;
-            intId = parms.IntIdValue;
-            this.target = target;
         }
-
-        public object target { get; private set; }
     }
 }

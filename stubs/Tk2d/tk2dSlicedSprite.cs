@@ -3,12 +3,5 @@ using UnityEngine;
 
 public class tk2dSlicedSprite : tk2dBaseSprite
 {
-    [SerializeField] private Vector2 _dimensions = new Vector2(50f, 50f);
-
-    /// <summary>The size in pixels.</summary>
-    public Vector2 dimensions
-    {
-        get { return _dimensions; }
-        set { _dimensions = value; }
-    }
+    public Vector2 dimensions { get; set; } = new Vector2(50f, 50f);
 }

@@ -3,12 +3,5 @@ using UnityEngine;
 
 public class tk2dUIScrollableArea : MonoBehaviour
 {
-    [SerializeField] private float contentLength;
-
-    /// <summary>The length of the scrolled content.</summary>
-    public float ContentLength
-    {
-        get { return contentLength; }
-        set { contentLength = value; }
-    }
+    public float ContentLength { get; set; }
 }

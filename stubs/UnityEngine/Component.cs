@@ -25,7 +25,6 @@ namespace UnityEngine
             set { owner.name = value; }
         }
 
-        /// <summary>The old engine shortcut for GetComponent&lt;Renderer&gt;().</summary>
         public Renderer renderer
         {
             get { return owner.GetComponent<Renderer>(); }
@@ -34,11 +33,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -97,16 +91,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time)
         {
             Engine.AddInvoke(this, methodName, time);
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.CancelInvokes(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Engine.CancelInvokes(this, methodName);
         }
 
         /// <summary>Runs the routine at once up to its first yield; it stops when the object goes inactive or is destroyed.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): the frame loop (Engine.Step/Run/Reset), messages called by name, Invoke, coroutines and delayed Destroy; plain, only what the game's scripts call.
+// Stand-in for the Unity engine (UnityEngine): the frame loop (Engine.Step/Run/Reset), messages called by name, Invoke, coroutines and Destroy; plain, only what the game's scripts call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,11 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float Seconds;
 
@@ -21,30 +17,28 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    /// <summary>A running routine; a yielded IEnumerator runs nested in it, a yielded Coroutine is waited for.</summary>
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour Owner;
-        internal readonly IEnumerator Routine;
         internal readonly string Name;
+        internal readonly Stack<IEnumerator> Routines = new Stack<IEnumerator>();
         internal object Waiting;
         internal double ResumeAt;
         internal int LastFrame;
         internal bool Done;
-        internal Coroutine Waiter;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string name)
         {
             Owner = owner;
-            Routine = routine;
             Name = name;
+            Routines.Push(routine);
         }
     }
 
     /// <summary>
-    /// The frame loop that the host and the tests drive in place of the engine. Each Step: pending
-    /// Starts, Updates of active and enabled scripts, due Invokes, coroutines, due Destroys, then
-    /// Ticked (the tween stand-ins). Exceptions thrown by scripts the engine calls are logged as
-    /// errors (Debug.Logs) and the frame goes on, as on the engine.
+    /// The frame loop the host and tests drive. Each Step: pending Starts, Updates, due Invokes, coroutines,
+    /// Destroys, then Ticked (the tweens). Exceptions in scripts are logged as errors and the frame goes on.
     /// </summary>
     public static class Engine
     {
@@ -52,7 +46,7 @@ namespace UnityEngine
         private const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         internal static readonly List<GameObject> Live = new List<GameObject>();
-        private static readonly List<(Object Target, double Due)> destroys = new List<(Object, double)>();
+        private static readonly List<GameObject> destroys = new List<GameObject>();
         private static readonly List<(MonoBehaviour Owner, string Method, double Due)> invokes = new List<(MonoBehaviour, string, double)>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
@@ -93,14 +87,18 @@ namespace UnityEngine
                 }
             }
             RunInvokes();
-            RunCoroutines();
-            FlushDestroys();
-            if (Ticked != null)
+            foreach (var c in coroutines.ToArray())
             {
-                foreach (Action<float> handler in Ticked.GetInvocationList())
+                bool waiting = c.Waiting is Coroutine other && !other.Done || c.Waiting is WaitForSeconds && Now + Epsilon < c.ResumeAt;
+                if (!c.Done && c.LastFrame != frame && !waiting)
                 {
-                    Guard("Ticked", () => handler(seconds));
+                    Advance(c);
                 }
+            }
+            FlushDestroys();
+            foreach (Action<float> handler in Ticked?.GetInvocationList() ?? new Delegate[0])
+            {
+                Guard("Ticked", () => handler(seconds));
             }
             Input.EndFrame();
         }
@@ -123,14 +121,7 @@ namespace UnityEngine
         /// <summary>For tests: destroys every object and clears time, PlayerPrefs, input, Resources, Application and Debug records.</summary>
         public static void Reset()
         {
-            foreach (var go in Live.ToArray())
-            {
-                if (go.transform.parent is null)
-                {
-                    DestroyNow(go);
-                }
-            }
-            foreach (var go in Live.ToArray())
+            foreach (var go in Live.Where(g => g.transform.parent is null).Concat(Live).ToArray())
             {
                 DestroyNow(go);
             }
@@ -138,12 +129,9 @@ namespace UnityEngine
             destroys.Clear();
             invokes.Clear();
             coroutines.Clear();
-            if (Resetting != null)
+            foreach (Action handler in Resetting?.GetInvocationList() ?? new Delegate[0])
             {
-                foreach (Action handler in Resetting.GetInvocationList())
-                {
-                    Guard("Resetting", handler);
-                }
+                Guard("Resetting", handler);
             }
             Now = 0;
             DeltaTime = 0f;
@@ -154,8 +142,6 @@ namespace UnityEngine
             Application.Clear();
             Debug.Logs.Clear();
         }
-
-        // Messages
 
         /// <summary>Awake once, then OnEnable when enabled.</summary>
         internal static void Wake(MonoBehaviour behaviour)
@@ -196,51 +182,29 @@ namespace UnityEngine
         /// <summary>Calls the script's method of that name (any access, declared on it or a base) with no parameter or the value.</summary>
         internal static object CallNamed(MonoBehaviour behaviour, string methodName, object value, out bool found)
         {
-            var method = FindMethod(behaviour.GetType(), methodName, value);
-            found = method != null;
-            if (method is null)
-            {
-                return null;
-            }
-            var parameters = method.GetParameters();
-            object[] args = null;
-            if (parameters.Length == 1)
-            {
-                var type = parameters[0].ParameterType;
-                args = new[] { value ?? (type.IsValueType ? Activator.CreateInstance(type) : null) };
-            }
-            object result = null;
-            Guard(behaviour.GetType().Name + "." + methodName, () => result = method.Invoke(behaviour, args));
-            return result;
-        }
-
-        private static MethodInfo FindMethod(Type type, string methodName, object value)
-        {
+            var type = behaviour.GetType();
             if (!methods.TryGetValue((type, methodName), out var candidates))
             {
                 var list = new List<MethodInfo>();
-                for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                for (var t = type; t != typeof(MonoBehaviour); t = t.BaseType)
                 {
                     list.AddRange(t.GetMethods(Declared).Where(m => m.Name == methodName && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1));
                 }
-                candidates = list.ToArray();
-                methods[(type, methodName)] = candidates;
+                candidates = methods[(type, methodName)] = list.ToArray();
             }
-            MethodInfo none = null;
-            MethodInfo one = null;
-            foreach (var m in candidates)
+            var none = candidates.FirstOrDefault(m => m.GetParameters().Length == 0);
+            var one = candidates.FirstOrDefault(m => m.GetParameters().Length == 1 && (value is null || m.GetParameters()[0].ParameterType.IsInstanceOfType(value)));
+            var method = value is null ? none ?? one : one ?? none;
+            found = method != null;
+            object result = null;
+            if (found)
             {
-                var parameters = m.GetParameters();
-                if (parameters.Length == 0)
-                {
-                    none = none ?? m;
-                }
-                else if (value is null || parameters[0].ParameterType.IsInstanceOfType(value))
-                {
-                    one = one ?? m;
-                }
+                var parameters = method.GetParameters();
+                var args = parameters.Length == 0 ? null
+                    : new[] { value ?? (parameters[0].ParameterType.IsValueType ? Activator.CreateInstance(parameters[0].ParameterType) : null) };
+                Guard(type.Name + "." + methodName, () => result = method.Invoke(behaviour, args));
             }
-            return value is null ? none ?? one : one ?? none;
+            return result;
         }
 
         private static void Guard(string where, Action action)
@@ -251,31 +215,18 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                var inner = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
-                Debug.LogError("Exception in " + where + ": " + inner);
+                Debug.LogError("Exception in " + where + ": " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e));
             }
         }
 
         private static List<MonoBehaviour> Behaviours()
         {
-            var all = new List<MonoBehaviour>();
-            foreach (var go in Live.ToArray())
-            {
-                all.AddRange(go.Components.OfType<MonoBehaviour>());
-            }
-            return all;
+            return Live.ToArray().SelectMany(go => go.Components.OfType<MonoBehaviour>()).ToList();
         }
-
-        // Invoke
 
         internal static void AddInvoke(MonoBehaviour owner, string methodName, float delay)
         {
             invokes.Add((owner, methodName, Now + delay));
-        }
-
-        internal static void CancelInvokes(MonoBehaviour owner, string methodName)
-        {
-            invokes.RemoveAll(i => ReferenceEquals(i.Owner, owner) && (methodName is null || i.Method == methodName));
         }
 
         private static void RunInvokes()
@@ -288,8 +239,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        // Coroutines
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
@@ -306,22 +255,10 @@ namespace UnityEngine
 
         internal static void StopCoroutines(MonoBehaviour owner, string methodName)
         {
-            foreach (var c in coroutines.ToArray())
+            foreach (var c in coroutines.Where(c => ReferenceEquals(c.Owner, owner) && (methodName is null || c.Name == methodName)).ToArray())
             {
-                if (ReferenceEquals(c.Owner, owner) && (methodName is null || c.Name == methodName))
-                {
-                    Stop(c);
-                }
-            }
-        }
-
-        private static void Stop(Coroutine coroutine)
-        {
-            coroutine.Done = true;
-            coroutines.Remove(coroutine);
-            foreach (var child in coroutines.Where(c => c.Waiter == coroutine).ToArray())
-            {
-                Stop(child);
+                c.Done = true;
+                coroutines.Remove(c);
             }
         }
 
@@ -331,125 +268,73 @@ namespace UnityEngine
             coroutine.LastFrame = frame;
             coroutine.Waiting = null;
             bool more = false;
-            Guard(coroutine.Owner.GetType().Name + " coroutine", () => more = coroutine.Routine.MoveNext());
+            Guard(coroutine.Owner.GetType().Name + " coroutine", () => more = coroutine.Routines.Peek().MoveNext());
             if (coroutine.Done)
             {
                 return;
             }
             if (!more)
             {
+                coroutine.Routines.Pop();
+                if (coroutine.Routines.Count > 0)
+                {
+                    Advance(coroutine);
+                    return;
+                }
                 coroutine.Done = true;
                 coroutines.Remove(coroutine);
-                var waiter = coroutine.Waiter;
-                if (waiter != null && !waiter.Done && waiter.Waiting == coroutine)
-                {
-                    Advance(waiter);
-                }
                 return;
             }
-            var current = coroutine.Routine.Current;
-            coroutine.Waiting = current;
+            var current = coroutine.Waiting = coroutine.Routines.Peek().Current;
             if (current is WaitForSeconds wait)
             {
                 coroutine.ResumeAt = Now + wait.Seconds;
             }
             else if (current is IEnumerator nested)
             {
-                var child = new Coroutine(coroutine.Owner, nested, null) { Waiter = coroutine };
-                coroutine.Waiting = child;
-                coroutines.Add(child);
-                Advance(child);
-            }
-            else if (current is Coroutine other)
-            {
-                if (other.Done)
-                {
-                    coroutine.Waiting = null;
-                }
-                else
-                {
-                    other.Waiter = coroutine;
-                }
+                coroutine.Routines.Push(nested);
+                Advance(coroutine);
             }
         }
 
-        private static void RunCoroutines()
+        internal static void ScheduleDestroy(GameObject target)
         {
-            foreach (var c in coroutines.ToArray())
-            {
-                bool waiting = c.Waiting is Coroutine || (c.Waiting is WaitForSeconds && Now + Epsilon < c.ResumeAt);
-                if (!c.Done && c.LastFrame != frame && !waiting)
-                {
-                    Advance(c);
-                }
-            }
-        }
-
-        // Destroy
-
-        internal static void ScheduleDestroy(Object target, float delay)
-        {
-            destroys.Add((target, Now + delay));
+            destroys.Add(target);
         }
 
         private static void FlushDestroys()
         {
-            var due = destroys.Where(d => d.Due <= Now + Epsilon).ToList();
-            destroys.RemoveAll(d => d.Due <= Now + Epsilon);
-            foreach (var d in due)
+            var due = destroys.ToArray();
+            destroys.Clear();
+            foreach (var go in due)
             {
-                DestroyNow(d.Target);
+                DestroyNow(go);
             }
         }
 
-        private static void DestroyNow(Object target)
+        private static void DestroyNow(GameObject go)
         {
-            if (target.destroyed)
+            if (go.destroyed)
             {
                 return;
             }
-            if (target is GameObject go)
+            var tree = go.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).ToList();
+            var scripts = tree.SelectMany(g => g.Components.OfType<MonoBehaviour>()).ToList();
+            scripts.ForEach(Retire);
+            foreach (var behaviour in scripts)
             {
-                var tree = go.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).ToList();
-                var scripts = tree.SelectMany(g => g.Components.OfType<MonoBehaviour>()).ToList();
-                scripts.ForEach(Retire);
-                scripts.ForEach(Ending);
-                go.transform.AttachTo(null);
-                foreach (var g in tree)
+                invokes.RemoveAll(i => ReferenceEquals(i.Owner, behaviour));
+                if (behaviour.awoken)
                 {
-                    g.Components.ForEach(c => c.destroyed = true);
-                    g.destroyed = true;
-                    Live.Remove(g);
+                    Send(behaviour, "OnDestroy", null);
                 }
             }
-            else if (target is Transform)
+            go.transform.AttachTo(null);
+            foreach (var g in tree)
             {
-                Debug.LogError("Can't destroy Transform component of '" + target.name + "'.");
-            }
-            else if (target is Component component)
-            {
-                if (component is MonoBehaviour behaviour)
-                {
-                    Retire(behaviour);
-                    Ending(behaviour);
-                }
-                component.destroyed = true;
-                component.gameObject.RemoveComponent(component);
-            }
-            else
-            {
-                target.destroyed = true;
-            }
-        }
-
-        /// <summary>OnDestroy (for scripts that were awake); its Invokes are dropped.</summary>
-        private static void Ending(MonoBehaviour behaviour)
-        {
-            CancelInvokes(behaviour, null);
-            StopCoroutines(behaviour, null);
-            if (behaviour.awoken)
-            {
-                Send(behaviour, "OnDestroy", null);
+                g.Components.ForEach(c => c.destroyed = true);
+                g.destroyed = true;
+                Live.Remove(g);
             }
         }
     }

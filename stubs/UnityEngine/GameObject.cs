@@ -12,7 +12,6 @@ namespace UnityEngine
 
     public sealed class GameObject : Object
     {
-        private readonly List<Component> components = new List<Component>();
         private readonly Transform ownTransform;
         private bool active = true;
         private bool isAsset;
@@ -37,53 +36,31 @@ namespace UnityEngine
             }
         }
 
-        public Transform transform
-        {
-            get { return ownTransform; }
-        }
+        public Transform transform => ownTransform;
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
+        public GameObject gameObject => this;
 
-        public bool activeSelf
-        {
-            get { return active; }
-        }
+        public bool activeSelf => active;
 
         /// <summary>Active itself and all its parents; objects held by Resources (prefabs) never are.</summary>
         public bool activeInHierarchy
         {
             get
             {
-                var root = this;
-                while (!(root.ownTransform.parent is null))
+                var root = ownTransform;
+                while (!(root.parent is null))
                 {
-                    root = root.ownTransform.parent.gameObject;
+                    root = root.parent;
                 }
-                return ActiveInTree && !root.isAsset;
+                return ActiveInTree && !root.gameObject.isAsset;
             }
         }
 
-        private bool ActiveInTree
-        {
-            get
-            {
-                var parent = ownTransform.parent;
-                return active && !destroyed && (parent is null || parent.gameObject.ActiveInTree);
-            }
-        }
+        private bool ActiveInTree => active && !destroyed && (ownTransform.parent is null || ownTransform.parent.gameObject.ActiveInTree);
 
-        public Renderer renderer
-        {
-            get { return GetComponent<Renderer>(); }
-        }
+        public Renderer renderer => GetComponent<Renderer>();
 
-        internal List<Component> Components
-        {
-            get { return components; }
-        }
+        internal List<Component> Components { get; } = new List<Component>();
 
         public void SetActive(bool value)
         {
@@ -120,29 +97,15 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            foreach (var c in components)
-            {
-                if (c is T found && !c.destroyed)
-                {
-                    return found;
-                }
-            }
-            return default(T);
+            return (T)(object)GetComponent(typeof(T));
         }
 
         public Component GetComponent(Type type)
         {
-            foreach (var c in components)
-            {
-                if (type.IsInstanceOfType(c) && !c.destroyed)
-                {
-                    return c;
-                }
-            }
-            return null;
+            return Components.Find(c => type.IsInstanceOfType(c) && !c.destroyed);
         }
 
-        /// <summary>Depth first from this object; inactive objects are skipped unless asked for (a prefab's tree counts as active).</summary>
+        /// <summary>Depth first from this object; inactive objects are skipped unless asked for.</summary>
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             var all = GetComponentsInChildren<T>(includeInactive);
@@ -162,14 +125,7 @@ namespace UnityEngine
         /// <summary>The first active object of that name.</summary>
         public static GameObject Find(string name)
         {
-            foreach (var go in Engine.Live)
-            {
-                if (go.name == name && go.activeInHierarchy)
-                {
-                    return go;
-                }
-            }
-            return null;
+            return Engine.Live.Find(go => go.name == name && go.activeInHierarchy);
         }
 
         /// <summary>Calls the method of that name (no parameter, or one taking the value) on every script of this object.</summary>
@@ -178,7 +134,7 @@ namespace UnityEngine
             bool received = false;
             if (activeInHierarchy)
             {
-                foreach (var c in components.ToArray())
+                foreach (var c in Components.ToArray())
                 {
                     if (c is MonoBehaviour behaviour && !c.destroyed && Engine.Send(behaviour, methodName, value))
                     {
@@ -195,13 +151,8 @@ namespace UnityEngine
         internal Component AttachSilently(Component component)
         {
             component.Attach(this);
-            components.Add(component);
+            Components.Add(component);
             return component;
-        }
-
-        internal void RemoveComponent(Component component)
-        {
-            components.Remove(component);
         }
 
         internal void SetActiveSilently(bool value)
@@ -249,7 +200,7 @@ namespace UnityEngine
 
         private void Propagate(bool now)
         {
-            foreach (var c in components.ToArray())
+            foreach (var c in Components.ToArray())
             {
                 if (c is MonoBehaviour behaviour && !c.destroyed)
                 {
@@ -263,7 +214,7 @@ namespace UnityEngine
                     }
                     if (activeInHierarchy != now)
                     {
-                        return; // a message changed it again; that change has sent its own messages
+                        return; // a message changed it again and sent its own messages
                     }
                 }
             }
@@ -278,7 +229,7 @@ namespace UnityEngine
 
         private static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
         {
-            foreach (var c in go.components)
+            foreach (var c in go.Components)
             {
                 if (c is T t && !c.destroyed)
                 {

@@ -64,26 +64,12 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Copies a GameObject tree with all its components (or, for a component, the tree it sits on,
-        /// returning the copy of that component). Fields of the copies that point at objects inside
-        /// the copied tree point at the copies. Without a parent the copy is a root at the original's
-        /// world position; with one, it keeps the original's local values under that parent.
+        /// Copies the GameObject tree (for a component, the tree it sits on, returning the copied component); fields pointing
+        /// inside the tree point at the copies. Without a parent the copy is a root at the original's world position.
         /// </summary>
         public static Object Instantiate(Object original, Transform parent = null)
         {
-            if (original is null)
-            {
-                throw new ArgumentException("The Object you want to instantiate is null.");
-            }
-            var source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source is null)
-            {
-                var copy = (Object)original.MemberwiseClone();
-                copy.id = ++lastId;
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
-
+            var source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var root = CopyTree(source, map);
             root.name = source.name + "(Clone)";
@@ -103,17 +89,12 @@ namespace UnityEngine
             return (Object)map[original];
         }
 
-        public static T Instantiate<T>(T original, Transform parent = null) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
-        }
-
-        /// <summary>Destroys the object (a GameObject with its children) at the end of the frame, or after the delay.</summary>
-        public static void Destroy(Object obj, float t = 0f)
+        /// <summary>Destroys the object with its children at the end of the frame.</summary>
+        public static void Destroy(GameObject obj)
         {
             if (obj)
             {
-                Engine.ScheduleDestroy(obj, t);
+                Engine.ScheduleDestroy(obj);
             }
         }
 
@@ -151,7 +132,6 @@ namespace UnityEngine
                 }
                 foreach (var field in t.GetFields(Fields))
                 {
-                    // Events and delegates are not part of a copy, as they are not on the engine.
                     if (!typeof(Delegate).IsAssignableFrom(field.FieldType))
                     {
                         field.SetValue(target, Remap(field.GetValue(source), map));
@@ -169,12 +149,9 @@ namespace UnityEngine
             if (value is Array array && array.Rank == 1)
             {
                 var copy = (Array)array.Clone();
-                if (!array.GetType().GetElementType().IsValueType)
+                for (int i = 0; i < copy.Length; i++)
                 {
-                    for (int i = 0; i < copy.Length; i++)
-                    {
-                        copy.SetValue(Remap(copy.GetValue(i), map), i);
-                    }
+                    copy.SetValue(Remap(copy.GetValue(i), map), i);
                 }
                 return copy;
             }

@@ -6,12 +6,6 @@ namespace UnityEngine
 {
     public static class Time
     {
-        /// <summary>Seconds since the start (or the last Engine.Reset), advanced by Engine.Step.</summary>
-        public static float time
-        {
-            get { return (float)Engine.Now; }
-        }
-
         public static float deltaTime
         {
             get { return Engine.DeltaTime; }
@@ -77,7 +71,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
     }
 

@@ -22,16 +22,6 @@ namespace UnityEngine
             values[key] = value;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            values[key] = value;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
@@ -50,11 +40,6 @@ namespace UnityEngine
         public static void DeleteKey(string key)
         {
             values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            values.Clear();
         }
 
         public static void Save()
@@ -77,8 +62,7 @@ namespace UnityEngine
             var saved = JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath), settings);
             foreach (var pair in saved)
             {
-                // Whole numbers were ints and numbers with a point were floats (JSON writes 1f as 1.0).
-                values[pair.Key] = pair.Value is long l ? (int)l : pair.Value is double d ? (float)d : (object)(pair.Value as string);
+                values[pair.Key] = pair.Value is long l ? (int)l : pair.Value;
             }
         }
 

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public class Material : Object
     {
-        public Color color { get; set; } = Color.white;
     }
 
     public class Sprite : Object
@@ -12,27 +11,12 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        private Material material1;
-        private Vector3 boundsSize = Vector3.one;
-
-        public bool enabled { get; set; } = true;
-
         public string sortingLayerName { get; set; } = "Default";
 
-        public int sortingOrder { get; set; }
+        public Material material { get; set; }
 
-        public Material material
-        {
-            get { return material1 ?? (material1 = new Material()); }
-            set { material1 = value; }
-        }
-
-        /// <summary>Centred on the object's world position; the size is one unit unless the host sets it.</summary>
-        public Bounds bounds
-        {
-            get { return new Bounds(transform.position, boundsSize); }
-            set { boundsSize = value.size; }
-        }
+        /// <summary>One unit in size.</summary>
+        public Bounds bounds => new Bounds { size = Vector3.one };
     }
 
     public class SpriteRenderer : Renderer
@@ -42,68 +26,44 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
     }
 
-    public class ParticleSystemRenderer : Renderer
-    {
-    }
-
     public class BoxCollider : Component
     {
         public bool enabled { get; set; } = true;
 
-        public Vector3 size { get; set; } = Vector3.one;
-
         public Vector3 center { get; set; }
     }
 
-    /// <summary>
-    /// Screen points are plain linear maps of world points: 100 pixels a unit, the camera's position at
-    /// the centre of a 720 x 1280 screen, and z the distance in front of the camera.
-    /// </summary>
+    /// <summary>Screen points are plain linear maps of world points: 100 pixels a unit, the camera at the centre of a 720 x 1280 screen.</summary>
     public class Camera : Behaviour
     {
-        private const float PixelsPerUnit = 100f;
-        private static readonly Vector3 ScreenCentre = new Vector3(360f, 640f, 0f);
-
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             var offset = position - transform.position;
-            return new Vector3(offset.x * PixelsPerUnit + ScreenCentre.x, offset.y * PixelsPerUnit + ScreenCentre.y, offset.z);
+            return new Vector3(offset.x * 100f + 360f, offset.y * 100f + 640f, offset.z);
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
-            var offset = new Vector3((position.x - ScreenCentre.x) / PixelsPerUnit, (position.y - ScreenCentre.y) / PixelsPerUnit, position.z);
-            return transform.position + offset;
+            return transform.position + new Vector3((position.x - 360f) / 100f, (position.y - 640f) / 100f, position.z);
         }
     }
 
-    /// <summary>Plays for duration + startLifetime seconds (1 s and 0.5 s unless set); nothing is drawn.</summary>
-    [RequireComponent(typeof(ParticleSystemRenderer))]
+    /// <summary>Plays for duration + startLifetime seconds; nothing is drawn.</summary>
+    [RequireComponent(typeof(Renderer))]
     public class ParticleSystem : Component
     {
-        private bool playing;
-        private float playedAt;
-
         public float duration { get; set; } = 1f;
 
         public float startLifetime { get; set; } = 0.5f;
 
         public Color startColor { get; set; } = Color.white;
 
-        public bool isPlaying
-        {
-            get { return playing && Time.time - playedAt < duration + startLifetime; }
-        }
-
         public void Play()
         {
-            playing = true;
-            playedAt = Time.time;
         }
 
         public void Stop()
         {
-            playing = false;
         }
     }
 }

@@ -6,14 +6,10 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        private static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
+        private static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
         private static readonly Dictionary<(string, Type), Object> placeholders = new Dictionary<(string, Type), Object>();
 
-        /// <summary>
-        /// Holds the prefab for Load. It leaves the world (no messages, not found by GameObject.Find)
-        /// and is made active, so that the copies callers Instantiate come out active, as from a
-        /// prefab on the engine. Build it inactive, so its scripts are not woken while it is built.
-        /// </summary>
+        /// <summary>Holds the prefab for Load, out of the world and active so copies come out active; build it inactive so its scripts don't wake.</summary>
         public static void Register(string path, GameObject prefab)
         {
             prefab.MakeAsset();
@@ -35,18 +31,22 @@ namespace UnityEngine
         {
             if (prefabs.TryGetValue(path, out var prefab))
             {
-                if (systemTypeInstance.IsInstanceOfType(prefab))
-                {
-                    return prefab;
-                }
-                if (typeof(Component).IsAssignableFrom(systemTypeInstance))
-                {
-                    return ((GameObject)prefab).GetComponent(systemTypeInstance);
-                }
+                return systemTypeInstance.IsInstanceOfType(prefab) ? prefab : prefab.GetComponent(systemTypeInstance);
             }
             if (!placeholders.TryGetValue((path, systemTypeInstance), out var placeholder))
             {
-                placeholder = MakePlaceholder(path, systemTypeInstance);
+                string name = path.Substring(path.LastIndexOf('/') + 1);
+                if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject))
+                {
+                    var go = new GameObject(name);
+                    go.MakeAsset();
+                    placeholder = go;
+                }
+                else
+                {
+                    placeholder = (Object)Activator.CreateInstance(systemTypeInstance, true);
+                    placeholder.name = name;
+                }
                 placeholders[(path, systemTypeInstance)] = placeholder;
             }
             return placeholder;
@@ -56,31 +56,6 @@ namespace UnityEngine
         {
             prefabs.Clear();
             placeholders.Clear();
-        }
-
-        private static Object MakePlaceholder(string path, Type type)
-        {
-            string name = path.Substring(path.LastIndexOf('/') + 1);
-            if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
-            {
-                if (type.IsAbstract)
-                {
-                    return null;
-                }
-                var go = new GameObject(name);
-                go.MakeAsset();
-                return typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) ?? go.AddComponent(type) : go;
-            }
-            try
-            {
-                var blank = (Object)Activator.CreateInstance(type, true);
-                blank.name = name;
-                return blank;
-            }
-            catch (MissingMethodException)
-            {
-                return null;
-            }
         }
     }
 }

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>
-    /// A world position is the sum of the local positions up the parents, and a world rotation the
-    /// sum of the Euler angles; scale does not carry into the world values.
-    /// </summary>
+    /// <summary>World position and rotation are the sums of the local ones up the parents; scale does not carry into them.</summary>
     public sealed class Transform : Component, IEnumerable
     {
         private readonly List<Transform> children = new List<Transform>();
@@ -29,52 +26,37 @@ namespace UnityEngine
             set { localPosition = parentTransform is null ? value : value - parentTransform.position; }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
-        }
-
         public Quaternion rotation
         {
-            get { return parentTransform is null ? localRotation : Quaternion.Euler(parentTransform.eulerAngles + localEulerAngles); }
-            set { localRotation = parentTransform is null ? value : Quaternion.Euler(value.eulerAngles - parentTransform.eulerAngles); }
+            get { return parentTransform is null ? localRotation : Euler(parentTransform.rotation.eulerAngles + localRotation.eulerAngles); }
+            set { localRotation = parentTransform is null ? value : Euler(value.eulerAngles - parentTransform.rotation.eulerAngles); }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
-        /// <summary>Setting the parent keeps the world position and rotation, as SetParent(p) does.</summary>
+        /// <summary>Setting the parent keeps the world position and rotation.</summary>
         public Transform parent
         {
-            get { return parentTransform; }
-            set { SetParent(value, true); }
+            get
+            {
+                return parentTransform;
+            }
+            set
+            {
+                if (!ReferenceEquals(value, parentTransform))
+                {
+                    bool wasActive = gameObject.activeInHierarchy;
+                    var worldPosition = position;
+                    var worldRotation = rotation;
+                    AttachTo(value);
+                    position = worldPosition;
+                    rotation = worldRotation;
+                    gameObject.ActivityChanged(wasActive);
+                }
+            }
         }
 
         public int childCount
         {
             get { return children.Count; }
-        }
-
-        public void SetParent(Transform newParent, bool worldPositionStays = true)
-        {
-            if (ReferenceEquals(newParent, parentTransform))
-            {
-                return;
-            }
-            bool wasActive = gameObject.activeInHierarchy;
-            var worldPosition = position;
-            var worldAngles = eulerAngles;
-            AttachTo(newParent);
-            if (worldPositionStays)
-            {
-                position = worldPosition;
-                eulerAngles = worldAngles;
-            }
-            gameObject.ActivityChanged(wasActive);
         }
 
         public Transform GetChild(int index)
@@ -88,18 +70,14 @@ namespace UnityEngine
             var current = this;
             foreach (var part in name.Split('/'))
             {
-                current = current.children.Find(c => c.name == part);
-                if (current is null)
-                {
-                    return null;
-                }
+                current = current?.children.Find(c => c.name == part);
             }
             return current;
         }
 
         public void Rotate(Vector3 eulers)
         {
-            localEulerAngles = localEulerAngles + eulers;
+            localRotation = Euler(localRotation.eulerAngles + eulers);
         }
 
         public void Rotate(float xAngle, float yAngle, float zAngle)
@@ -119,6 +97,11 @@ namespace UnityEngine
             parentTransform?.children.Remove(this);
             parentTransform = newParent;
             newParent?.children.Add(this);
+        }
+
+        private static Quaternion Euler(Vector3 v)
+        {
+            return Quaternion.Euler(v.x, v.y, v.z);
         }
     }
 }
