@@ -8,7 +8,7 @@ namespace DG.Tweening.Core
 
 namespace DG.Tweening.Plugins.Options
 {
-    /// <summary>Only so that the namespace the game names exists.</summary>
+    /// <summary>So that the namespace exists.</summary>
     public struct VectorOptions
     {
     }

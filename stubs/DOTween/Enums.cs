@@ -1,4 +1,4 @@
-// Stand-in for DOTween's Ease, LoopType and RotateMode enums.
+// Stand-in for DOTween's Ease and RotateMode enums.
 namespace DG.Tweening
 {
     /// <summary>Every ease plays as linear.</summary>
@@ -8,12 +8,6 @@ namespace DG.Tweening
         InCirc,
         InBack,
         OutBack
-    }
-
-    public enum LoopType
-    {
-        Restart,
-        Yoyo
     }
 
     /// <summary>Turns the full way to the angles.</summary>

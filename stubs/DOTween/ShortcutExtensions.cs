@@ -9,33 +9,33 @@ namespace DG.Tweening
     {
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return new Tweener(target, new Track(() => target.position, v => target.position = (Vector3)v, typeof(Vector3), endValue), duration);
+            return Make(target, () => target.position, v => target.position = (Vector3)v, endValue, duration);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, new Track(() => target.localPosition.y, v =>
-            {
-                Vector3 position = target.localPosition;
-                position.y = (float)v;
-                target.localPosition = position;
-            }, typeof(float), endValue), duration);
+            return Make(target, () => target.localPosition.y, v => target.localPosition = new Vector3(target.localPosition.x, (float)v, target.localPosition.z), endValue, duration);
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return new Tweener(target, new Track(() => target.localScale, v => target.localScale = (Vector3)v, typeof(Vector3), endValue), duration);
+            return Make(target, () => target.localScale, v => target.localScale = (Vector3)v, endValue, duration);
         }
 
+        /// <summary>Turns the local rotation the full way to the Euler angles.</summary>
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
-            return new Tweener(target, new Track(() => target.localRotation, v => target.localRotation = (Quaternion)v, typeof(Quaternion), endValue), duration);
+            return Make(target, () => target.localRotation, v => target.localRotation = (Quaternion)v, endValue, duration);
+        }
+
+        private static Tweener Make(Transform target, Func<object> get, Action<object> set, object endValue, float duration)
+        {
+            return new Tweener(target, new Track(get, set, get().GetType(), endValue), duration);
         }
     }
 
     public static class TweenSettingsExtensions
     {
-        /// <summary>Every ease plays as linear.</summary>
         public static T SetEase<T>(this T tween, Ease ease) where T : Tween
         {
             return tween;
@@ -47,11 +47,10 @@ namespace DG.Tweening
             return tween;
         }
 
-        /// <summary>Plays it the given number of times; -1 = forever. Sequences play Yoyo as Restart.</summary>
-        public static T SetLoops<T>(this T tween, int loops, LoopType loopType = LoopType.Restart) where T : Tween
+        /// <summary>Plays it the given number of times from the start; -1 = forever.</summary>
+        public static T SetLoops<T>(this T tween, int loops) where T : Tween
         {
             tween.core.Loops = loops;
-            tween.core.Yoyo = loopType == LoopType.Yoyo;
             return tween;
         }
 

@@ -26,6 +26,12 @@ namespace DG.Tweening
             core.Playing = false;
             return this;
         }
+
+        /// <summary>Stops it where it is, without OnComplete.</summary>
+        public void Kill()
+        {
+            core.Kill();
+        }
     }
 
     public class Tweener : Tween
@@ -44,7 +50,6 @@ namespace DG.Tweening
             core = new TweenCore(this);
         }
 
-        /// <summary>Places the tween at the end of the sequence.</summary>
         public Sequence Append(Tween tween)
         {
             return Insert(core.Duration, tween);

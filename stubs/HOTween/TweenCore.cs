@@ -76,7 +76,6 @@ namespace Holoville.HOTween.Core
             items.Insert(items.FindLastIndex(i => i.At <= at) + 1, (at, tween, callback));
         }
 
-        /// <summary>Jumps to the end and runs OnComplete.</summary>
         internal void Finish()
         {
             Run(0f, true);
@@ -222,13 +221,12 @@ namespace Holoville.HOTween.Core
         internal static Track ForMember(object target, string name, object value, bool relative)
         {
             var property = target.GetType().GetProperty(name);
-            var field = property == null ? target.GetType().GetField(name) : null;
+            var field = target.GetType().GetField(name);
             if (property == null && field == null)
             {
                 Debug.LogWarning("HOTween: " + target.GetType().Name + " has no property or field " + name);
                 return null;
             }
-            Func<object> get = () => property != null ? property.GetValue(target) : field.GetValue(target);
             Action<object> set = v =>
             {
                 if (property != null)
@@ -240,16 +238,9 @@ namespace Holoville.HOTween.Core
                     field.SetValue(target, v);
                 }
             };
-            Type type = property != null ? property.PropertyType : field.FieldType;
-            if (value is Plugins.PlugQuaternion q)
-            {
-                return new Track(get, set, type, q.EndValue, q.IsRelative);
-            }
-            if (value is Plugins.PlugVector3Path p)
-            {
-                return new Track(get, set, type, null, false, p.Points);
-            }
-            return new Track(get, set, type, value, relative);
+            var plug = value as Plugins.PlugQuaternion;
+            return new Track(() => property != null ? property.GetValue(target) : field.GetValue(target), set, property?.PropertyType ?? field.FieldType,
+                plug != null ? plug.EndValue : value, plug?.IsRelative ?? relative, (value as Plugins.PlugVector3Path)?.Points);
         }
 
         /// <summary>Sets the value at the fraction f (0..1) of the way; a path is walked one segment per equal share of time.</summary>
@@ -279,7 +270,7 @@ namespace Holoville.HOTween.Core
                 : Convert.ChangeType(now[0], type));
         }
 
-        /// <summary>The numbers of a value: a rotation as its Euler angles.</summary>
+        /// <summary>A rotation as its Euler angles.</summary>
         private static float[] Parts(object v)
         {
             switch (v)

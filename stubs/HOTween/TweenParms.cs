@@ -31,7 +31,6 @@ namespace Holoville.HOTween
             return this;
         }
 
-        /// <summary>Every ease plays as linear.</summary>
         public TweenParms Ease(EaseType easeType, float amplitude = 0f, float period = 0f)
         {
             return this;

@@ -16,10 +16,7 @@ public class tk2dUIItem : MonoBehaviour
     public event Action OnClick;
     public event Action OnRelease;
 
-    /// <summary>
-    /// A tap: OnDown, OnUp, OnClick and its message, a toggle button on this object flips, then OnRelease.
-    /// Refused (false) while the object is inactive, its BoxCollider is disabled or input is off.
-    /// </summary>
+    /// <summary>A tap: OnDown, OnUp, OnClick and message, a toggle here flips, OnRelease; false while inactive, collider off or input off.</summary>
     public bool SimulateClick()
     {
         BoxCollider box = GetComponent<BoxCollider>();

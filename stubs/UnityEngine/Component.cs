@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): Component, Behaviour and MonoBehaviour (Invoke, coroutines); plain, only what the game's scripts call.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -8,15 +7,9 @@ namespace UnityEngine
     {
         private GameObject owner;
 
-        public GameObject gameObject
-        {
-            get { return owner; }
-        }
+        public GameObject gameObject => owner;
 
-        public Transform transform
-        {
-            get { return owner.transform; }
-        }
+        public Transform transform => owner.transform;
 
         /// <summary>The name of the GameObject, as on the engine.</summary>
         public override string name
@@ -25,10 +18,7 @@ namespace UnityEngine
             set { owner.name = value; }
         }
 
-        public Renderer renderer
-        {
-            get { return owner.GetComponent<Renderer>(); }
-        }
+        public Renderer renderer => owner.GetComponent<Renderer>();
 
         public T GetComponent<T>()
         {
@@ -100,10 +90,10 @@ namespace UnityEngine
         }
 
         /// <summary>Starts the method of that name as a coroutine; only such coroutines can be stopped by name.</summary>
-        public Coroutine StartCoroutine(string methodName, object value = null)
+        public Coroutine StartCoroutine(string methodName)
         {
-            var routine = Engine.CallNamed(this, methodName, value, out bool found) as IEnumerator;
-            if (!found || routine is null)
+            var routine = Engine.CallNamed(this, methodName, null, out bool found) as IEnumerator;
+            if (routine is null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started on " + GetType().Name + ".");
                 return null;

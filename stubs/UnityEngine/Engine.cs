@@ -36,10 +36,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>
-    /// The frame loop the host and tests drive. Each Step: pending Starts, Updates, due Invokes, coroutines,
-    /// Destroys, then Ticked (the tweens). Exceptions in scripts are logged as errors and the frame goes on.
-    /// </summary>
+    /// <summary>The frame loop: Starts, Updates, Invokes, coroutines, Destroys, then Ticked; script exceptions are logged and the frame goes on.</summary>
     public static class Engine
     {
         private const double Epsilon = 1e-5;
@@ -262,7 +259,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Runs the routine to its next yield and notes what it waits for.</summary>
         private static void Advance(Coroutine coroutine)
         {
             coroutine.LastFrame = frame;

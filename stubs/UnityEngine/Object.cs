@@ -27,15 +27,7 @@ namespace UnityEngine
         /// <summary>As on the engine, a destroyed object compares equal to null.</summary>
         public static bool operator ==(Object x, Object y)
         {
-            if (x is null)
-            {
-                return y is null || y.destroyed;
-            }
-            if (y is null)
-            {
-                return x.destroyed;
-            }
-            return ReferenceEquals(x, y);
+            return x is null ? y is null || y.destroyed : y is null ? x.destroyed : ReferenceEquals(x, y);
         }
 
         public static bool operator !=(Object x, Object y)
@@ -63,10 +55,7 @@ namespace UnityEngine
             return name + " (" + GetType().FullName + ")";
         }
 
-        /// <summary>
-        /// Copies the GameObject tree (for a component, the tree it sits on, returning the copied component); fields pointing
-        /// inside the tree point at the copies. Without a parent the copy is a root at the original's world position.
-        /// </summary>
+        /// <summary>Copies the object's tree; fields pointing inside it point at the copies. No parent: a root at the original's world position.</summary>
         public static Object Instantiate(Object original, Transform parent = null)
         {
             var source = original as GameObject ?? ((Component)original).gameObject;
@@ -89,7 +78,6 @@ namespace UnityEngine
             return (Object)map[original];
         }
 
-        /// <summary>Destroys the object with its children at the end of the frame.</summary>
         public static void Destroy(GameObject obj)
         {
             if (obj)

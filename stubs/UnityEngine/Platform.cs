@@ -6,10 +6,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float deltaTime
-        {
-            get { return Engine.DeltaTime; }
-        }
+        public static float deltaTime => Engine.DeltaTime;
     }
 
     /// <summary>Log lines go to the console (standard error, unless Quiet) and to Logs; warnings and errors carry a prefix.</summary>
@@ -21,27 +18,21 @@ namespace UnityEngine
 
         public static void Log(object message)
         {
-            Write(string.Empty, message);
+            Logs.Add("" + message);
+            if (!Quiet)
+            {
+                Console.Error.WriteLine(message);
+            }
         }
 
         public static void LogWarning(object message)
         {
-            Write("Warning: ", message);
+            Log("Warning: " + message);
         }
 
         public static void LogError(object message)
         {
-            Write("Error: ", message);
-        }
-
-        private static void Write(string prefix, object message)
-        {
-            string line = prefix + message;
-            Logs.Add(line);
-            if (!Quiet)
-            {
-                Console.Error.WriteLine(line);
-            }
+            Log("Error: " + message);
         }
     }
 

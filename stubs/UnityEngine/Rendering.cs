@@ -48,7 +48,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Plays for duration + startLifetime seconds; nothing is drawn.</summary>
+    /// <summary>Nothing is drawn.</summary>
     [RequireComponent(typeof(Renderer))]
     public class ParticleSystem : Component
     {

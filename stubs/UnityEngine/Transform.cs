@@ -85,7 +85,6 @@ namespace UnityEngine
             Rotate(new Vector3(xAngle, yAngle, zAngle));
         }
 
-        /// <summary>The children, as they were when the loop began.</summary>
         public IEnumerator GetEnumerator()
         {
             return children.ToArray().GetEnumerator();
