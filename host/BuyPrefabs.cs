@@ -9,8 +9,12 @@ public static partial class Prefabs
     {
         PrefabBuilder.Register("BuyPopup", typeof(BuyPopupHandler));
 
-        // Three booster slots and three stars.
-        PrefabBuilder.Register("PlayReadyPopup", new Dictionary<string, int> { { "items", 3 }, { "stars", 3 } }, typeof(PlayReadyPopupHandler));
+        // Three booster slots and three stars; the tutorial's message and hand sit in its root, the mask's button in the mask.
+        var ready = PrefabBuilder.Register("PlayReadyPopup", new Dictionary<string, int> { { "items", 3 }, { "stars", 3 } }, typeof(PlayReadyPopupHandler)).GetComponent<PlayReadyPopupHandler>();
+        ready.msg.transform.parent = ready.tutorial.transform;
+        ready.tutorial.transform.parent = ready.tutorialRoot.transform;
+        ready.hand.transform.parent = ready.tutorialRoot.transform;
+        ready.transform.Find("Mask").parent = ready.itemMask.transform;
 
         // The goal slots sit inside the goal strip, so the fireworks ribbon hides them.
         var ribbon = Resources.Load<GameObject>("RibbonPopup").GetComponent<RibbonPopupHandler>();

@@ -16,11 +16,6 @@ public class PlaySceneTests
     {
         Engine.Reset();
         Debug.Quiet = true;
-        foreach (var field in typeof(JMFRelay).GetFields(BindingFlags.Public | BindingFlags.Static))
-        {
-            field.SetValue(null, null);
-        }
-        GameManager.OnEnableFrogJump = null;
         Prefabs.RegisterAll();
         // The map opens quietly: no daily reward or gift waiting.
         PlayerPrefs.SetString("dailyRewardDate", DateTime.Now.AddDays(1).ToString("yyyy/MM/dd HH:mm:ss"));
@@ -43,7 +38,7 @@ public class PlaySceneTests
         return JMFUtils.GM;
     }
 
-    static string Scene_() { return Scene.CurrentScene().GetType().Name.Replace("Handler", ""); }
+    static string Current() { return Scene.CurrentScene().GetType().Name.Replace("Handler", ""); }
 
     static string Top() { return Scene.Popups.Count == 0 ? null : Scene.Popups.Last().GetType().Name.Replace("Handler", ""); }
 
@@ -74,7 +69,7 @@ public class PlaySceneTests
         Engine.Step(0.1f);
 
         Tap("Start", 0.5f);
-        Assert.Equal("PlayScene", Scene_());
+        Assert.Equal("PlayScene", Current());
         Assert.Equal("RibbonPopup", Top());
         Assert.True(Popup<RibbonPopupHandler>().missions[0].activeSelf);
         Assert.Equal(JMF_GAMESTATE.READY, JMFUtils.GM.State);
@@ -96,10 +91,10 @@ public class PlaySceneTests
         Assert.True(Level(2).Opened);
 
         Engine.Run(3f);
-        Assert.Equal("WorldScene", Scene_());
+        Assert.Equal("WorldScene", Current());
         Scene.ChangeTo("MainScene", null);
         Tap("Start");
-        Assert.Equal("WorldScene", Scene_());
+        Assert.Equal("WorldScene", Current());
     }
 
     [Fact]
@@ -142,13 +137,13 @@ public class PlaySceneTests
         Tap("Pause");
         Tap("Restart");
         Assert.NotSame(scene, Scene.CurrentScene());
-        Assert.Equal("PlayScene", Scene_());
+        Assert.Equal("PlayScene", Current());
         Assert.Equal("RibbonPopup", Top());
 
         Engine.Run(3f);
         Back();
         Tap("Quit");
-        Assert.Equal("WorldScene", Scene_());
+        Assert.Equal("WorldScene", Current());
     }
 
     [Fact]
@@ -186,12 +181,12 @@ public class PlaySceneTests
         Assert.Equal("Level 1", Popup<FailPopupHandler>().title.text);
         Tap("Replay");
         Assert.NotSame(scene, Scene.CurrentScene());
-        Assert.Equal("PlayScene", Scene_());
+        Assert.Equal("PlayScene", Current());
 
         Engine.Run(3f);
         Tap("Quit");
         Tap("Level");
-        Assert.Equal("WorldScene", Scene_());
+        Assert.Equal("WorldScene", Current());
         Assert.False(Level(1).record.Cleared);
     }
 
@@ -234,7 +229,7 @@ public class PlaySceneTests
         Tap("item_extra_move");
         Tap("Close");
         Assert.Equal(1, Wallet.GetItemCount("rainbow"));
-        Assert.Equal("WorldScene", Scene_());
+        Assert.Equal("WorldScene", Current());
 
         // The items are seen already, so play starts when the ribbon closes.
         var record = DataContainer<Root>.Data.gameData.record;
@@ -242,7 +237,7 @@ public class PlaySceneTests
         ready(24);
         Tap("item_rainbow");
         Tap("item_extra_move");
-        Tap("Play", 3f);
+        Tap("OnClickPlay", 3f);
         Assert.Equal(0, Wallet.GetItemCount("rainbow"));
         Assert.Equal(3, Wallet.GetItemCount("extra_move"));
         Assert.Equal(1, Wallet.GetItemCount("bomb_lollipop"));
