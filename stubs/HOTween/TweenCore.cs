@@ -88,9 +88,10 @@ namespace Holoville.HOTween.Core
             items.ForEach(i => i.Tween?.Kill());
         }
 
+        /// <summary>Moves to position; one within rounding of the end (a sequence's end less the tween's start) finishes.</summary>
         private void GoTo(float position)
         {
-            if (Loops >= 0 && position >= Duration * Loops)
+            if (Loops >= 0 && position >= Duration * Loops - 1e-4f)
             {
                 Finish();
             }
