@@ -16,12 +16,12 @@ public static class PrefabBuilder
     /// Elements made for an array or list field unless the counts name the field.
     /// </summary>
     public static int DefaultCount = 4;
-    public static int MaxDepth = 3;
+    const int MaxDepth = 3;
 
     /// <summary>
     /// Children that an owner class looks up by name in the elements of its GameObject arrays.
     /// </summary>
-    public static readonly Dictionary<Type, string[]> FoundChildren = new Dictionary<Type, string[]>
+    static readonly Dictionary<Type, string[]> FoundChildren = new Dictionary<Type, string[]>
     {
         { typeof(ContinuePopupHandler), new[] { "Icon", "Text", "CompleteIcon" } },
         { typeof(PlayReadyPopupHandler), new[] { "Icon", "Text" } },
@@ -44,31 +44,20 @@ public static class PrefabBuilder
 
     static readonly Assembly game = typeof(MainSceneHandler).Assembly;
 
-    public static GameObject Build(string name, params Type[] components)
+    public static GameObject Register(string name, params Type[] components)
     {
-        return Build(name, new Dictionary<string, int>(), components);
+        return Register(name, new Dictionary<string, int>(), components);
     }
 
     /// <summary>
     /// The root is made inactive before its components are added, so nothing wakes on a template; its copies wake
     /// when the loader activates them.
     /// </summary>
-    public static GameObject Build(string name, Dictionary<string, int> counts, params Type[] components)
+    public static GameObject Register(string name, Dictionary<string, int> counts, params Type[] components)
     {
         var go = new GameObject(name);
         go.SetActive(false);
         AddComponents(go, components, counts, 0);
-        return go;
-    }
-
-    public static GameObject Register(string name, params Type[] components)
-    {
-        return Register(name, new Dictionary<string, int>(), components);
-    }
-
-    public static GameObject Register(string name, Dictionary<string, int> counts, params Type[] components)
-    {
-        var go = Build(name, counts, components);
         Resources.Register(name, go);
         return go;
     }
@@ -126,12 +115,12 @@ public static class PrefabBuilder
             {
                 ((tk2dUIToggleButton)component).uiItem = UIItem(go);
             }
-            if (type.Assembly == game && depth < MaxDepth)
-            {
-                Fill(go, component, counts, depth);
-            }
             if (type.Assembly == game)
             {
+                if (depth < MaxDepth)
+                {
+                    Fill(go, component, counts, depth);
+                }
                 AddButtons(go, type);
             }
         }

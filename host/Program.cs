@@ -83,10 +83,17 @@ public static class Program
                 Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
                 break;
             case "swipe":
-                Swipe(int.Parse(words[1]), int.Parse(words[2]), words[3]);
+                if (Enum.TryParse(words[3], true, out JMF_DIRECTION dir))
+                {
+                    BoardInput.Swipe(int.Parse(words[1]), int.Parse(words[2]), dir);
+                }
+                else
+                {
+                    Console.WriteLine("  (no such direction)");
+                }
                 break;
             case "touch":
-                Touch(int.Parse(words[1]), int.Parse(words[2]));
+                BoardInput.Touch(int.Parse(words[1]), int.Parse(words[2]));
                 break;
             case "scene":
                 Scene.ChangeTo(words[1], null);
@@ -106,46 +113,22 @@ public static class Program
     /// </summary>
     public static bool Tap(string name)
     {
-        foreach (var layer in Layers().Reverse().Take(1))
+        var top = Layers().Select(l => l.Value).LastOrDefault();
+        if (top == null)
         {
-            var items = Items(layer.Value).Where(i => Enabled(i)).ToList();
-            var item = items.FirstOrDefault(i => Name(i.gameObject) == name || i.SendMessageOnClickMethodName == name || i.SendMessageOnClickMethodName == "OnClick" + name
-                || Toggle(i) != null && (Toggle(i).SendMessageOnToggleMethodName == name || Toggle(i).SendMessageOnToggleMethodName == "OnToggle" + name));
-            if (item == null)
-            {
-                var holder = Find(layer.Value, name);
-                item = holder == null ? null : Items(holder).FirstOrDefault(i => Enabled(i));
-            }
-            // A button may also be named by the text it shows, as a level button by its number.
-            item = item ?? items.FirstOrDefault(i => i.GetComponentsInChildren<tk2dTextMesh>().Any(t => t.text == name));
-            if (item != null)
-            {
-                return item.SimulateClick();
-            }
+            return false;
         }
-        return false;
-    }
-
-    /// <summary>
-    /// A board swipe from cell (x, y) in a direction, through the board engine's PieceTracker.
-    /// </summary>
-    public static void Swipe(int x, int y, string direction)
-    {
-        JMF_DIRECTION dir;
-        if (!Enum.TryParse(direction, true, out dir))
+        var items = Items(top).Where(i => Enabled(i)).ToList();
+        var item = items.FirstOrDefault(i => Name(i.gameObject) == name || i.SendMessageOnClickMethodName == name || i.SendMessageOnClickMethodName == "OnClick" + name
+            || Toggle(i) != null && (Toggle(i).SendMessageOnToggleMethodName == name || Toggle(i).SendMessageOnToggleMethodName == "OnToggle" + name));
+        if (item == null)
         {
-            Console.WriteLine("  (no such direction)");
-            return;
+            var holder = Find(top, name);
+            item = holder == null ? null : Items(holder).FirstOrDefault(i => Enabled(i));
         }
-        BoardInput.Swipe(x, y, dir);
-    }
-
-    /// <summary>
-    /// A touch on board cell (x, y).
-    /// </summary>
-    public static void Touch(int x, int y)
-    {
-        BoardInput.Touch(x, y);
+        // A button may also be named by the text it shows, as a level button by its number.
+        item = item ?? items.FirstOrDefault(i => i.GetComponentsInChildren<tk2dTextMesh>().Any(t => t.text == name));
+        return item != null && item.SimulateClick();
     }
 
     /// <summary>

@@ -13,6 +13,14 @@ public class BuyPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	public tk2dTextMesh itemCountText;
 	public tk2dTextMesh priceText;
 
+	/// <summary>
+	/// Sprite and name per BOOST_ITEM_TYPE, in the enum's order.
+	/// </summary>
+	static readonly string[] ICONS = { "item_extra_move", "item_rainbow", "item_bomb_lollipop", "item_hammer", "item_honey_w",
+		"item_honey_h", "item_magic", "item_transform", "item_shovel" };
+	static readonly string[] NAMES = { "Extra Move", "Rainbow Lollipop", "Bomb Lollipop", "Hammer", "Honey Brush",
+		"Honey Stick", "Magic Wand", "Change Lollipop", "Mystic Powder" };
+
 	ShopItem shopItem;
 
 	#region | IHanlderBase |
@@ -36,45 +44,8 @@ public class BuyPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		// The catalogue names each item by its wallet id, the type's name lowercased.
 		shopItem = Context.UncleBill.GetShopItemByID(type.ToString().ToLower());
 
-		switch (type)
-		{
-			case BOOST_ITEM_TYPE.EXTRA_MOVE:
-				icon.spriteName = "item_extra_move";
-				itemName.text = "Extra Move";
-				break;
-			case BOOST_ITEM_TYPE.RAINBOW:
-				icon.spriteName = "item_rainbow";
-				itemName.text = "Rainbow Lollipop";
-				break;
-			case BOOST_ITEM_TYPE.BOMB_LOLLIPOP:
-				icon.spriteName = "item_bomb_lollipop";
-				itemName.text = "Bomb Lollipop";
-				break;
-			case BOOST_ITEM_TYPE.HAMMER:
-				icon.spriteName = "item_hammer";
-				itemName.text = "Hammer";
-				break;
-			case BOOST_ITEM_TYPE.HONEY_BRUSH:
-				icon.spriteName = "item_honey_w";
-				itemName.text = "Honey Brush";
-				break;
-			case BOOST_ITEM_TYPE.HONEY_STICK:
-				icon.spriteName = "item_honey_h";
-				itemName.text = "Honey Stick";
-				break;
-			case BOOST_ITEM_TYPE.MAGIC_WAND:
-				icon.spriteName = "item_magic";
-				itemName.text = "Magic Wand";
-				break;
-			case BOOST_ITEM_TYPE.CHANGE_LOLLIPOP:
-				icon.spriteName = "item_transform";
-				itemName.text = "Change Lollipop";
-				break;
-			case BOOST_ITEM_TYPE.MYSTIC_POWDER:
-				icon.spriteName = "item_shovel";
-				itemName.text = "Mystic Powder";
-				break;
-		}
+		icon.spriteName = ICONS[(int)type];
+		itemName.text = NAMES[(int)type];
 		itemName.Commit();
 
 		itemCountText.text = "x " + shopItem.rewards[0].count;

@@ -11,7 +11,6 @@ public class ContextHolder<R> where R : new()
 	[NonSerialized]
 	public R record = new R();
 
-	[NonSerialized]
 	string contextKey;
 
 	/// <summary>

@@ -135,7 +135,7 @@ namespace PriveLio
 		/// </summary>
 		static void Keep()
 		{
-			PlayerPrefs.SetString(PREFS_KEY, JsonWriter.Serialize(new List<InventoryItem>(Items.Values).ToArray()));
+			PlayerPrefs.SetString(PREFS_KEY, JsonWriter.Serialize(Items.Values));
 		}
 	}
 }
