@@ -5,6 +5,7 @@ using Data;
 using GameData;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// The board engine with the first commit's definitions on the host's play scene: moves, runs, hits,
@@ -14,73 +15,32 @@ public class BoardTests
 {
     List<string> events = new List<string>();
 
-    /// <summary>
-    /// A level whose colours (x + 2y) % 4 make no run.
-    /// </summary>
-    static Level NewLevel()
-    {
-        var lv = new Level
-        {
-            allowedMoves = 10, scoreToReach = new[] { 1000000, 2000000, 3000000 }, numOfColors = 4,
-            easyProbability = new[] { 1, 1, 1, 1, 0, 0 }, panels = new int[81], panelDurability = new int[81],
-            pieces = new int[81], colors = new int[81], shaded = new int[81], blockers = new int[2],
-            blockerInfos = new[] { new ImpressionInfo(), new ImpressionInfo() }, numToGet = new int[6],
-            treasures = new int[5], specialJewels = new int[14],
-        };
-        for (int i = 0; i < 81; i++)
-        {
-            lv.colors[i] = (i % 9 + 2 * (i / 9)) % 4;
-        }
-        // One move stays open in the top row (swipe (7, 7) up), so the board is not shuffled.
-        lv.colors[8 * 9 + 6] = 1;
-        return lv;
-    }
-
     static void Set(Level lv, int x, int y, int color, int piece = 0)
     {
         lv.colors[y * 9 + x] = color;
         lv.pieces[y * 9 + x] = piece;
     }
 
-    GameManager Play(Level lv, int seed = 1)
+    /// <summary>
+    /// Plays the level with the play scene's own win and loss flows left out, recording the events.
+    /// </summary>
+    GameManager Play(Level lv)
     {
-        Engine.Reset();
-        Debug.Quiet = true;
-        Prefabs.RegisterAll();
-        UnityEngine.Random.InitState(seed);
-        Scene.ChangeTo("PlayScene", lv);
-        Engine.Step(0.05f);
-        while (Scene.Popups.Count > 0)
+        return TestGame.Play(lv, () =>
         {
-            Scene.ClosePopup();
-        }
-        // The play scene's own win and loss flows are left out.
-        JMFRelay.OnGameOver = null;
-        JMFRelay.OnPlayerMove += () => events.Add("move");
-        JMFRelay.OnFinishCombo += n => events.Add("combo " + n);
-        JMFRelay.OnStartBonus += () => events.Add("bonus");
-        JMFRelay.OnShuffle += () => events.Add("shuffle");
-        JMFRelay.OnGameOver += (win, grade, score) => { events.Add("over " + win + " " + grade); return 0; };
-        var gm = JMFUtils.GM;
-        gm.StartGame(lv);
-        gm.StartPlay();
-        Engine.Run(0.5f);
-        return gm;
-    }
-
-    static void Swipe(int x, int y, JMF_DIRECTION dir)
-    {
-        BoardInput.Swipe(x, y, dir);
-        Engine.Run(3f);
+            JMFRelay.OnGameOver = null;
+            JMFRelay.OnPlayerMove += () => events.Add("move");
+            JMFRelay.OnFinishCombo += n => events.Add("combo " + n);
+            JMFRelay.OnStartBonus += () => events.Add("bonus");
+            JMFRelay.OnShuffle += () => events.Add("shuffle");
+            JMFRelay.OnGameOver += (win, grade, score) => { events.Add("over " + win + " " + grade); return 0; };
+        });
     }
 
     [Fact]
     public void SwipeMakingARunClearsItScoresAndCostsAMove()
     {
-        var lv = NewLevel();
-        Set(lv, 0, 0, 1);
-        Set(lv, 1, 0, 1);
-        Set(lv, 2, 1, 1);
+        var lv = NewLevel(true);
         var gm = Play(lv);
         var cleared = gm[0, 0].Piece;
 
@@ -89,7 +49,7 @@ public class BoardTests
         Assert.Equal(9, gm.MovesLeft);
         Assert.True(gm.Score >= 60);
         Assert.NotSame(cleared, gm[0, 0].Piece);
-        Assert.Equal("move", events[0]);
+        Assert.Equal(new[] { "move", "combo 1" }, events);
         Assert.True(gm.IsAllBoardStable);
         Assert.True(gm.Boards.All(b => b.Piece != null));
     }
@@ -193,6 +153,7 @@ public class BoardTests
         Engine.Run(2f);
 
         Assert.Contains("shuffle", events);
+        Assert.Contains("change_block", BMSoundHelper.Played);
         Assert.Equal(81, gm.Boards.Select(b => b.Piece).Distinct().Count());
         Assert.Equal(0, gm.Score);
         Assert.True(gm.IsAllBoardStable);
@@ -205,6 +166,7 @@ public class BoardTests
         lv.easyProbability = new[] { 0, 0, 0, 5, 0, 0 };
         lv.treasures[(int)TREASURE_TYPE.ICE_POP] = 1;
         lv.blockerInfos[(int)BLOCKER_TYPE.SPIRALSNOW] = new ImpressionInfo { enable = true, maxCount = 1, minCount = 1, spawnCount = 1 };
+        lv.maxPenguinOnScreen = 1;
         var gm = Play(lv);
 
         for (int y = 8; y >= 6; y--)
@@ -219,6 +181,7 @@ public class BoardTests
         var spawned = gm.Boards.Where(b => b.Y >= 6).Select(b => b.Piece).ToList();
         Assert.Equal(1, spawned.Count(p => p.PD is SpiralSnowPiece));
         Assert.Equal(1, spawned.Count(p => p.PD is IcePopPiece));
+        Assert.Equal(1, spawned.Count(p => p.PD is PenguinPiece));
         Assert.All(spawned.Where(p => p.PD is NormalPiece), p => Assert.Equal(3, p.ColorIndex));
     }
 
@@ -244,15 +207,12 @@ public class BoardTests
     [Fact]
     public void GoalCountersChangeAndRaiseTheirEvents()
     {
-        var lv = NewLevel();
+        var lv = NewLevel(true);
         lv.isClearShadedGame = true;
         lv.isGetTypesGame = true;
         lv.numToGet[1] = 5;
         lv.shaded[0] = 2;
         lv.shaded[1] = 1;
-        Set(lv, 0, 0, 1);
-        Set(lv, 1, 0, 1);
-        Set(lv, 2, 1, 1);
         var gm = Play(lv);
         var jewels = new List<int>();
         int shade = 0;
@@ -271,11 +231,8 @@ public class BoardTests
     [Fact]
     public void MetGoalsTurnMovesIntoPointsAndEndWithTheGrade()
     {
-        var lv = NewLevel();
+        var lv = NewLevel(true);
         lv.scoreToReach = new[] { 10, 20, 3000 };
-        Set(lv, 0, 0, 1);
-        Set(lv, 1, 0, 1);
-        Set(lv, 2, 1, 1);
         var gm = Play(lv);
 
         Swipe(2, 1, JMF_DIRECTION.DOWN);
@@ -291,13 +248,10 @@ public class BoardTests
     [Fact]
     public void OutOfMovesEndsTheGameUntilAContinueBuysFiveMore()
     {
-        var lv = NewLevel();
+        var lv = NewLevel(true);
         lv.allowedMoves = 1;
         lv.isClearShadedGame = true;
         lv.shaded[80] = 1;
-        Set(lv, 0, 0, 1);
-        Set(lv, 1, 0, 1);
-        Set(lv, 2, 1, 1);
         var gm = Play(lv);
 
         Swipe(2, 1, JMF_DIRECTION.DOWN);
@@ -310,10 +264,20 @@ public class BoardTests
     }
 
     [Fact]
-    public void ItemsChangeLollipopAndMysticPowderWorkOnTheNextTouch()
+    public void ItemsChangeLollipopAndMysticPowderWorkOnTheNextTouchAndNothingOnAnEmptyCell()
     {
-        var gm = Play(NewLevel());
+        var lv = NewLevel();
+        Set(lv, 0, 8, -1, -1);
+        lv.panels[72] = 1;
+        var gm = Play(lv);
         var handler = Scene.CurrentScene().GetComponentInChildren<PlayOverlayHandler>();
+        int hammers = PriveLio.Wallet.GetItemCount("hammer");
+        handler.equipment = GAME_ITEM.HAMMER;
+        BoardInput.Touch(0, 8);
+        Engine.Run(1f);
+        Assert.Equal(GAME_ITEM.HAMMER, handler.equipment);
+        Assert.Equal(hammers, PriveLio.Wallet.GetItemCount("hammer"));
+
         PriveLio.Wallet.Gain("change_lollipop", 1);
         PriveLio.Wallet.Gain("mystic_powder", 1);
         var a = gm[4, 4].Piece;

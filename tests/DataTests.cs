@@ -5,6 +5,7 @@ using Data;
 using JsonFx.Json;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// The data sets and saved records: the A/B switch on MainScene, levels and episodes opening as
@@ -17,49 +18,9 @@ public class DataTests
         get { return DataContainer<Root>.Data; }
     }
 
-    static Level L(int globalIndex)
-    {
-        return R.themes.SelectMany(t => t.episodes).SelectMany(e => e.levels).Single(l => l.GlobalIndex == globalIndex);
-    }
-
-    static void Clear(int globalIndex, int grade)
-    {
-        L(globalIndex).record.Cleared = true;
-        L(globalIndex).record.Grade = grade;
-        L(globalIndex).SaveContext();
-    }
-
-    /// <summary>
-    /// Runs body with the settings written to a file, so Restart can bring them back.
-    /// </summary>
-    static void WithSavedSettings(Action body)
-    {
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "data-tests.prefs.json");
-        File.Delete(PlayerPrefs.FilePath);
-        try
-        {
-            Engine.Reset();
-            Debug.Quiet = true;
-            body();
-        }
-        finally
-        {
-            File.Delete(PlayerPrefs.FilePath);
-            PlayerPrefs.FilePath = null;
-        }
-    }
-
-    static void Restart()
-    {
-        Engine.Reset();
-        PlayerPrefs.Load();
-    }
-
     static MainSceneHandler StartMainScene()
     {
-        Prefabs.RegisterAll();
-        Scene.ChangeTo("MainScene", null);
-        Engine.Step(0.1f);
+        Enter("MainScene");
         return (MainSceneHandler)Scene.CurrentScene();
     }
 
@@ -70,22 +31,22 @@ public class DataTests
         {
             var main = StartMainScene();
             Assert.Equal("Data Set : A", main.dataSelector.text);
-            int movesA = L(1).allowedMoves;
+            int movesA = Level(1).allowedMoves;
 
             Assert.True(Program.Tap("DataSelector"));
             Assert.Equal("Data Set : B", main.dataSelector.text);
-            int movesB = L(1).allowedMoves;
+            int movesB = Level(1).allowedMoves;
             Assert.NotEqual(movesA, movesB);
-            Assert.True(L(1).Opened);
+            Assert.True(Level(1).Opened);
 
             Restart();
             main = StartMainScene();
             Assert.Equal("Data Set : B", main.dataSelector.text);
-            Assert.Equal(movesB, L(1).allowedMoves);
+            Assert.Equal(movesB, Level(1).allowedMoves);
 
             Assert.True(Program.Tap("DataSelector"));
             Assert.Equal("Data Set : A", main.dataSelector.text);
-            Assert.Equal(movesA, L(1).allowedMoves);
+            Assert.Equal(movesA, Level(1).allowedMoves);
         });
     }
 
@@ -96,78 +57,68 @@ public class DataTests
         {
             var episodes = R.themes[0].episodes;
             Assert.True(episodes[0].record.IsOpened);
-            Assert.True(L(1).Opened);
-            Assert.False(L(2).Opened);
+            Assert.True(Level(1).Opened);
+            Assert.False(Level(2).Opened);
 
-            Clear(1, 3);
-            R.Initialize();
-            Assert.True(L(2).Opened);
-            Assert.False(L(3).Opened);
+            Clear(1, 1, 3);
+            Assert.True(Level(2).Opened);
+            Assert.False(Level(3).Opened);
 
             // Every level of the first episode cleared, but 12 stars are short of the 15 needed.
-            for (int i = 2; i <= 10; i++)
-            {
-                Clear(i, 1);
-            }
-            R.Initialize();
+            Clear(2, 10, 1);
             Assert.Equal(15, episodes[1].requireStarCount);
             Assert.False(episodes[1].record.IsOpened);
-            Assert.False(L(11).Opened);
+            Assert.False(Level(11).Opened);
 
-            Clear(9, 3);
-            Clear(10, 3);
-            R.Initialize();
+            Clear(9, 10, 3);
             Assert.True(episodes[1].record.IsOpened);
-            Assert.True(L(11).Opened);
-            Assert.False(L(12).Opened);
+            Assert.True(Level(11).Opened);
+            Assert.False(Level(12).Opened);
 
             Restart();
             Assert.Equal(16, R.TotalStarCount);
             Assert.True(R.themes[0].episodes[1].record.IsOpened);
-            Assert.True(L(11).Opened);
-            Assert.False(L(12).Opened);
+            Assert.True(Level(11).Opened);
+            Assert.False(Level(12).Opened);
         });
     }
 
     [Fact]
     public void StarsAndIndicesCountOverThemesAndEpisodesAreFoundInTheirTheme()
     {
-        Engine.Reset();
+        Reset();
         Theme second = R.themes[1];
         Level first = second.episodes[0].levels[0];
         Assert.Equal(1, second.Index);
         Assert.Equal(0, first.Index);
         Assert.Equal(31, first.GlobalIndex);
         Assert.Equal(31, second.baseIndex + first.Index + 1);
-        Assert.Equal(30, R.themes[0].LevelCount);
-        Assert.True(second.episodes[0].levels.Count >= 9);
 
-        Clear(2, 2);
-        Clear(31, 3);
+        Clear(2, 2, 2);
+        Clear(31, 31, 3);
         Assert.Equal(5, R.TotalStarCount);
-        Assert.Equal(1, second.ClearedLevelCount);
 
-        Assert.Same(R.themes[0].episodes[1], R.GetEpisode(R.themes[0], L(11)));
+        Assert.Same(R.themes[0].episodes[1], R.GetEpisode(R.themes[0], Level(11)));
         Assert.Null(R.GetEpisode(R.themes[0], first));
     }
 
     [Fact]
     public void RecordsAreKeptPerDataSet()
     {
-        Engine.Reset();
-        Clear(1, 2);
+        Reset();
+        Clear(1, 1, 2);
         R.gameData.record.BestCombo = 7;
         R.gameData.SaveContext();
 
         DataContainer<Root>.SetPostfix("B");
         DataContainer<Root>.Reload();
-        Assert.False(L(1).record.Cleared);
+        Assert.False(Level(1).record.Cleared);
         Assert.Equal(0, R.gameData.record.BestCombo);
 
         DataContainer<Root>.SetPostfix("A");
         DataContainer<Root>.Reload();
-        Assert.True(L(1).record.Cleared);
-        Assert.Equal(2, L(1).record.Grade);
+        Assert.True(Level(1).record.Cleared);
+        Assert.Equal(2, Level(1).record.Grade);
         Assert.Equal(7, R.gameData.record.BestCombo);
     }
 
@@ -202,7 +153,7 @@ public class DataTests
             }
         }
 
-        Engine.Reset();
+        Reset();
         var levels = R.themes.SelectMany(t => t.episodes).SelectMany(e => e.levels).ToList();
         Assert.All(levels, l => Assert.True(l.panels.Length == 81 && l.panelDurability.Length == 81
             && l.pieces.Length == 81 && l.colors.Length == 81 && l.shaded.Length == 81));

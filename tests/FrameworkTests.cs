@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// The program's start (MainScene, QuitPopup, the scenes loaded by name) and the framework's rules:
@@ -10,26 +10,6 @@ using Xunit;
 /// </summary>
 public class FrameworkTests
 {
-    static void StartGame()
-    {
-        Engine.Reset();
-        Debug.Quiet = true;
-        Prefabs.RegisterAll();
-        Scene.ChangeTo("MainScene", null);
-        Engine.Step(0.1f);
-    }
-
-    static void Back()
-    {
-        Input.PressKey(KeyCode.Escape);
-        Engine.Step(1f / 30f);
-    }
-
-    static string Top()
-    {
-        return Scene.Popups.Count == 0 ? null : Scene.Popups.Last().GetType().Name;
-    }
-
     static tk2dUIItem Button(MonoBehaviour owner, string name)
     {
         return owner.transform.Find(name).GetComponent<tk2dUIItem>();
@@ -44,8 +24,7 @@ public class FrameworkTests
         Assert.False(main.dataSelector.gameObject.activeSelf);
         Assert.Equal("Data Set : A", main.dataSelector.text);
 
-        Scene.ChangeTo("MainScene", null);
-        Engine.Step(0.1f);
+        Enter("MainScene");
         Assert.Equal(1, BMSoundHelper.Played.Count(n => n == "intro_bgm"));
         Assert.DoesNotContain(Debug.Logs, l => l.StartsWith("Assert failed") || l.StartsWith("Error"));
     }
@@ -56,7 +35,7 @@ public class FrameworkTests
         StartGame();
         BMSoundHelper.Played.Clear();
         Back();
-        Assert.Equal("QuitPopupHandler", Top());
+        Assert.Equal("QuitPopup", Top());
         Assert.Contains("button_click", BMSoundHelper.Played);
         Assert.True(Program.Tap("Close"));
         Assert.Empty(Scene.Popups);
@@ -79,8 +58,7 @@ public class FrameworkTests
         Assert.True(Program.Tap("Start"));
         Assert.Contains("Start!!!", Debug.Logs);
 
-        Scene.ChangeTo("LevelEditorScene", null);
-        Engine.Step(0.1f);
+        Enter("LevelEditorScene");
         Assert.IsType<LevelEditorSceneHandler>(Scene.CurrentScene());
         Assert.True(menu == null);
     }
@@ -92,11 +70,11 @@ public class FrameworkTests
         var results = new List<object>();
         Scene.ShowPopup("PausePopup", null, r => results.Add(r));
         Assert.True(Program.Tap("Help"));
-        Assert.Equal("HowToPlayPopupHandler", Top());
+        Assert.Equal("HowToPlayPopup", Top());
 
         // Back closes the top popup only; the one under it keeps its result pending.
         Back();
-        Assert.Equal("PausePopupHandler", Top());
+        Assert.Equal("PausePopup", Top());
         Assert.Empty(results);
         Assert.True(Program.Tap("Restart"));
         Assert.Equal(new object[] { PAUSE_RESULT.RESTART }, results);
@@ -152,15 +130,15 @@ public class FrameworkTests
         Scene.ShowPopup("QuitPopup");
         Scene.ShowPopup("HavingFunPopup");
         Assert.True(Program.Tap("Yes"));
-        Assert.Equal("QuitPopupHandler", Top());
+        Assert.Equal("QuitPopup", Top());
         Assert.True(Program.Tap("Close"));
-        Assert.Equal("RatePopupHandler", Top());
+        Assert.Equal("RatePopup", Top());
 
         // The closed rate popup still queues the thank-you popup a second later.
         Assert.True(Program.Tap("Rate"));
         Assert.Empty(Scene.Popups);
         Engine.Run(1.1f);
-        Assert.Equal("ThankyouPopupHandler", Top());
+        Assert.Equal("ThankyouPopup", Top());
     }
 
     [Fact]
@@ -191,10 +169,9 @@ public class FrameworkTests
     [Fact]
     public void SoundSettingsPersistAndSilence()
     {
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "framework-tests.prefs.json");
-        try
+        WithSavedSettings(() =>
         {
-            StartGame();
+            Enter("MainScene");
             Scene.ShowPopup("SettingPopup");
             BMSoundHelper.Played.Clear();
             Assert.True(Program.Tap("OnToggleSFX"));
@@ -203,17 +180,10 @@ public class FrameworkTests
             Assert.Null(BMSoundHelper.CurrentBGM);
 
             // After a restart the settings hold: no intro music.
-            Engine.Reset();
-            PlayerPrefs.Load();
-            Prefabs.RegisterAll();
-            Scene.ChangeTo("MainScene", null);
+            Restart();
+            Enter("MainScene");
             Assert.False(BMSoundHelper.EnableSFX);
             Assert.Null(BMSoundHelper.CurrentBGM);
-        }
-        finally
-        {
-            File.Delete(PlayerPrefs.FilePath);
-            PlayerPrefs.FilePath = null;
-        }
+        });
     }
 }

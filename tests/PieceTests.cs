@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Data;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// The derived definitions, panels and blocks on the host's board: special powers and combinations,
@@ -16,56 +16,6 @@ public class PieceTests
     const int NORMAL = 0, FIVE = 1, BOMB = 3, HORIZONTAL = 4, VERTICAL = 5, CHAMELEON = 8, JOLLYFISH = 17;
     const int SNOWMAN = 2, CAGE = 3, SNOW = 4, CONVEYOR = 11;
 
-    /// <summary>
-    /// Colours (x + 2y) % 4 make no run; swiping (2, 1) down makes one in the bottom row.
-    /// </summary>
-    static Level NewLevel()
-    {
-        var lv = new Level
-        {
-            allowedMoves = 10, scoreToReach = new[] { 1000000, 2000000, 3000000 }, numOfColors = 4,
-            easyProbability = new[] { 1, 1, 1, 1, 0, 0 }, panels = new int[81], panelDurability = new int[81],
-            pieces = new int[81], colors = new int[81], shaded = new int[81], blockers = new int[2],
-            blockerInfos = new[] { new ImpressionInfo(), new ImpressionInfo() }, numToGet = new int[6],
-            treasures = new int[5], specialJewels = new int[14],
-        };
-        for (int i = 0; i < 81; i++)
-        {
-            lv.colors[i] = (i % 9 + 2 * (i / 9)) % 4;
-        }
-        lv.colors[8 * 9 + 6] = 1;
-        lv.colors[0] = lv.colors[1] = lv.colors[11] = 1;
-        return lv;
-    }
-
-    static GameManager Play(Level lv)
-    {
-        Engine.Reset();
-        Debug.Quiet = true;
-        foreach (var field in typeof(JMFRelay).GetFields(BindingFlags.Public | BindingFlags.Static))
-        {
-            field.SetValue(null, null);
-        }
-        Prefabs.RegisterAll();
-        UnityEngine.Random.InitState(1);
-        Scene.ChangeTo("PlayScene", lv);
-        Engine.Step(0.05f);
-        while (Scene.Popups.Count > 0)
-        {
-            Scene.ClosePopup();
-        }
-        JMFUtils.GM.StartGame(lv);
-        JMFUtils.GM.StartPlay();
-        Engine.Run(0.5f);
-        return JMFUtils.GM;
-    }
-
-    static void Gone(GameManager gm, IEnumerable<GamePiece> pieces)
-    {
-        Assert.NotEmpty(pieces);
-        Assert.All(pieces, p => Assert.DoesNotContain(gm.Boards, b => b.Piece == p));
-    }
-
     [Theory]
     [InlineData(HORIZONTAL, VERTICAL, SJ_COMBINE_TYPE.LL)]
     [InlineData(BOMB, HORIZONTAL, SJ_COMBINE_TYPE.LB)]
@@ -75,7 +25,7 @@ public class PieceTests
     [InlineData(FIVE, FIVE, SJ_COMBINE_TYPE.RR)]
     public void SwappedSpecialsCombineIntoTheirPower(int from, int to, SJ_COMBINE_TYPE type)
     {
-        var lv = NewLevel();
+        var lv = NewLevel(true);
         lv.pieces[4 * 9 + 4] = from;
         lv.pieces[4 * 9 + 5] = to;
         var gm = Play(lv);
@@ -101,7 +51,7 @@ public class PieceTests
     [InlineData(FIVE)]
     public void HitSpecialsClearTheirShape(int special)
     {
-        var lv = NewLevel();
+        var lv = NewLevel(true);
         lv.pieces[4 * 9 + 4] = special;
         var gm = Play(lv);
         var colors = gm.Boards.Where(b => b.ColorIndex >= 0).GroupBy(b => b.ColorIndex, b => b.Piece).ToList();
@@ -121,7 +71,7 @@ public class PieceTests
     [Fact]
     public void LShapeOfFiveMakesABomb()
     {
-        var lv = NewLevel();
+        var lv = NewLevel(true);
         foreach (var p in new[] { (3, 2), (3, 3), (4, 4), (5, 4) })
         {
             lv.colors[p.Item2 * 9 + p.Item1] = 0;
@@ -139,7 +89,7 @@ public class PieceTests
     [Fact]
     public void PanelsWearByLayersAndRaiseTheirGoalEvents()
     {
-        var lv = NewLevel();
+        var lv = NewLevel(true);
         lv.isClearChocolateGame = lv.isClearCageGame = lv.isClearSnowGame = true;
         lv.panels[9] = SNOWMAN;
         lv.panelDurability[9] = 2;
@@ -176,7 +126,7 @@ public class PieceTests
     [Fact]
     public void ChameleonsAndPlatesChangeOnEachMove()
     {
-        var lv = NewLevel();
+        var lv = NewLevel(true);
         lv.easyProbability = new[] { 1, 1, 0, 1, 0, 0 };
         lv.pieces[80] = CHAMELEON;
         lv.colors[80] = 1;
@@ -198,7 +148,7 @@ public class PieceTests
     [Fact]
     public void JollyfishCountsMovesOnlyBelowItsOwnCap()
     {
-        var lv = NewLevel();
+        var lv = NewLevel(true);
         lv.blockerInfos[(int)BLOCKER_TYPE.JOLLYFISH] = new ImpressionInfo { enable = true, interval = 1, maxCount = 1, spawnCount = 1 };
         lv.pieces[80] = JOLLYFISH;
         var gm = Play(lv);

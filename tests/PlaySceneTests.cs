@@ -5,6 +5,7 @@ using Data;
 using PriveLio;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// The play scene's flows: the ribbon into play, a win, pause, continue and fail, play-ready
@@ -12,22 +13,6 @@ using Xunit;
 /// </summary>
 public class PlaySceneTests
 {
-    static void Setup()
-    {
-        Engine.Reset();
-        Debug.Quiet = true;
-        Prefabs.RegisterAll();
-        // The map opens quietly: no daily reward or gift waiting.
-        PlayerPrefs.SetString("dailyRewardDate", DateTime.Now.AddDays(1).ToString("yyyy/MM/dd HH:mm:ss"));
-        PlayerPrefs.SetInt("PromotionPlanner.welcome", 1);
-        PlayerPrefs.SetInt("PromotionPlanner.thanks", 1);
-    }
-
-    static Level Level(int globalIndex)
-    {
-        return DataContainer<Root>.Data.themes.SelectMany(t => t.episodes).SelectMany(e => e.levels).First(l => l.GlobalIndex == globalIndex);
-    }
-
     /// <summary>
     /// Enters the level and lets the ribbon close.
     /// </summary>
@@ -40,22 +25,6 @@ public class PlaySceneTests
 
     static string Current() { return Scene.CurrentScene().GetType().Name.Replace("Handler", ""); }
 
-    static string Top() { return Scene.Popups.Count == 0 ? null : Scene.Popups.Last().GetType().Name.Replace("Handler", ""); }
-
-    static T Popup<T>() { return Scene.Popups.OfType<T>().Single(); }
-
-    static void Tap(string name, float seconds = 0.5f)
-    {
-        Assert.True(Program.Tap(name), name);
-        Engine.Run(seconds);
-    }
-
-    static void Back()
-    {
-        Input.PressKey(KeyCode.Escape);
-        Engine.Run(0.5f);
-    }
-
     static bool Paused(GameManager gm)
     {
         return (bool)typeof(GameManager).GetField("paused", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gm);
@@ -64,11 +33,9 @@ public class PlaySceneTests
     [Fact]
     public void NewPlayerStartsLevelOneAndAWinRecordsTheGradeAndOpensLevelTwo()
     {
-        Setup();
-        Scene.ChangeTo("MainScene", null);
-        Engine.Step(0.1f);
-
-        Tap("Start", 0.5f);
+        Reset(true);
+        Enter("MainScene");
+        Tap("Start");
         Assert.Equal("PlayScene", Current());
         Assert.Equal("RibbonPopup", Top());
         Assert.True(Popup<RibbonPopupHandler>().missions[0].activeSelf);
@@ -100,7 +67,7 @@ public class PlaySceneTests
     [Fact]
     public void AWinKeepsTheBetterGradeAndScoreAndSavesThem()
     {
-        Setup();
+        Reset(true);
         var level = Level(3);
         level.record.Grade = 3;
         level.record.Score = 100;
@@ -118,7 +85,7 @@ public class PlaySceneTests
     [Fact]
     public void PauseResumesRestartsHelpsAndQuits()
     {
-        Setup();
+        Reset(true);
         var gm = Play(Level(1));
         var scene = Scene.CurrentScene();
 
@@ -149,7 +116,7 @@ public class PlaySceneTests
     [Fact]
     public void OutOfMovesContinuesForThirtyCoinsOrSendsToTheStore()
     {
-        Setup();
+        Reset(true);
         Level(1).allowedMoves = 0;
         Wallet.Use("coin", Wallet.GetItemCount("coin") - 29);
         var gm = Play(Level(1));
@@ -171,7 +138,7 @@ public class PlaySceneTests
     [Fact]
     public void QuittingTheContinueFailsWithReplayOrBackToTheMap()
     {
-        Setup();
+        Reset(true);
         Level(1).allowedMoves = 0;
         Play(Level(1));
         var scene = Scene.CurrentScene();
@@ -193,9 +160,9 @@ public class PlaySceneTests
     [Fact]
     public void PlayReadyShowsTheUnlockedBoostersAndSpendsTheChosenOnesOnlyOnPlay()
     {
-        Setup();
+        Reset(true);
         var ready = (Action<int>)(n => { Scene.ShowPopup("PlayReadyPopup", Level(n), r => { if ((READY_RESULT)r == READY_RESULT.PLAY) Scene.ChangeTo("PlayScene", Level(n)); }); Engine.Run(2f); });
-        Scene.ChangeTo("WorldScene", "NONE");
+        Enter("WorldScene", "NONE");
 
         ready(9);
         var items = Popup<PlayReadyPopupHandler>().items;
@@ -248,7 +215,7 @@ public class PlaySceneTests
     [Fact]
     public void AnItemUnlocksWithARewardAndIsSpentOnTheBoard()
     {
-        Setup();
+        Reset(true);
         // The hammer shows on ice (shaded) levels.
         var level = Level(7);
         Scene.ChangeTo("PlayScene", level);
@@ -282,7 +249,7 @@ public class PlaySceneTests
     [Fact]
     public void BuyPopupSellsAnItemForCoinsOrSendsToTheStore()
     {
-        Setup();
+        Reset(true);
         var gm = Play(Level(1));
         Assert.Equal(500, Wallet.GetItemCount("coin"));
         Wallet.Use("honey_brush", 2);
@@ -309,5 +276,34 @@ public class PlaySceneTests
         Assert.False(Paused(gm));
         Assert.Equal(140, Wallet.GetItemCount("coin"));
         Assert.Equal(0, Wallet.GetItemCount("honey_brush"));
+
+        // The coin counter opens the store over the paused board.
+        Tap("OnClickCoin");
+        Assert.Equal("StorePopup", Top());
+        Assert.True(Paused(gm));
+        Tap("Close");
+        Assert.False(Paused(gm));
+    }
+
+    [Fact]
+    public void EffectsOfPlayShowPointsWordsAndTheBonusCoins()
+    {
+        var lv = NewLevel(true);
+        lv.isGetTypesGame = true;
+        lv.numToGet[1] = 3;
+        lv.scoreToReach = new[] { 10, 20, 30 };
+        var gm = TestGame.Play(lv);
+
+        Swipe(2, 1, JMF_DIRECTION.DOWN, 0.2f);
+        Assert.Contains(gm.GetComponentsInChildren<BlockPoint>(), p => p.text.text == "60");
+        Engine.Run(3f);
+        Assert.Contains("bonus_time", BMSoundHelper.Played);
+        Assert.Contains(gm.GetComponentsInChildren<PopCoin>(), c => c.sign.text == "+" && c.transform.localScale.x > 1f);
+
+        // Combos of 4 and more show their word and keep the best.
+        JMFRelay.OnFinishCombo(3);
+        JMFRelay.OnFinishCombo(5);
+        Assert.Equal(new[] { "compose_great" }, BMSoundHelper.Played.Where(n => n.StartsWith("compose_")));
+        Assert.Equal(5, DataContainer<Root>.Data.gameData.record.BestCombo);
     }
 }

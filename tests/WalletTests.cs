@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Data;
 using PriveLio;
 using PriveLio.Store;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// The wallet, the shop catalogue and the billing stand-in: the store popup, the coins granted by
@@ -14,26 +14,12 @@ using Xunit;
 /// </summary>
 public class WalletTests
 {
-    static void StartGame()
-    {
-        Engine.Reset();
-        Debug.Quiet = true;
-        Prefabs.RegisterAll();
-        Scene.ChangeTo("MainScene", null);
-        Engine.Step(0.1f);
-    }
-
-    static MonoBehaviour Top()
-    {
-        return Scene.Popups.LastOrDefault();
-    }
-
     [Fact]
     public void StoreListsEveryItemAndAnUnpaidPurchaseOrRestoreGrantsNothing()
     {
         StartGame();
         Scene.ShowPopup("StorePopup");
-        var store = (StorePopupHandler)Top();
+        var store = Popup<StorePopupHandler>();
         Assert.All(store.storeItems, item => Assert.True(item.gameObject.activeSelf));
         Assert.Equal(5 * 1.875f + 0.2f, store.scroll.ContentLength, 3);
         Assert.Equal("500", store.coin.text);
@@ -58,7 +44,7 @@ public class WalletTests
         StartGame();
         UncleBill.payForTest = true;
         Scene.ShowPopup("StorePopup");
-        var store = (StorePopupHandler)Top();
+        var store = Popup<StorePopupHandler>();
 
         Assert.True(Program.Tap("COIN_PACK_2"));
         Assert.Equal(2300, Wallet.GetItemCount("coin"));
@@ -75,35 +61,15 @@ public class WalletTests
     }
 
     [Fact]
-    public void RatingOpensTheStorePageAndEachThankyouGrants50Coins()
-    {
-        StartGame();
-        Scene.ShowPopup("RatePopup");
-        Assert.True(Program.Tap("Rate"));
-        Engine.Run(1.5f);
-        Assert.IsType<ThankyouPopupHandler>(Top());
-        Assert.Contains(Debug.Logs, l => l.StartsWith("UncleBill.OpenStore"));
-        Assert.True(DataContainer<Root>.Data.gameData.record.Rated);
-        Assert.Equal(550, Wallet.GetItemCount("coin"));
-
-        Assert.True(Program.Tap("OK"));
-        Scene.ShowPopup("ThankyouPopup");
-        Assert.Equal(600, Wallet.GetItemCount("coin"));
-    }
-
-    [Fact]
     public void GiftAndDailyGrantsSurviveARestart()
     {
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "wallet-tests.prefs.json");
-        File.Delete(PlayerPrefs.FilePath);
-        try
+        WithSavedSettings(() =>
         {
-            StartGame();
+            Enter("MainScene");
             var plan = PromotionPlanner.GetUndeliveredPlan();
             Assert.Equal("welcome", plan.name);
             Scene.ShowPopup("GiftPopup", plan, result => Wallet.Save());
-            Top().SendMessage("Get");
-            Engine.Run(4f);
+            Tap("Get", 4f);
             Assert.Null(Top());
             Assert.Equal(1000, Wallet.GetItemCount("coin"));
             Assert.Equal("thanks", PromotionPlanner.GetUndeliveredPlan().name);
@@ -113,22 +79,16 @@ public class WalletTests
             int coins = Wallet.GetItemCount("coin");
             Assert.True(coins > 1000);
 
-            Engine.Reset();
-            PlayerPrefs.Load();
+            Restart();
             Assert.Equal(coins, Wallet.GetItemCount("coin"));
             Assert.Equal("thanks", PromotionPlanner.GetUndeliveredPlan().name);
-        }
-        finally
-        {
-            File.Delete(PlayerPrefs.FilePath);
-            PlayerPrefs.FilePath = null;
-        }
+        });
     }
 
     [Fact]
     public void UseRefusesBelowZeroAndTheCallbackSeesEveryChange()
     {
-        Engine.Reset();
+        Reset();
         Assert.Null(Wallet.Get("magic_wand"));
         var changes = new List<string>();
         Wallet.itemChangedCallback += (item, count) => changes.Add(item.id + " " + count);
@@ -146,11 +106,8 @@ public class WalletTests
     [Fact]
     public void NewPlayerGetsTheStartItemsOnceAndTheWalletSurvivesARestart()
     {
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "wallet-tests.prefs.json");
-        File.Delete(PlayerPrefs.FilePath);
-        try
+        WithSavedSettings(() =>
         {
-            Engine.Reset();
             var start = Context.UncleBill.GetShopItemByID("newplayer");
             Assert.True(start.rewards.Length > 1);
             Assert.All(start.rewards, p => Assert.Equal(p.count, Wallet.GetItemCount(p.itemId)));
@@ -163,24 +120,18 @@ public class WalletTests
             Wallet.Gain("rainbow", 5, "test");
             PlayerPrefs.Save();
 
-            Engine.Reset();
-            PlayerPrefs.Load();
+            Restart();
             Assert.Equal(1000, Wallet.GetItemCount("coin"));
             Assert.Equal(5, Wallet.GetItemCount("hammer"));
             Assert.Equal(1, Wallet.GetItemCount("honey_stick"));
             Assert.Equal(5, Wallet.GetItemCount("rainbow"));
-        }
-        finally
-        {
-            File.Delete(PlayerPrefs.FilePath);
-            PlayerPrefs.FilePath = null;
-        }
+        });
     }
 
     [Fact]
     public void CatalogueFindsStoreItemsByIdAndPriceIdAndPricesEveryItemInCoins()
     {
-        Engine.Reset();
+        Reset();
         foreach (STOREITEM value in Enum.GetValues(typeof(STOREITEM)))
         {
             var entry = new GameObject().AddComponent<StoreItem>();

@@ -4,46 +4,16 @@ using Data;
 using PriveLio;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// The world map: level buttons, gates and areas, the popups waiting on entering, and the taps.
 /// </summary>
 public class WorldTests
 {
-    static Root Setup(bool quietEntry = true)
-    {
-        Engine.Reset();
-        Debug.Quiet = true;
-        Prefabs.RegisterAll();
-        if (quietEntry)
-        {
-            PlayerPrefs.SetString("dailyRewardDate", DateTime.Now.AddDays(1).ToString("yyyy/MM/dd HH:mm:ss"));
-            PlayerPrefs.SetInt("PromotionPlanner.welcome", 1);
-            PlayerPrefs.SetInt("PromotionPlanner.thanks", 1);
-        }
-        return DataContainer<Root>.Data;
-    }
-
-    static Level Level(int globalIndex)
-    {
-        return DataContainer<Root>.Data.themes.SelectMany(t => t.episodes).SelectMany(e => e.levels).First(l => l.GlobalIndex == globalIndex);
-    }
-
-    static void Clear(int first, int last, int grade)
-    {
-        for (int n = first; n <= last; n++)
-        {
-            Level(n).record.Cleared = true;
-            Level(n).record.Grade = grade;
-            Level(n).SaveContext();
-        }
-        DataContainer<Root>.Data.Initialize();
-    }
-
     static void Enter(object param = null)
     {
-        Scene.ChangeTo("WorldScene", param);
-        Engine.Step(0.1f);
+        TestGame.Enter("WorldScene", param);
     }
 
     static LevelItem Item(int globalIndex)
@@ -51,15 +21,10 @@ public class WorldTests
         return Scene.CurrentScene().GetComponentsInChildren<LevelItem>().First(i => i.level.GlobalIndex == globalIndex);
     }
 
-    static string Top()
-    {
-        return Scene.Popups.Count == 0 ? null : Scene.Popups.Last().GetType().Name.Replace("Handler", "");
-    }
-
     [Fact]
     public void MapShowsLevelsStarsGatesAndAreas()
     {
-        Setup();
+        Reset(true);
         Clear(1, 1, 3);
         Clear(2, 3, 1);
         Enter();
@@ -88,7 +53,7 @@ public class WorldTests
     [Fact]
     public void TapsRouteOpenedLockedAndCheatLevels()
     {
-        Setup();
+        Reset(true);
         Enter();
         Item(1).GetComponent<tk2dUIItem>().SimulateClick();
         Assert.Equal("PlayReadyPopup", Top());
@@ -104,16 +69,16 @@ public class WorldTests
         Engine.Step(0.1f);
         Assert.IsType<PlaySceneHandler>(Scene.CurrentScene());
 
-        Scene.ChangeTo("WorldScene", null);
-        Input.PressKey(KeyCode.Escape);
-        Engine.Step(0.1f);
+        Enter();
+        Back();
         Assert.IsType<MainSceneHandler>(Scene.CurrentScene());
     }
 
     [Fact]
     public void EnteringShowsDailyGiftEpisodeRewardAndHavingFunInTurn()
     {
-        var root = Setup(false);
+        Reset();
+        var root = DataContainer<Root>.Data;
         Clear(1, 10, 2);
         Enter(Level(root.havingFunLevel));
 
@@ -136,7 +101,7 @@ public class WorldTests
     [Fact]
     public void DailyRewardGrantsOnePickAndWaitsForTheNextDate()
     {
-        Setup(false);
+        Reset();
         PlayerPrefs.SetInt("PromotionPlanner.welcome", 1);
         PlayerPrefs.SetInt("PromotionPlanner.thanks", 1);
         Enter();
@@ -169,36 +134,34 @@ public class WorldTests
     }
 
     [Fact]
-    public void EpisodeRewardAndGiftAreGrantedOnce()
+    public void EpisodeRewardIsGrantedOnceAndTheBoxStaysOpen()
     {
-        Setup();
-        PlayerPrefs.SetInt("PromotionPlanner.thanks", 0);
-        Clear(1, 10, 1);
-        Enter();
-        int coins = Wallet.GetItemCount("coin");
-        Assert.Equal("GiftPopup", Top());
-        Assert.True(Program.Tap("Get"));
-        Engine.Run(4f);
-        Assert.Equal(coins + 1800, Wallet.GetItemCount("coin"));
-        Assert.Equal(1, PlayerPrefs.GetInt("PromotionPlanner.thanks"));
+        WithSavedSettings(() =>
+        {
+            Reset(true);
+            Clear(1, 10, 1);
+            Enter();
+            int coins = Wallet.GetItemCount("coin");
+            Assert.Equal("EpisodeClearPopup", Top());
+            Tap("OK", 8f);
+            Assert.Empty(Scene.Popups);
+            Assert.Equal(coins + 100, Wallet.GetItemCount("coin"));
+            Assert.False(Item(10).jewelBox.activeSelf);
 
-        Assert.Equal("EpisodeClearPopup", Top());
-        Assert.True(Program.Tap("OK"));
-        Engine.Run(8f);
-        Assert.Empty(Scene.Popups);
-        Assert.Equal(coins + 1900, Wallet.GetItemCount("coin"));
-        Assert.True(Level(1).record.Cleared && DataContainer<Root>.Data.themes[0].episodes[0].record.GainedReward);
-        Assert.False(Item(10).jewelBox.activeSelf);
-
-        Enter();
-        Assert.Empty(Scene.Popups);
-        Assert.False(Item(10).jewelBox.activeSelf);
+            Restart();
+            Enter();
+            Assert.Empty(Scene.Popups);
+            Assert.Equal(coins + 100, Wallet.GetItemCount("coin"));
+            Assert.True(DataContainer<Root>.Data.themes[0].episodes[0].record.GainedReward);
+            Assert.False(Item(10).jewelBox.activeSelf);
+        });
     }
 
     [Fact]
     public void SettingsAndHavingFunRouteToRateAndFeedback()
     {
-        var root = Setup();
+        Reset(true);
+        var root = DataContainer<Root>.Data;
         Enter();
         Assert.True(Program.Tap("Setting"));
         Assert.Equal("SettingPopup", Top());
@@ -226,6 +189,9 @@ public class WorldTests
         Assert.Contains(Debug.Logs, l => l.Contains("OpenStore"));
         Assert.Equal("ThankyouPopup", Top());
         Assert.Equal(coins + 50, Wallet.GetItemCount("coin"));
+        Scene.ClosePopup();
+        Scene.ShowPopup("ThankyouPopup");
+        Assert.Equal(coins + 100, Wallet.GetItemCount("coin"));
         Scene.ClosePopup();
 
         Application.OpenedURLs.Clear();

@@ -1,0 +1,174 @@
+using System;
+using System.IO;
+using System.Linq;
+using Data;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// What every test area starts from: a fresh program with the host's prefabs, its scenes, popups,
+/// levels and a 9 x 9 board to play on.
+/// </summary>
+public static class TestGame
+{
+    /// <summary>
+    /// A new player: nothing saved; quietMap leaves no daily
+    /// reward or gift waiting on the map.
+    /// </summary>
+    public static void Reset(bool quietMap = false)
+    {
+        Engine.Reset();
+        Debug.Quiet = true;
+        Prefabs.RegisterAll();
+        if (quietMap)
+        {
+            PlayerPrefs.SetString("dailyRewardDate", DateTime.Now.AddDays(1).ToString("yyyy/MM/dd HH:mm:ss"));
+            PlayerPrefs.SetInt("PromotionPlanner.welcome", 1);
+            PlayerPrefs.SetInt("PromotionPlanner.thanks", 1);
+        }
+    }
+
+    public static void Enter(string scene, object param = null)
+    {
+        Scene.ChangeTo(scene, param);
+        Engine.Step(0.1f);
+    }
+
+    public static void StartGame()
+    {
+        Reset();
+        Enter("MainScene");
+    }
+
+    /// <summary>
+    /// Runs body with the settings written to a file, so Restart can bring them back.
+    /// </summary>
+    public static void WithSavedSettings(Action body)
+    {
+        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "game-tests.prefs.json");
+        File.Delete(PlayerPrefs.FilePath);
+        try
+        {
+            Reset();
+            body();
+        }
+        finally
+        {
+            File.Delete(PlayerPrefs.FilePath);
+            PlayerPrefs.FilePath = null;
+        }
+    }
+
+    public static void Restart()
+    {
+        Engine.Reset();
+        PlayerPrefs.Load();
+        Prefabs.RegisterAll();
+    }
+
+    /// <summary>
+    /// The top popup's name less "Handler"; null when none is open.
+    /// </summary>
+    public static string Top()
+    {
+        return Scene.Popups.Count == 0 ? null : Scene.Popups.Last().GetType().Name.Replace("Handler", "");
+    }
+
+    public static T Popup<T>()
+    {
+        return Scene.Popups.OfType<T>().Single();
+    }
+
+    public static void Tap(string name, float seconds = 0.5f)
+    {
+        Assert.True(Program.Tap(name), name);
+        Engine.Run(seconds);
+    }
+
+    public static void Back()
+    {
+        Input.PressKey(KeyCode.Escape);
+        Engine.Run(0.5f);
+    }
+
+    public static Level Level(int globalIndex)
+    {
+        return DataContainer<Root>.Data.themes.SelectMany(t => t.episodes).SelectMany(e => e.levels).Single(l => l.GlobalIndex == globalIndex);
+    }
+
+    /// <summary>
+    /// Records the levels first to last as cleared with the grade, then opens what that earns.
+    /// </summary>
+    public static void Clear(int first, int last, int grade)
+    {
+        for (int n = first; n <= last; n++)
+        {
+            Level(n).record.Cleared = true;
+            Level(n).record.Grade = grade;
+            Level(n).SaveContext();
+        }
+        DataContainer<Root>.Data.Initialize();
+    }
+
+    /// <summary>
+    /// A level whose colours (x + 2y) % 4 make no run, with one move open in the top row (swipe
+    /// (7, 7) up) so it is not shuffled; bottomRun: swiping (2, 1) down makes a run in the bottom row.
+    /// </summary>
+    public static Level NewLevel(bool bottomRun = false)
+    {
+        var lv = new Level
+        {
+            allowedMoves = 10, scoreToReach = new[] { 1000000, 2000000, 3000000 }, numOfColors = 4,
+            easyProbability = new[] { 1, 1, 1, 1, 0, 0 }, panels = new int[81], panelDurability = new int[81],
+            pieces = new int[81], colors = new int[81], shaded = new int[81], blockers = new int[2],
+            blockerInfos = new[] { new ImpressionInfo(), new ImpressionInfo() }, numToGet = new int[6],
+            treasures = new int[5], specialJewels = new int[14],
+        };
+        for (int i = 0; i < 81; i++)
+        {
+            lv.colors[i] = (i % 9 + 2 * (i / 9)) % 4;
+        }
+        lv.colors[8 * 9 + 6] = 1;
+        if (bottomRun)
+        {
+            lv.colors[0] = lv.colors[1] = lv.colors[11] = 1;
+        }
+        return lv;
+    }
+
+    /// <summary>
+    /// Lays the level out on the host's play scene and starts play at once (no ribbon); listen runs
+    /// before the start, to subscribe to its events.
+    /// </summary>
+    public static GameManager Play(Level lv, Action listen = null)
+    {
+        Reset();
+        UnityEngine.Random.InitState(1);
+        Scene.ChangeTo("PlayScene", lv);
+        Engine.Step(0.05f);
+        while (Scene.Popups.Count > 0)
+        {
+            Scene.ClosePopup();
+        }
+        listen?.Invoke();
+        JMFUtils.GM.StartGame(lv);
+        JMFUtils.GM.StartPlay();
+        Engine.Run(0.5f);
+        return JMFUtils.GM;
+    }
+
+    public static void Swipe(int x, int y, JMF_DIRECTION dir, float seconds = 3f)
+    {
+        BoardInput.Swipe(x, y, dir);
+        Engine.Run(seconds);
+    }
+
+    /// <summary>
+    /// Asserts that every one of the pieces has left the board.
+    /// </summary>
+    public static void Gone(GameManager gm, System.Collections.Generic.IEnumerable<GamePiece> pieces)
+    {
+        Assert.NotEmpty(pieces);
+        Assert.All(pieces, p => Assert.DoesNotContain(gm.Boards, b => b.Piece == p));
+    }
+}
