@@ -32,8 +32,7 @@ public static partial class Prefabs
 		// The board object: the GameManager, then one component per piece kind and panel kind, in layout order.
 		var board = new GameObject("Board");
 		board.transform.parent = scene.transform;
-		var gm = board.AddComponent<GameManager>();
-		gm.shadedScore = 50;
+		board.AddComponent<GameManager>();
 		var pieces = new GameObject[][]
 		{
 			Blocks("Block", 6, typeof(Block)), Blocks("SpecialFive", 1, typeof(Block)), Blocks("XPiece", 6, typeof(Block)),
@@ -54,7 +53,6 @@ public static partial class Prefabs
 			pd.createScore = 100;
 		}
 
-		var pies = new Dictionary<string, int> { { "colorObjs", 5 } };
 		var panels = new GameObject[][]
 		{
 			new[] { PrefabBuilder.Register("DefaultPanel", typeof(DefaultPanel), typeof(SpriteRenderer)) },

@@ -32,7 +32,7 @@ public class Board
 	/// <summary>
 	/// Hits the panel still takes; the pair number for portals.
 	/// </summary>
-	public int PanelDurability { get; set; }
+	public int PanelDurability { get; private set; }
 
 	public Vector3 LocalPosition
 	{ get { return new Vector3((X - 4) * GM.Size, (Y - 4) * GM.Size, 0f); } }
@@ -221,8 +221,6 @@ public class Board
 	/// </summary>
 	public void ResetPanel(PanelDefinition pnd, int durability)
 	{
-		if (PND != null)
-			PND.OnPanelDestroy(this);
 		if (PanelGO != null)
 			BMPool.Abandon(PanelGO);
 
@@ -242,8 +240,6 @@ public class Board
 			if (portal != null)
 				portal.SetSpriteRenderer(durability);
 		}
-
-		pnd.OnPanelCreate(this);
 	}
 
 	/// <summary>

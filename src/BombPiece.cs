@@ -1,37 +1,12 @@
 using UnityEngine;
-using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
 /// Special piece made by an L or T of five. It clears the cells within distance 2; with another
 /// bomb within 4; with a line piece three rows and three columns.
 /// </summary>
-public class BombPiece : PieceDefinition
+public class BombPiece : SpecialPiece
 {
-	public float effectTime = 0.15f;
-	public float startDelay = 0.15f;
-	public float sequenceDelay = 0.05f;
-
-	protected override void OnPieceCreate(GamePiece gp)
-	{
-		// play sound
-		BMSoundHelper.Play("4m");
-	}
-
-	protected override int OnPieceDestroy(GamePiece gp, bool isByMatch)
-	{
-		int _score = destroyScore;
-
-		// if shaded jewel
-		if (gp.Owner.ShadedDurability >= 0)
-		{
-			--gp.Owner.ShadedDurability;
-			_score += GM.shadedScore;
-		}
-
-		return _score;
-	}
-
 	public override bool Match(ref Board bd, List<Board> linkX, List<Board> linkY, out int score)
 	{
 		// Two boards or more on both links; a cross through the middle was already taken by XPiece.
@@ -41,31 +16,8 @@ public class BombPiece : PieceDefinition
 			return false;
 		}
 
-		SwapFrogPiece(ref bd, linkX, linkY);
-
-		Board _frogBoard = FindFrogBoard(bd, linkX, linkY);
-		if (_frogBoard != null)
-		{
-			Frog _frog = _frogBoard.Piece.GO.GetComponent<Frog>();
-			_frog.EatingCount += linkX.Count;
-			_frog.EatingCount += linkY.Count;
-		}
-
-		SwapMysteryPiece(ref bd, linkX, linkY);
-
-		Board _bd = bd;
-		int colorIndex = bd.ColorIndex;
-
-		score = createScore + bd.Hit(true, true, delegate() {
-			_bd.ResetPiece(this, colorIndex);
-		});
-
+		score = CreateByMatch(ref bd, linkX, linkY);
 		return true;
-	}
-
-	public override float ShowDestroyEffect(GamePiece gp, PieceDefinition hitPD)
-	{
-		return effectTime;
 	}
 
 	public override void PerformPower(GamePiece gp)
@@ -84,7 +36,19 @@ public class BombPiece : PieceDefinition
 	// combined power effect
 	public override float PerformCombinationPower(Board from, Board to, GamePiece gp, GamePiece other)
 	{
-		StartCoroutine(CoPerformCombinationPower(from, to, gp, other));
+		from.RemovePiece(startDelay);
+		to.RemovePiece(startDelay);
+
+		if (other.PD is BombPiece)
+		{
+			PerformBombPower(to, 4);
+		}
+		else
+		{
+			PerformLineBombPower(to, other.ColorIndex);
+		}
+
+		StartCoroutine(CoIncreaseScore(to, gp.PD.destroyScore + other.PD.destroyScore, other.ColorIndex, startDelay));
 
 		GM.CollectSpecialJewel(from, gp.PD, SJ_COMBINE_TYPE.B);
 		if (other.PD is BombPiece)
@@ -99,35 +63,6 @@ public class BombPiece : PieceDefinition
 		}
 
 		return startDelay;
-	}
-
-	// co routine
-	IEnumerator CoPerformCombinationPower(Board from, Board to, GamePiece gp, GamePiece other)
-	{
-		int score = gp.PD.destroyScore + other.PD.destroyScore;
-
-		from.RemovePiece(startDelay);
-		to.RemovePiece(startDelay);
-
-		if (other.PD is BombPiece)
-		{
-			PerformBombPower(to, 4);
-		}
-		else
-		{
-			PerformLineBombPower(to, other.ColorIndex);
-		}
-
-		yield return new WaitForSeconds(startDelay);
-
-		// if shaded jewel
-		if (to.ShadedDurability >= 0)
-		{
-			--to.ShadedDurability;
-			score += GM.shadedScore;
-		}
-
-		GM.IncreaseScore(score, to.PT, other.ColorIndex);
 	}
 
 	// bomb power: every cell within radius is hit together after startDelay.
@@ -159,16 +94,5 @@ public class BombPiece : PieceDefinition
 		}
 
 		BMSoundHelper.Play("line");
-	}
-
-	/// <summary>
-	/// Board i is hit at _startDelay + _sequenceDelay * i.
-	/// </summary>
-	void DestroyBySequencial(List<Board> boards, float _startDelay, float _sequenceDelay)
-	{
-		for (int i = 0; i < boards.Count; ++i)
-		{
-			boards[i].Hit(_startDelay + _sequenceDelay * i);
-		}
 	}
 }

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// A cage over the piece of the cell: the piece can't be swapped or fall, and hits (a match of the
 /// piece too) break the cage a layer (durability) at a time before they reach the piece.
@@ -29,13 +27,8 @@ public class CagePanel : PanelDefinition
         bc.ShowEffectCage(bd.Position);
 
         // A copy of the cage flies to its goal; the count drops when it lands.
-        GameObject go = BMPool.GetItem(bd.PanelGO.name, GM.transform);
-        go.transform.position = bd.PanelGO.transform.position;
-
         score += destroyScore;
-        bd.ResetPanel(GM.PanelDefinitions[0], 0);
-
-        GM.AnimateGainMissionItem(go, "Cage", delegate()
+        CollectLayer(bd, "Cage", delegate()
         {
             JMFRelay.onChangeRemainCage(TotalCount);
         });

@@ -30,13 +30,8 @@ public class ColorIcingPanel : PanelDefinition
         BlockCrash bc = BMPool.GetItem<BlockCrash>("BlockCrash");
         bc.ShowEffectColorIcing(bd.Position, Mathf.Max(0, bd.ColorIndex));
 
-        GameObject go = BMPool.GetItem(bd.PanelGO.name, GM.transform);
-        go.transform.position = bd.PanelGO.transform.position;
-
         score += destroyScore;
-        bd.ResetPanel(GM.PanelDefinitions[0], 0);
-
-        GM.AnimateGainMissionItem(go, "Icing", delegate()
+        CollectLayer(bd, "Icing", delegate()
         {
             JMFRelay.onChangeRemainIcing(TotalCount);
         });

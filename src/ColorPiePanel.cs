@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// A colour pie fills the cell. Pieces destroyed beside it colour its slices (GameManager calls
 /// ColorPie.SetColor), and it goes when every slice is coloured. Type is the pie's ColorPie.Type.

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// A plate under the piece of the cell that turns a quarter on each move: counterclockwise for
 /// durability 1, clockwise for 2.

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// No cell: nothing stands in it or is swapped there, and pieces fall past it.
 /// </summary>

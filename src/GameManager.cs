@@ -14,11 +14,11 @@ public class GameManager : MonoBehaviour
 {
 	// Piece and panel kinds that are rules of the engine (the order of definitions on the board object).
 	public const int FROG_PIECE = 19;
-	public const int YETI_PIECE = 20;
-	public const int CAKE_PIECE = 21;
-	public const int CREATOR_PANEL = 8;
-	public const int PORTAL_IN_PANEL = 9;
-	public const int PORTAL_OUT_PANEL = 10;
+	const int YETI_PIECE = 20;
+	const int CAKE_PIECE = 21;
+	const int CREATOR_PANEL = 8;
+	const int PORTAL_IN_PANEL = 9;
+	const int PORTAL_OUT_PANEL = 10;
 	const int WIDTH = 9;
 	const int HEIGHT = 9;
 
@@ -367,7 +367,7 @@ public class GameManager : MonoBehaviour
 	/// <summary>
 	/// Stars earned by the score: one at least for a won level.
 	/// </summary>
-	public int Grade
+	int Grade
 	{
 		get
 		{

@@ -1,38 +1,12 @@
-using UnityEngine;
-using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
 /// Special piece made by a run of four: HorizontalPiece from a row clears its row, VerticalPiece
 /// from a column its column. Two line pieces together clear the row and the column where they meet.
 /// </summary>
-public abstract class LinePiece : PieceDefinition
+public abstract class LinePiece : SpecialPiece
 {
-	public float effectTime = 0.15f;
-	public float startDelay = 0.15f;
-	public float sequenceDelay = 0.05f;
-
 	protected abstract bool IsHorizontal { get; }
-
-	protected override void OnPieceCreate(GamePiece gp)
-	{
-		// play sound
-		BMSoundHelper.Play("4m");
-	}
-
-	protected override int OnPieceDestroy(GamePiece gp, bool isByMatch)
-	{
-		int _score = destroyScore;
-
-		// if shaded jewel
-		if (gp.Owner.ShadedDurability >= 0)
-		{
-			--gp.Owner.ShadedDurability;
-			_score += GM.shadedScore;
-		}
-
-		return _score;
-	}
 
 	public override bool Match(ref Board bd, List<Board> linkX, List<Board> linkY, out int score)
 	{
@@ -43,32 +17,8 @@ public abstract class LinePiece : PieceDefinition
 			return false;
 		}
 
-		SwapFrogPiece(ref bd, linkX, linkY);
-
-		Board _frogBoard = FindFrogBoard(bd, linkX, linkY);
-		if (_frogBoard != null)
-		{
-			Frog _frog = _frogBoard.Piece.GO.GetComponent<Frog>();
-			_frog.EatingCount += linkX.Count;
-			_frog.EatingCount += linkY.Count;
-		}
-
-		SwapMysteryPiece(ref bd, linkX, linkY);
-
-		// The lambda cannot capture the ref parameter, so bd is copied; the color is read before Hit.
-		Board _bd = bd;
-		int colorIndex = bd.ColorIndex;
-
-		score = createScore + bd.Hit(true, true, delegate() {
-			_bd.ResetPiece(this, colorIndex);
-		});
-
+		score = CreateByMatch(ref bd, linkX, linkY);
 		return true;
-	}
-
-	public override float ShowDestroyEffect(GamePiece gp, PieceDefinition hitPD)
-	{
-		return effectTime;
 	}
 
 	public override void PerformPower(GamePiece gp)
@@ -96,21 +46,6 @@ public abstract class LinePiece : PieceDefinition
 	// combined power effect
 	public override float PerformCombinationPower(Board from, Board to, GamePiece gp, GamePiece other)
 	{
-		StartCoroutine(CoPerformLineLinePower(from, to, gp, other));
-
-		GM.CollectSpecialJewel(from, gp.PD, SJ_COMBINE_TYPE.L);
-		GM.CollectSpecialJewel(to, other.PD, SJ_COMBINE_TYPE.L);
-		GM.CollectSpecialJewel(to, gp.PD, SJ_COMBINE_TYPE.LL);
-
-		return startDelay;
-	}
-
-	// co routine
-	IEnumerator CoPerformLineLinePower(Board from, Board to, GamePiece gp, GamePiece other)
-	{
-		// Both pieces' scores and any shaded bonus are credited after startDelay, with the line hits.
-		int score = gp.PD.destroyScore + other.PD.destroyScore;
-
 		from.RemovePiece(startDelay);
 		to.RemovePiece(startDelay);
 
@@ -124,16 +59,14 @@ public abstract class LinePiece : PieceDefinition
 
 		BMSoundHelper.Play("line");
 
-		yield return new WaitForSeconds(startDelay);
+		// Both pieces' scores and any shaded bonus are credited after startDelay, with the line hits.
+		StartCoroutine(CoIncreaseScore(to, gp.PD.destroyScore + other.PD.destroyScore, other.ColorIndex, startDelay));
 
-		// if shaded jewel
-		if (to.ShadedDurability >= 0)
-		{
-			--to.ShadedDurability;
-			score += GM.shadedScore;
-		}
+		GM.CollectSpecialJewel(from, gp.PD, SJ_COMBINE_TYPE.L);
+		GM.CollectSpecialJewel(to, other.PD, SJ_COMBINE_TYPE.L);
+		GM.CollectSpecialJewel(to, gp.PD, SJ_COMBINE_TYPE.LL);
 
-		GM.IncreaseScore(score, to.PT, other.ColorIndex);
+		return startDelay;
 	}
 
 	// line power: the row, or the column
@@ -141,16 +74,5 @@ public abstract class LinePiece : PieceDefinition
 	{
 		DestroyBySequencial(bd.GetBoardsInDirection(isHorizontal ? JMF_DIRECTION.LEFT : JMF_DIRECTION.UP, -1), startDelay, sequenceDelay);
 		DestroyBySequencial(bd.GetBoardsInDirection(isHorizontal ? JMF_DIRECTION.RIGHT : JMF_DIRECTION.DOWN, -1), startDelay, sequenceDelay);
-	}
-
-	/// <summary>
-	/// Board i is hit at _startDelay + _sequenceDelay * i, so the line sweeps outward.
-	/// </summary>
-	void DestroyBySequencial(List<Board> boards, float _startDelay, float _sequenceDelay)
-	{
-		for (int i = 0; i < boards.Count; ++i)
-		{
-			boards[i].Hit(_startDelay + _sequenceDelay * i);
-		}
 	}
 }

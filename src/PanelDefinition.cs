@@ -1,4 +1,5 @@
 using UnityEngine;
+using System;
 
 /// <summary>
 /// One kind of panel, a component of the board object; its index among the board object's panel
@@ -51,16 +52,19 @@ public class PanelDefinition : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The panel has been laid on bd (bd.PanelGO is its object, if it has a prefab).
+	/// Takes a layer off the panel of bd, the last leaving a plain cell; a copy of the panel object
+	/// flies to the goal of that name, and onComplete runs when it lands.
 	/// </summary>
-	public virtual void OnPanelCreate(Board bd)
+	protected void CollectLayer(Board bd, string name, Action onComplete)
 	{
-	}
+		GameObject go = BMPool.GetItem(bd.PanelGO.name, GM.transform);
+		go.transform.position = bd.PanelGO.transform.position;
 
-	/// <summary>
-	/// The panel leaves bd; bd.PanelGO is still its object.
-	/// </summary>
-	public virtual void OnPanelDestroy(Board bd)
-	{
+		if (bd.PanelDurability > 1)
+			bd.ResetPanel(this, bd.PanelDurability - 1);
+		else
+			bd.ResetPanel(GM.PanelDefinitions[0], 0);
+
+		GM.AnimateGainMissionItem(go, name, onComplete);
 	}
 }

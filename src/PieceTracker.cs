@@ -7,7 +7,10 @@ using UnityEngine;
 /// </summary>
 public class PieceTracker : MonoBehaviour
 {
-	Board Owner
+	/// <summary>
+	/// The board under the tracked object, or null while it is off play.
+	/// </summary>
+	protected virtual Board Owner
 	{
 		get
 		{

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Snow fills the cell in layers (durability). Each hit or match beside it takes one layer, which
 /// flies to the snow goal; the last leaves a plain cell.
@@ -46,16 +44,8 @@ public class SnowPanel : PanelDefinition
         BlockCrash bc = BMPool.GetItem<BlockCrash>("BlockCrash");
         bc.ShowEffectCloud(bd.Position);
 
-        GameObject go = BMPool.GetItem(bd.PanelGO.name, GM.transform);
-        go.transform.position = bd.PanelGO.transform.position;
-
         score += destroyScore;
-        if (bd.PanelDurability > 1)
-            bd.ResetPanel(this, bd.PanelDurability - 1);
-        else
-            bd.ResetPanel(GM.PanelDefinitions[0], 0);
-
-        GM.AnimateGainMissionItem(go, "Snow", delegate()
+        CollectLayer(bd, "Snow", delegate()
         {
             JMFRelay.onChangeRemainSnow(GetTotalDurability());
         });

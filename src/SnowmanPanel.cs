@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// A snowman fills the cell. Hits and matches beside it wear it down a layer (durability) at a
 /// time; the last leaves a plain cell.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -7,32 +6,8 @@ using System.Collections.Generic;
 /// with a coloured piece, every piece of that colour, which a line, bomb or X piece first turns into
 /// its kind; with another special five, the whole board.
 /// </summary>
-public class SpecialFive : PieceDefinition
+public class SpecialFive : SpecialPiece
 {
-	public float effectTime = 0.15f;
-	public float startDelay = 0.15f;
-	public float sequenceDelay = 0.05f;
-
-	protected override void OnPieceCreate(GamePiece gp)
-	{
-		// play sound
-		BMSoundHelper.Play("4m");
-	}
-
-	protected override int OnPieceDestroy(GamePiece gp, bool isByMatch)
-	{
-		int _score = destroyScore;
-
-		// if shaded jewel
-		if (gp.Owner.ShadedDurability >= 0)
-		{
-			--gp.Owner.ShadedDurability;
-			_score += GM.shadedScore;
-		}
-
-		return _score;
-	}
-
 	public override bool Match(ref Board bd, List<Board> linkX, List<Board> linkY, out int score)
 	{
 		// A run of five or more: four boards beside bd on one link.
@@ -42,31 +17,9 @@ public class SpecialFive : PieceDefinition
 			return false;
 		}
 
-		SwapFrogPiece(ref bd, linkX, linkY);
-
-		Board _frogBoard = FindFrogBoard(bd, linkX, linkY);
-		if (_frogBoard != null)
-		{
-			Frog _frog = _frogBoard.Piece.GO.GetComponent<Frog>();
-			_frog.EatingCount += linkX.Count;
-			_frog.EatingCount += linkY.Count;
-		}
-
-		SwapMysteryPiece(ref bd, linkX, linkY);
-
-		// The new piece takes no colour.
-		Board _bd = bd;
-
-		score = createScore + bd.Hit(true, true, delegate() {
-			_bd.ResetPiece(this, -1);
-		});
-
+		// One prefab: the new piece takes no colour.
+		score = CreateByMatch(ref bd, linkX, linkY);
 		return true;
-	}
-
-	public override float ShowDestroyEffect(GamePiece gp, PieceDefinition hitPD)
-	{
-		return effectTime;
 	}
 
 	public override void PerformPower(GamePiece gp)
@@ -91,36 +44,6 @@ public class SpecialFive : PieceDefinition
 
 	// combined power effect
 	public override float PerformCombinationPower(Board from, Board to, GamePiece gp, GamePiece other)
-	{
-		StartCoroutine(CoPerformCombinationPower(from, to, gp, other));
-
-		GM.CollectSpecialJewel(from, gp.PD, SJ_COMBINE_TYPE.R);
-		if (other.PD is SpecialFive)
-		{
-			GM.CollectSpecialJewel(to, other.PD, SJ_COMBINE_TYPE.R);
-			GM.CollectSpecialJewel(to, gp.PD, SJ_COMBINE_TYPE.RR);
-		}
-		else if (other.PD is LinePiece)
-		{
-			GM.CollectSpecialJewel(to, other.PD, SJ_COMBINE_TYPE.L);
-			GM.CollectSpecialJewel(to, gp.PD, SJ_COMBINE_TYPE.LR);
-		}
-		else if (other.PD is BombPiece)
-		{
-			GM.CollectSpecialJewel(to, other.PD, SJ_COMBINE_TYPE.B);
-			GM.CollectSpecialJewel(to, gp.PD, SJ_COMBINE_TYPE.BR);
-		}
-		else if (other.PD is XPiece)
-		{
-			GM.CollectSpecialJewel(to, other.PD, SJ_COMBINE_TYPE.X);
-			GM.CollectSpecialJewel(to, gp.PD, SJ_COMBINE_TYPE.RX);
-		}
-
-		return startDelay;
-	}
-
-	// co routine
-	IEnumerator CoPerformCombinationPower(Board from, Board to, GamePiece gp, GamePiece other)
 	{
 		int score = gp.PD.destroyScore;
 
@@ -149,16 +72,31 @@ public class SpecialFive : PieceDefinition
 			PerformColorPower(other.ColorIndex, _pd);
 		}
 
-		yield return new WaitForSeconds(startDelay);
+		StartCoroutine(CoIncreaseScore(from, score, other.ColorIndex, startDelay));
 
-		// if shaded jewel
-		if (from.ShadedDurability >= 0)
+		GM.CollectSpecialJewel(from, gp.PD, SJ_COMBINE_TYPE.R);
+		if (other.PD is SpecialFive)
 		{
-			--from.ShadedDurability;
-			score += GM.shadedScore;
+			GM.CollectSpecialJewel(to, other.PD, SJ_COMBINE_TYPE.R);
+			GM.CollectSpecialJewel(to, gp.PD, SJ_COMBINE_TYPE.RR);
+		}
+		else if (other.PD is LinePiece)
+		{
+			GM.CollectSpecialJewel(to, other.PD, SJ_COMBINE_TYPE.L);
+			GM.CollectSpecialJewel(to, gp.PD, SJ_COMBINE_TYPE.LR);
+		}
+		else if (other.PD is BombPiece)
+		{
+			GM.CollectSpecialJewel(to, other.PD, SJ_COMBINE_TYPE.B);
+			GM.CollectSpecialJewel(to, gp.PD, SJ_COMBINE_TYPE.BR);
+		}
+		else if (other.PD is XPiece)
+		{
+			GM.CollectSpecialJewel(to, other.PD, SJ_COMBINE_TYPE.X);
+			GM.CollectSpecialJewel(to, gp.PD, SJ_COMBINE_TYPE.RX);
 		}
 
-		GM.IncreaseScore(score, from.PT, other.ColorIndex);
+		return startDelay;
 	}
 
 	/// <summary>
