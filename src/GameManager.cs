@@ -122,13 +122,7 @@ public class GameManager : MonoBehaviour
 	}
 
 	GAME_ITEM Equipment
-	{
-		get
-		{
-			PlayOverlayHandler overlay = Overlay;
-			return overlay != null ? overlay.equipment : GAME_ITEM.NONE;
-		}
-	}
+	{ get { return Overlay.equipment; } }
 
 	#endregion
 
@@ -453,7 +447,7 @@ public class GameManager : MonoBehaviour
 		Swipe(from, bd);
 	}
 
-	internal void TrackUp(Board bd)
+	internal void TrackUp()
 	{
 		if (touchBoard != null && !dragged)
 			Click(touchBoard);
@@ -816,16 +810,7 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public void AnimateGainMissionItem(GameObject go, string name, Action onComplete)
 	{
-		PlayOverlayHandler overlay = Overlay;
-		if (overlay != null)
-		{
-			overlay.AnimateGainMissionItem(new object[] { go, name }, onComplete);
-			return;
-		}
-
-		BMPool.Abandon(go);
-		if (onComplete != null)
-			onComplete();
+		Overlay.AnimateGainMissionItem(new object[] { go, name }, onComplete);
 	}
 
 	GameObject Copy(GamePiece gp)

@@ -209,5 +209,8 @@ public class LevelItem : BMRecycler
     public override void Release()
     {
         base.Release();
+
+        // Release clears the static handler for all buttons, not only this one.
+        onClickLevel = null;
     }
 }

@@ -40,6 +40,6 @@ public class PieceTracker : MonoBehaviour
 	void OnMouseUp()
 	{
 		if (Owner != null)
-			JMFUtils.GM.TrackUp(Owner);
+			JMFUtils.GM.TrackUp();
 	}
 }

@@ -14,11 +14,6 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
     Data.Level level;
 
     /// <summary>
-    /// Items used in this play, by the names the overlay marks them with.
-    /// </summary>
-    List<string> usedItems = new List<string>();
-
-    /// <summary>
     /// Items unlocked on entering this level; their rewards show before play starts.
     /// </summary>
     List<RewardItem> rewards = new List<RewardItem>();
@@ -40,7 +35,6 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
     public void OnEnterScene(object param)
     {
         level = (Data.Level)param;
-        usedItems.Clear();
         JMFRelay.OnGameOver += OnGameOver;
 
         if (BMSoundHelper.EnableBGM && !BMSoundHelper.IsPlaying("play_bgm"))
@@ -86,10 +80,6 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
     void MarkOnUseItem(string name)
     {
-        if (!usedItems.Contains(name))
-        {
-            usedItems.Add(name);
-        }
     }
 
     /// <summary>

@@ -26,12 +26,6 @@ namespace DG.Tweening
             core.Playing = false;
             return this;
         }
-
-        /// <summary>Stops it where it is, without OnComplete.</summary>
-        public void Kill()
-        {
-            core.Kill();
-        }
     }
 
     public class Tweener : Tween

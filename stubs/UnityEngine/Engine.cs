@@ -101,8 +101,9 @@ namespace UnityEngine
         }
 
         /// <summary>Steps repeatedly until the seconds have passed (the last step may be shorter).</summary>
-        public static void Run(float seconds, float step = 1f / 30f)
+        public static void Run(float seconds)
         {
+            const float step = 1f / 30f;
             int whole = (int)Math.Floor(seconds / step + 1e-4);
             for (int i = 0; i < whole; i++)
             {
