@@ -22,13 +22,12 @@ public class BoardTests
     }
 
     /// <summary>
-    /// Plays the level with the play scene's own win and loss flows left out, recording the events.
+    /// Plays the level, recording the events.
     /// </summary>
     GameManager Play(Level lv)
     {
         return TestGame.Play(lv, () =>
         {
-            JMFRelay.OnGameOver = null;
             JMFRelay.OnPlayerMove += () => events.Add("move");
             JMFRelay.OnFinishCombo += n => events.Add("combo " + n);
             JMFRelay.OnStartBonus += () => events.Add("bonus");

@@ -13,16 +13,6 @@ using static TestGame;
 /// </summary>
 public class PlaySceneTests
 {
-    /// <summary>
-    /// Enters the level and lets the ribbon close.
-    /// </summary>
-    static GameManager Play(Level level)
-    {
-        Scene.ChangeTo("PlayScene", level);
-        Engine.Run(3f);
-        return JMFUtils.GM;
-    }
-
     static string Current() { return Scene.CurrentScene().GetType().Name.Replace("Handler", ""); }
 
     static bool Paused(GameManager gm)

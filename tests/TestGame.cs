@@ -111,19 +111,20 @@ public static class TestGame
     }
 
     /// <summary>
-    /// A level whose colours (x + 2y) % 4 make no run, with one move open in the top row (swipe
+    /// A new player's level 1 laid out anew: colours (x + 2y) % 4 make no run, with one move open in the top row (swipe
     /// (7, 7) up) so it is not shuffled; bottomRun: swiping (2, 1) down makes a run in the bottom row.
     /// </summary>
     public static Level NewLevel(bool bottomRun = false)
     {
-        var lv = new Level
-        {
-            allowedMoves = 10, scoreToReach = new[] { 1000000, 2000000, 3000000 }, numOfColors = 4,
-            easyProbability = new[] { 1, 1, 1, 1, 0, 0 }, panels = new int[81], panelDurability = new int[81],
-            pieces = new int[81], colors = new int[81], shaded = new int[81], blockers = new int[2],
-            blockerInfos = new[] { new ImpressionInfo(), new ImpressionInfo() }, numToGet = new int[6],
-            treasures = new int[5], specialJewels = new int[14],
-        };
+        Reset();
+        var lv = Level(1);
+        lv.isGetTypesGame = false;
+        lv.allowedMoves = 10;
+        lv.scoreToReach = new[] { 1000000, 2000000, 3000000 };
+        lv.numOfColors = 4;
+        lv.easyProbability = new[] { 1, 1, 1, 1, 0, 0 };
+        lv.colors = new int[81];
+        lv.numToGet = new int[6];
         for (int i = 0; i < 81; i++)
         {
             lv.colors[i] = (i % 9 + 2 * (i / 9)) % 4;
@@ -137,23 +138,23 @@ public static class TestGame
     }
 
     /// <summary>
-    /// Lays the level out on the host's play scene and starts play at once (no ribbon); listen runs
-    /// before the start, to subscribe to its events.
+    /// The player opens the level as the program does: the play scene, then frames until the
+    /// ribbon and any item reward (tapped OK) have closed and play has begun. listen runs before
+    /// the level is laid out, to subscribe to its events.
     /// </summary>
     public static GameManager Play(Level lv, Action listen = null)
     {
-        Reset();
         UnityEngine.Random.InitState(1);
         Scene.ChangeTo("PlayScene", lv);
-        Engine.Step(0.05f);
-        while (Scene.Popups.Count > 0)
-        {
-            Scene.ClosePopup();
-        }
         listen?.Invoke();
-        JMFUtils.GM.StartGame(lv);
-        JMFUtils.GM.StartPlay();
-        Engine.Run(0.5f);
+        for (int i = 0; i < 100 && (Scene.Popups.Count > 0 || JMFUtils.GM.State != JMF_GAMESTATE.PLAY || !JMFUtils.GM.IsAllBoardStable); i++)
+        {
+            if (Top() == "RewardPopup")
+            {
+                Program.Tap("OK");
+            }
+            Engine.Run(0.1f);
+        }
         return JMFUtils.GM;
     }
 
