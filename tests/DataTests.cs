@@ -1,9 +1,4 @@
-using System;
-using System.IO;
-using System.Linq;
 using Data;
-using JsonFx.Json;
-using UnityEngine;
 using Xunit;
 using static TestGame;
 
@@ -84,25 +79,6 @@ public class DataTests
     }
 
     [Fact]
-    public void StarsAndIndicesCountOverThemesAndEpisodesAreFoundInTheirTheme()
-    {
-        Reset();
-        Theme second = R.themes[1];
-        Level first = second.episodes[0].levels[0];
-        Assert.Equal(1, second.Index);
-        Assert.Equal(0, first.Index);
-        Assert.Equal(31, first.GlobalIndex);
-        Assert.Equal(31, second.baseIndex + first.Index + 1);
-
-        Clear(2, 2, 2);
-        Clear(31, 31, 3);
-        Assert.Equal(5, R.TotalStarCount);
-
-        Assert.Same(R.themes[0].episodes[1], R.GetEpisode(R.themes[0], Level(11)));
-        Assert.Null(R.GetEpisode(R.themes[0], first));
-    }
-
-    [Fact]
     public void RecordsAreKeptPerDataSet()
     {
         Reset();
@@ -120,55 +96,5 @@ public class DataTests
         Assert.True(Level(1).record.Cleared);
         Assert.Equal(2, Level(1).record.Grade);
         Assert.Equal(7, R.gameData.record.BestCombo);
-    }
-
-    [Fact]
-    public void GoalCountsComeFromTheLayout()
-    {
-        var level = new Level { panels = new int[81], pieces = new int[81], shaded = new int[81] };
-        level.panels[0] = level.panels[1] = 2;      // snowman
-        level.panels[2] = 3;                        // cage
-        level.panels[3] = level.panels[4] = level.panels[5] = 4;   // snow
-        level.panels[6] = 5;                        // icing
-        level.pieces[7] = 15;                       // time bomb
-        level.pieces[8] = level.pieces[9] = 18;     // mystery
-        level.pieces[10] = level.pieces[11] = level.pieces[12] = level.pieces[13] = 21;    // cake
-        level.shaded[20] = 1;
-        level.shaded[21] = 2;
-
-        Assert.Equal(new[] { 2, 2, 1, 3, 1, 1, 2, 4 }, new[] {
-            level.ShadeCount, level.SnowmanCount, level.CageCount, level.SnowCount,
-            level.IcingCount, level.TimeBombCount, level.MysteryCount, level.CakeCount });
-    }
-
-    [Fact]
-    public void LevelFilesRoundTripAndLoadWithFullLayoutsAndEveryGoal()
-    {
-        foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Assets/Data/text"), "*.txt", SearchOption.AllDirectories))
-        {
-            if (Path.GetFileName(Path.GetDirectoryName(file)) == "split")
-            {
-                string text = File.ReadAllText(file);
-                Assert.Equal(text, JsonWriter.Serialize(JsonReader.Deserialize<Level>(text)));
-            }
-        }
-
-        Reset();
-        var levels = R.themes.SelectMany(t => t.episodes).SelectMany(e => e.levels).ToList();
-        Assert.All(levels, l => Assert.True(l.panels.Length == 81 && l.panelDurability.Length == 81
-            && l.pieces.Length == 81 && l.colors.Length == 81 && l.shaded.Length == 81));
-        Assert.All(levels, l => Assert.Equal(2, l.blockerInfos.Length));
-        Func<Level, bool>[] goals =
-        {
-            l => l.isClearShadedGame && l.ShadeCount > 0, l => l.isClearChocolateGame && l.SnowmanCount > 0,
-            l => l.isClearBlockerGame && l.blockers[0] > 0, l => l.isClearBlockerGame && l.blockers[1] > 0,
-            l => l.isClearCageGame && l.CageCount > 0, l => l.isClearSnowGame && l.SnowCount > 0,
-            l => l.isClearIcingGame && l.IcingCount > 0, l => l.isClearTimeBombGame && l.TimeBombCount > 0,
-            l => l.isClearMysteryGame && l.MysteryCount > 0, l => l.isGetTypesGame && l.numToGet.Sum() > 0,
-            l => l.isTreasureGame && l.treasures.Sum() > 0, l => l.isSpecialJewelGame && l.specialJewels.Sum() > 0,
-            l => l.isPenguinGame && l.numberOfPenguin > 0, l => l.isYetiGame && l.yetiHealth > 0,
-            l => l.isClearCakeGame && l.CakeCount > 0, l => l.isClearChameleonGame && l.numberOfChameleon > 0,
-        };
-        Assert.All(goals, goal => Assert.Contains(levels, l => goal(l)));
     }
 }

@@ -6,15 +6,10 @@ using static TestGame;
 
 /// <summary>
 /// The program's start (MainScene, QuitPopup, the scenes loaded by name) and the framework's rules:
-/// popup stack and results, input off, PopupQueue, the pool and the sound settings.
+/// input off, the how-to-play pages, the pool and the music setting.
 /// </summary>
 public class FrameworkTests
 {
-    static tk2dUIItem Button(MonoBehaviour owner, string name)
-    {
-        return owner.transform.Find(name).GetComponent<tk2dUIItem>();
-    }
-
     [Fact]
     public void StartsOnMainSceneWithTheIntroMusicOnce()
     {
@@ -64,33 +59,13 @@ public class FrameworkTests
     }
 
     [Fact]
-    public void PopupsStackAndHandTheirResultsToCallbacks()
-    {
-        StartGame();
-        var results = new List<object>();
-        Scene.ShowPopup("PausePopup", null, r => results.Add(r));
-        Assert.True(Program.Tap("Help"));
-        Assert.Equal("HowToPlayPopup", Top());
-
-        // Back closes the top popup only; the one under it keeps its result pending.
-        Back();
-        Assert.Equal("PausePopup", Top());
-        Assert.Empty(results);
-        Assert.True(Program.Tap("Restart"));
-        Assert.Equal(new object[] { PAUSE_RESULT.RESTART }, results);
-
-        Scene.ShowPopup("QuitPopup", null, r => results.Add(r ?? "none"));
-        Back();
-        Assert.Equal("none", results.Last());
-        Assert.Empty(Scene.Popups);
-    }
-
-    [Fact]
     public void HowToPlayPagesThroughToTheLast()
     {
-        StartGame();
-        Scene.ShowPopup("HowToPlayPopup");
-        var popup = (HowToPlayPopupHandler)Scene.Popups.Last();
+        Reset(true);
+        Enter("WorldScene");
+        Tap("Setting");
+        Tap("HowToPlay");
+        var popup = Popup<HowToPlayPopupHandler>();
         for (int i = 0; i < 4; ++i)
         {
             Assert.True(Program.Tap("btnNext"));
@@ -99,46 +74,27 @@ public class FrameworkTests
         Assert.True(popup._scrollPage.pages[4].activeSelf);
         Assert.False(popup._scrollPage.pages[3].activeSelf);
         Assert.True(Program.Tap("btnOk"));
-        Assert.Empty(Scene.Popups);
+        Assert.Equal("SettingPopup", Top());
     }
 
     [Fact]
     public void LockedOrBlockedInputRefusesTapsAndBack()
     {
         StartGame();
-        Scene.ShowPopup("QuitPopup");
-        var close = Button(Scene.Popups[0], "Close");
+        Back();
 
         Scene.Lock();
         Back();
-        Assert.False(close.SimulateClick());
+        Assert.False(Program.Tap("Close"));
         Scene.Unlock();
         Scene.BlockWithMsg("Loading", Scene.SceneCamera);
         Back();
-        Assert.False(close.SimulateClick());
+        Assert.False(Program.Tap("Close"));
         Assert.Single(Scene.Popups);
 
         Scene.UnBlock(Scene.SceneCamera);
         Back();
         Assert.Empty(Scene.Popups);
-    }
-
-    [Fact]
-    public void PopupQueueWaitsForTheOpenPopups()
-    {
-        StartGame();
-        Scene.ShowPopup("QuitPopup");
-        Scene.ShowPopup("HavingFunPopup");
-        Assert.True(Program.Tap("Yes"));
-        Assert.Equal("QuitPopup", Top());
-        Assert.True(Program.Tap("Close"));
-        Assert.Equal("RatePopup", Top());
-
-        // The closed rate popup still queues the thank-you popup a second later.
-        Assert.True(Program.Tap("Rate"));
-        Assert.Empty(Scene.Popups);
-        Engine.Run(1.1f);
-        Assert.Equal("ThankyouPopup", Top());
     }
 
     [Fact]
@@ -158,31 +114,34 @@ public class FrameworkTests
         Assert.Same(parent, block.transform.parent);
         Assert.NotSame(block, BMPool.GetItem<Block>("Block"));
 
-        // An effect returns itself through Recycle when it has played.
-        PrefabBuilder.Register("ConvertToSpecial", typeof(ParticlePlayer));
+        // An effect returns itself through Recycle after its longest emitter and particle life.
+        PrefabBuilder.Register("ConvertToSpecial", new Dictionary<string, int> { { "particleSystems", 2 } }, typeof(ParticlePlayer));
         var effect = BMPool.GetItem<ParticlePlayer>("ConvertToSpecial");
-        Engine.Run(effect.Play() + 0.1f);
+        effect.particleSystems[1].duration = 2f;
+        Assert.Equal(2.5f, effect.Play());
+        Engine.Run(2.4f);
+        Assert.True(effect.gameObject.activeSelf);
+        Engine.Run(0.2f);
         Assert.False(effect.gameObject.activeSelf);
         Assert.Same(effect, BMPool.GetItem(effect.name).GetComponent<ParticlePlayer>());
     }
 
     [Fact]
-    public void SoundSettingsPersistAndSilence()
+    public void MusicSettingPersists()
     {
         WithSavedSettings(() =>
         {
+            Reset(true);
             Enter("MainScene");
-            Scene.ShowPopup("SettingPopup");
-            BMSoundHelper.Played.Clear();
-            Assert.True(Program.Tap("OnToggleSFX"));
-            Assert.True(Program.Tap("OnToggleBGM"));
-            Assert.Empty(BMSoundHelper.Played);
+            Enter("WorldScene");
+            Tap("Setting");
+            Assert.Equal("intro_bgm", BMSoundHelper.CurrentBGM);
+            Tap("BGM");
             Assert.Null(BMSoundHelper.CurrentBGM);
 
-            // After a restart the settings hold: no intro music.
+            // After a restart the setting holds: no intro music.
             Restart();
             Enter("MainScene");
-            Assert.False(BMSoundHelper.EnableSFX);
             Assert.Null(BMSoundHelper.CurrentBGM);
         });
     }

@@ -20,10 +20,22 @@ public class PlaySceneTests
         return (bool)typeof(GameManager).GetField("paused", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gm);
     }
 
+    /// <summary>
+    /// Level 1 laid out so that swiping (2, 1) down collects its goal of three jewels.
+    /// </summary>
+    static Level WinnableLevelOne(params int[] scoreToReach)
+    {
+        var lv = NewLevel(true);
+        lv.isGetTypesGame = true;
+        lv.numToGet[1] = 3;
+        lv.scoreToReach = scoreToReach;
+        return lv;
+    }
+
     [Fact]
     public void NewPlayerStartsLevelOneAndAWinRecordsTheGradeAndOpensLevelTwo()
     {
-        Reset(true);
+        WinnableLevelOne(10, 20, 30);
         Enter("MainScene");
         Tap("Start");
         Assert.Equal("PlayScene", Current());
@@ -32,11 +44,8 @@ public class PlaySceneTests
         Assert.Equal(JMF_GAMESTATE.READY, JMFUtils.GM.State);
         Assert.Equal("play_bgm", BMSoundHelper.CurrentBGM);
 
-        // The jewels counted as collected: the first settle after the ribbon wins, the bonus of
-        // 21 moves (10,500) earning three stars.
-        Level(1).numToGet.CopyTo(JMFUtils.GM.JewelMatchCounts, 0);
         Engine.Run(3f);
-        Assert.NotEqual(JMF_GAMESTATE.READY, JMFUtils.GM.State);
+        Swipe(2, 1, JMF_DIRECTION.DOWN);
         for (int i = 0; i < 200 && !Level(1).record.Cleared; i++)
         {
             Engine.Run(0.1f);
@@ -44,7 +53,7 @@ public class PlaySceneTests
         Assert.Equal("RibbonPopup", Top());
         Assert.True(Popup<RibbonPopupHandler>().complete.activeSelf);
         Assert.Equal(3, Level(1).record.Grade);
-        Assert.True(Level(1).record.Score >= 10500);
+        Assert.Equal(JMFUtils.GM.Score, Level(1).record.Score);
         Assert.True(Level(2).Opened);
 
         Engine.Run(3f);
@@ -57,19 +66,18 @@ public class PlaySceneTests
     [Fact]
     public void AWinKeepsTheBetterGradeAndScoreAndSavesThem()
     {
-        Reset(true);
-        var level = Level(3);
+        var level = WinnableLevelOne(10, 1000000, 2000000);
         level.record.Grade = 3;
-        level.record.Score = 100;
+        level.record.Score = 1000000;
         Play(level);
 
-        JMFRelay.OnGameOver(true, 1, 2000);
+        Swipe(2, 1, JMF_DIRECTION.DOWN, 8f);
         DataContainer<Root>.Reload();
 
-        Assert.True(Level(3).record.Cleared);
-        Assert.Equal(3, Level(3).record.Grade);
-        Assert.Equal(2000, Level(3).record.Score);
-        Assert.True(Level(4).Opened);
+        Assert.True(Level(1).record.Cleared);
+        Assert.Equal(3, Level(1).record.Grade);
+        Assert.Equal(1000000, Level(1).record.Score);
+        Assert.True(Level(2).Opened);
     }
 
     [Fact]
@@ -151,35 +159,38 @@ public class PlaySceneTests
     public void PlayReadyShowsTheUnlockedBoostersAndSpendsTheChosenOnesOnlyOnPlay()
     {
         Reset(true);
-        var ready = (Action<int>)(n => { Scene.ShowPopup("PlayReadyPopup", Level(n), r => { if ((READY_RESULT)r == READY_RESULT.PLAY) Scene.ChangeTo("PlayScene", Level(n)); }); Engine.Run(2f); });
-        Enter("WorldScene", "NONE");
+        Wallet.Gain("rainbow", 1);
+        Wallet.Gain("bomb_lollipop", 1);
+        Wallet.Gain("extra_move", 1);
+        // The items are seen already, so play starts when the ribbon closes.
+        var record = DataContainer<Root>.Data.gameData.record;
+        record.HammerUnlocked = record.HoneyBrushUnlocked = record.HoneyStickUnlocked = record.MagicWandUnlocked = record.ChangeLollipopUnlocked = true;
+        PlayerPrefs.SetInt("Profile.IsEnableCheat", 1);
+        Enter("WorldScene");
+        var ready = (Action<int>)(n => Tap(n.ToString(), 2f));
 
         ready(9);
         var items = Popup<PlayReadyPopupHandler>().items;
         Assert.All(items, i => Assert.Equal("item_lock", i.name));
-        Wallet.Gain("extra_move", 1);
         Tap("item_lock");
         Assert.False(items[0].isOn);
-        Wallet.Use("extra_move", 1);
         Tap("Close");
 
         ready(10);
         Assert.True(Popup<PlayReadyPopupHandler>().tutorialRoot.activeSelf);
-        Assert.Equal(4, Wallet.GetItemCount("extra_move"));
+        Assert.Equal(5, Wallet.GetItemCount("extra_move"));
         Tap("Mask");
         Assert.True(items[0].isOn);
         Tap("Close");
         ready(10);
         Assert.False(Popup<PlayReadyPopupHandler>().tutorialRoot.activeSelf);
-        Assert.Equal(4, Wallet.GetItemCount("extra_move"));
+        Assert.Equal(5, Wallet.GetItemCount("extra_move"));
         Tap("Close");
 
         ready(21);
         Assert.Equal(new[] { "item_rainbow", "item_extra_move", "item_lock" }, items.Take(3).Select(i => i.name));
         Tap("Close");
 
-        Wallet.Gain("rainbow", 1);
-        Wallet.Gain("bomb_lollipop", 1);
         ready(24);
         Assert.Equal(new[] { "item_bomb_lollipop", "item_rainbow", "item_extra_move" }, items.Take(3).Select(i => i.name));
         Tap("item_rainbow");
@@ -188,15 +199,12 @@ public class PlaySceneTests
         Assert.Equal(1, Wallet.GetItemCount("rainbow"));
         Assert.Equal("WorldScene", Current());
 
-        // The items are seen already, so play starts when the ribbon closes.
-        var record = DataContainer<Root>.Data.gameData.record;
-        record.HammerUnlocked = record.HoneyBrushUnlocked = record.HoneyStickUnlocked = record.MagicWandUnlocked = record.ChangeLollipopUnlocked = true;
         ready(24);
         Tap("item_rainbow");
         Tap("item_extra_move");
         Tap("OnClickPlay", 3f);
         Assert.Equal(0, Wallet.GetItemCount("rainbow"));
-        Assert.Equal(3, Wallet.GetItemCount("extra_move"));
+        Assert.Equal(4, Wallet.GetItemCount("extra_move"));
         Assert.Equal(1, Wallet.GetItemCount("bomb_lollipop"));
         Assert.Equal(Level(24).allowedMoves + 5, JMFUtils.GM.MovesLeft);
         Assert.Contains(JMFUtils.GM.Boards, b => b.Piece != null && b.Piece.PD is RainbowXPiece);
@@ -240,11 +248,12 @@ public class PlaySceneTests
     public void BuyPopupSellsAnItemForCoinsOrSendsToTheStore()
     {
         Reset(true);
+        Wallet.Use("honey_brush", 2);
+        Wallet.Use("honey_stick", 2);
+        var record = DataContainer<Root>.Data.gameData.record;
+        record.HoneyBrushUnlocked = record.HoneyStickUnlocked = true;
         var gm = Play(Level(1));
         Assert.Equal(500, Wallet.GetItemCount("coin"));
-        Wallet.Use("honey_brush", 2);
-        DataContainer<Root>.Data.gameData.record.HoneyBrushUnlocked = true;
-        Scene.CurrentScene().GetComponentInChildren<PlayOverlayHandler>().ArrangeItemButtons();
 
         Tap("item_honey_brush");
         Assert.Equal("BuyPopup", Top());
@@ -256,8 +265,7 @@ public class PlaySceneTests
         Assert.Equal(140, Wallet.GetItemCount("coin"));
         Assert.Equal(3, Wallet.GetItemCount("honey_brush"));
 
-        Wallet.Use("honey_brush", 3);
-        Tap("item_honey_brush");
+        Tap("item_honey_stick");
         Tap("Buy");
         Assert.Equal("StorePopup", Top());
         Tap("Close");
@@ -265,7 +273,7 @@ public class PlaySceneTests
         Assert.Null(Top());
         Assert.False(Paused(gm));
         Assert.Equal(140, Wallet.GetItemCount("coin"));
-        Assert.Equal(0, Wallet.GetItemCount("honey_brush"));
+        Assert.Equal(0, Wallet.GetItemCount("honey_stick"));
 
         // The coin counter opens the store over the paused board.
         Tap("OnClickCoin");
@@ -278,22 +286,26 @@ public class PlaySceneTests
     [Fact]
     public void EffectsOfPlayShowPointsWordsAndTheBonusCoins()
     {
-        var lv = NewLevel(true);
-        lv.isGetTypesGame = true;
-        lv.numToGet[1] = 3;
-        lv.scoreToReach = new[] { 10, 20, 30 };
-        var gm = TestGame.Play(lv);
-
+        var gm = Play(WinnableLevelOne(10, 20, 30));
         Swipe(2, 1, JMF_DIRECTION.DOWN, 0.2f);
         Assert.Contains(gm.GetComponentsInChildren<BlockPoint>(), p => p.text.text == "60");
         Engine.Run(3f);
         Assert.Contains("bonus_time", BMSoundHelper.Played);
         Assert.Contains(gm.GetComponentsInChildren<PopCoin>(), c => c.sign.text == "+" && c.transform.localScale.x > 1f);
 
-        // Combos of 4 and more show their word and keep the best.
-        JMFRelay.OnFinishCombo(3);
-        JMFRelay.OnFinishCombo(5);
-        Assert.Equal(new[] { "compose_great" }, BMSoundHelper.Played.Where(n => n.StartsWith("compose_")));
-        Assert.Equal(5, DataContainer<Root>.Data.gameData.record.BestCombo);
+        // A swipe that sets off eight cascades shows its word; the best combo is kept.
+        foreach (var (best, kept) in new[] { (0, 8), (9, 9) })
+        {
+            var lv = NewLevel(true);
+            foreach (var (x, y, color) in new[] { (3, 1, 0), (2, 2, 0), (2, 4, 1), (3, 4, 2), (5, 4, 2) })
+            {
+                lv.colors[y * 9 + x] = color;
+            }
+            DataContainer<Root>.Data.gameData.record.BestCombo = best;
+            Play(lv);
+            Swipe(2, 1, JMF_DIRECTION.DOWN, 6f);
+            Assert.Equal(new[] { "compose_awesome" }, BMSoundHelper.Played.Where(n => n.StartsWith("compose_")));
+            Assert.Equal(kept, DataContainer<Root>.Data.gameData.record.BestCombo);
+        }
     }
 }

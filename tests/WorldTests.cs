@@ -32,16 +32,16 @@ public class WorldTests
         Assert.Equal("1", Item(1).number.text);
         Assert.Equal(3, Item(1).stars.Count(s => s.gameObject.activeSelf));
         Assert.Equal(1, Item(2).stars.Count(s => s.gameObject.activeSelf));
-        Assert.NotEqual("btn_stage_gray", Item(4).background.spriteName);
+        Assert.Equal("btn_stage_blue", Item(4).background.spriteName);
         Assert.Equal("btn_stage_gray", Item(5).background.spriteName);
-        Assert.False(Item(5).GetComponent<tk2dUIItem>().SimulateClick());
+        Assert.False(Program.Tap("5"));
         Assert.Empty(Scene.Popups);
 
         Assert.True(Item(11).sign.gameObject.activeSelf);
         Assert.Equal("15", Item(11).signNumber.text);
         Assert.False(Item(10).sign.gameObject.activeSelf);
         Assert.True(Item(10).jewelBox.activeSelf);
-        Item(11).sign.GetComponent<tk2dUIItem>().SimulateClick();
+        Tap("sign");
         Assert.Equal("EpisodePurchasePopup", Top());
         Assert.Equal("10", ((EpisodePurchasePopupHandler)Scene.Popups[0]).requireStarCountText.text);
 
@@ -55,15 +55,15 @@ public class WorldTests
     {
         Reset(true);
         Enter();
-        Item(1).GetComponent<tk2dUIItem>().SimulateClick();
+        Tap("1");
         Assert.Equal("PlayReadyPopup", Top());
         Assert.True(Program.Tap("Close"));
         Assert.IsType<WorldSceneHandler>(Scene.CurrentScene());
 
-        Assert.False(Item(2).GetComponent<tk2dUIItem>().SimulateClick());
+        Assert.False(Program.Tap("2"));
         PlayerPrefs.SetInt("Profile.IsEnableCheat", 1);
         Enter();
-        Item(2).GetComponent<tk2dUIItem>().SimulateClick();
+        Tap("2");
         Assert.Equal("PlayReadyPopup", Top());
         Assert.True(Program.Tap("Play"));
         Engine.Step(0.1f);
@@ -82,19 +82,18 @@ public class WorldTests
         Clear(1, 10, 2);
         Enter(Level(root.havingFunLevel));
 
-        foreach (var name in new[] { "DailyPopup", "GiftPopup", "EpisodeClearPopup", "HavingFunPopup" })
+        foreach (var (name, button) in new[] { ("DailyPopup", "dailyCells[0]"), ("GiftPopup", "Get"), ("EpisodeClearPopup", "OK"), ("HavingFunPopup", "NO"), ("SendFeedbackPopup", "Yes") })
         {
             Assert.Equal(name, Top());
-            Scene.ClosePopup();
+            Tap(button, 8f);
         }
         Assert.Null(Top());
+        Assert.Equal(new[] { "mailto:contact@studio.example" }, Application.OpenedURLs);
 
+        // The question is asked once; the thanks plan follows the welcome gift.
         Enter(Level(root.havingFunLevel));
-        foreach (var name in new[] { "DailyPopup", "GiftPopup", "EpisodeClearPopup" })
-        {
-            Assert.Equal(name, Top());
-            Scene.ClosePopup();
-        }
+        Assert.Equal("GiftPopup", Top());
+        Tap("Get", 4f);
         Assert.Null(Top());
     }
 
@@ -111,8 +110,8 @@ public class WorldTests
 
         int coins = Wallet.GetItemCount("coin");
         var cell = daily.dailyCells[4];
-        cell.GetComponent<tk2dUIItem>().SimulateClick();
-        Assert.False(daily.dailyCells[0].GetComponent<tk2dUIItem>().SimulateClick());
+        Assert.True(Program.Tap("dailyCells[4]"));
+        Assert.False(Program.Tap("dailyCells[0]"));
         Assert.Equal(coins + cell.RewardCount, Wallet.GetItemCount("coin"));
         Engine.Run(4f);
         Assert.Empty(Scene.Popups);
@@ -173,32 +172,17 @@ public class WorldTests
         Assert.True(Program.Tap("SFX"));
         Assert.False(BMSoundHelper.EnableSFX);
         Assert.True(Program.Tap("Suppoert"));
-        Assert.Contains(Application.OpenedURLs, u => u.StartsWith("mailto:"));
-        Assert.True(Program.Tap("HowToPlay"));
-        Assert.Equal("HowToPlayPopup", Top());
-        Scene.ClosePopup();
-        Scene.ClosePopup();
+        Assert.Equal(new[] { "mailto:contact@studio.example" }, Application.OpenedURLs);
+        Tap("Close");
 
         int coins = Wallet.GetItemCount("coin");
-        Scene.ShowPopup("HavingFunPopup");
-        Assert.True(Program.Tap("Yes"));
+        Enter(Level(root.havingFunLevel));
+        Tap("Yes");
         Assert.Equal("RatePopup", Top());
-        Assert.True(Program.Tap("Rate"));
-        Engine.Run(1.5f);
+        Tap("Rate", 1.5f);
         Assert.True(root.gameData.record.Rated);
-        Assert.Contains(Debug.Logs, l => l.Contains("OpenStore"));
+        Assert.Contains("UncleBill.OpenStore : the store page was asked for", Debug.Logs);
         Assert.Equal("ThankyouPopup", Top());
         Assert.Equal(coins + 50, Wallet.GetItemCount("coin"));
-        Scene.ClosePopup();
-        Scene.ShowPopup("ThankyouPopup");
-        Assert.Equal(coins + 100, Wallet.GetItemCount("coin"));
-        Scene.ClosePopup();
-
-        Application.OpenedURLs.Clear();
-        Scene.ShowPopup("HavingFunPopup");
-        Assert.True(Program.Tap("NO"));
-        Assert.Equal("SendFeedbackPopup", Top());
-        Assert.True(Program.Tap("Yes"));
-        Assert.Single(Application.OpenedURLs);
     }
 }
