@@ -82,12 +82,15 @@ public class WorldTests
         Clear(1, 10, 2);
         Enter(Level(root.havingFunLevel));
 
+        // The daily pick, the welcome gift's 500 and the first episode's 100 coins.
+        int coins = Wallet.GetItemCount("coin") + Popup<DailyPopupHandler>().dailyCells[0].RewardCount + 600;
         foreach (var (name, button) in new[] { ("DailyPopup", "dailyCells[0]"), ("GiftPopup", "Get"), ("EpisodeClearPopup", "OK"), ("HavingFunPopup", "NO"), ("SendFeedbackPopup", "Yes") })
         {
             Assert.Equal(name, Top());
             Tap(button, 8f);
         }
         Assert.Null(Top());
+        Assert.Equal(coins, Wallet.GetItemCount("coin"));
         Assert.Equal(new[] { "mailto:contact@studio.example" }, Application.OpenedURLs);
 
         // The question is asked once; the thanks plan follows the welcome gift.
