@@ -22,6 +22,25 @@ public class BoardTests
     }
 
     /// <summary>
+    /// Whether the colours by y * 9 + x (-1 for none) hold a run of three.
+    /// </summary>
+    static bool HasRun(int[] c)
+    {
+        return Enumerable.Range(0, 81).Any(i => c[i] >= 0 && (i % 9 < 7 && c[i + 1] == c[i] && c[i + 2] == c[i] || i < 63 && c[i + 9] == c[i] && c[i + 18] == c[i]));
+    }
+
+    /// <summary>
+    /// The swaps of two coloured pieces, a cell and the one right of or above it, that make a run.
+    /// </summary>
+    static IEnumerable<(int, int)> Moves(GameManager gm)
+    {
+        var c = gm.Boards.Select(b => b.ColorIndex).ToArray();
+        return Enumerable.Range(0, 162).Select(k => (k / 2, k / 2 + (k % 2 == 0 ? 1 : 9)))
+            .Where(m => m.Item2 < 81 && (m.Item2 > m.Item1 + 1 || m.Item1 % 9 < 8) && c[m.Item1] >= 0 && c[m.Item2] >= 0)
+            .Where(m => { var s = (int[])c.Clone(); s[m.Item1] = c[m.Item2]; s[m.Item2] = c[m.Item1]; return HasRun(s); });
+    }
+
+    /// <summary>
     /// Plays the level, recording the events.
     /// </summary>
     GameManager Play(Level lv)
@@ -36,19 +55,28 @@ public class BoardTests
         });
     }
 
-    [Fact]
-    public void SwipeMakingARunClearsItScoresAndCostsAMove()
+    [Theory]
+    [InlineData(false, 60)]
+    [InlineData(true, 120)]
+    public void SwipeMakingARunClearsItAndWhatFallsIntoARunScoresAndCostsAMove(bool cascade, int score)
     {
         var lv = NewLevel(true);
+        if (cascade)
+        {
+            // After the fall the bottom row reads 3 2 2 2.
+            lv.colors[9] = 3;
+            lv.colors[10] = lv.colors[3] = 2;
+        }
         var gm = Play(lv);
-        var cleared = gm[0, 0].Piece;
+        var cleared = new[] { gm[0, 0].Piece, gm[3, 0].Piece }.Take(cascade ? 2 : 1);
+        Assert.False(HasRun(gm.Boards.Select(b => b.ColorIndex).ToArray()));
 
         Swipe(2, 1, JMF_DIRECTION.DOWN);
 
         Assert.Equal(9, gm.MovesLeft);
-        Assert.True(gm.Score >= 60);
-        Assert.NotSame(cleared, gm[0, 0].Piece);
-        Assert.Equal(new[] { "move", "combo 1" }, events);
+        Assert.Equal(score, gm.Score);
+        Gone(gm, cleared);
+        Assert.Equal(new[] { "move", "combo " + (cascade ? 2 : 1) }, events);
         Assert.True(gm.IsAllBoardStable);
         Assert.True(gm.Boards.All(b => b.Piece != null));
     }
