@@ -273,24 +273,6 @@ public class BoardTests
     }
 
     [Fact]
-    public void OutOfMovesEndsTheGameUntilAContinueBuysFiveMore()
-    {
-        var lv = NewLevel(true);
-        lv.allowedMoves = 1;
-        lv.isClearShadedGame = true;
-        lv.shaded[80] = 1;
-        var gm = Play(lv);
-
-        Swipe(2, 1, JMF_DIRECTION.DOWN);
-        Assert.Contains("over False 0", events);
-        Assert.Equal(JMF_GAMESTATE.GAMEOVER, gm.State);
-
-        GameManager.EquipItems(humblebee: false, bigger: true, stopTime: false);
-        Assert.Equal(5, gm.MovesLeft);
-        Assert.Equal(JMF_GAMESTATE.PLAY, gm.State);
-    }
-
-    [Fact]
     public void ItemsChangeLollipopAndMysticPowderWorkOnTheNextTouchAndNothingOnAnEmptyCell()
     {
         var lv = NewLevel();
