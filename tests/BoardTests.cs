@@ -172,16 +172,23 @@ public class BoardTests
     }
 
     [Fact]
-    public void BoardWithNoMoveIsShuffledIntoOneWithoutRuns()
+    public void BoardWithNoMoveIsShuffledIntoOneWithAMoveAndNoRun()
     {
+        // Six cells in a row, the rest off the board: many deals have no move, so the shuffle deals again.
         var lv = NewLevel();
-        lv.colors[8 * 9 + 6] = 2;
+        for (int i = 0; i < 81; i++)
+        {
+            lv.panels[i] = i < 6 ? 0 : 1;
+        }
+        lv.colors = new[] { 0, 1, 0, 2, 1, 0 }.Concat(lv.colors.Skip(6)).ToArray();
         var gm = Play(lv);
         Engine.Run(2f);
 
-        Assert.Contains("shuffle", events);
+        Assert.Equal(new[] { "shuffle" }, events);
         Assert.Contains("change_block", BMSoundHelper.Played);
-        Assert.Equal(81, gm.Boards.Select(b => b.Piece).Distinct().Count());
+        Assert.Equal(6, gm.Boards.Select(b => b.Piece).Where(p => p != null).Distinct().Count());
+        Assert.False(HasRun(gm.Boards.Select(b => b.ColorIndex).ToArray()));
+        Assert.NotEmpty(Moves(gm));
         Assert.Equal(0, gm.Score);
         Assert.True(gm.IsAllBoardStable);
     }
