@@ -144,31 +144,36 @@ public class BoardTests
     }
 
     [Theory]
-    [InlineData(BOOST_ITEM_TYPE.BOMB_LOLLIPOP, typeof(RainbowBombPiece), SJ_COMBINE_TYPE.B)]
-    [InlineData(BOOST_ITEM_TYPE.RAINBOW, typeof(RainbowXPiece), SJ_COMBINE_TYPE.X)]
-    public void BoostersAreAppliedOnceWhenPlayStartsAndGoOffWhenTouched(BOOST_ITEM_TYPE booster, Type piece, SJ_COMBINE_TYPE type)
+    [InlineData("bomb_lollipop", typeof(RainbowBombPiece), SJ_COMBINE_TYPE.B)]
+    [InlineData("rainbow", typeof(RainbowXPiece), SJ_COMBINE_TYPE.X)]
+    public void BoosterChosenBeforePlayClearsItsAreaWhenTouchedAndOnlyInThatPlay(string booster, Type piece, SJ_COMBINE_TYPE type)
     {
-        var gm = Play(NewLevel());
-        GameManager.EquipItems(false, false, false);
-        GameManager.EquipItems(BOOST_ITEM_TYPE.EXTRA_MOVE, true);
-        GameManager.EquipItems(booster, true);
-        gm.StartGame(NewLevel());
-        gm.StartPlay();
-        Engine.Run(0.5f);
+        Reset(true);
+        PlayerPrefs.SetInt("Profile.IsEnableCheat", 1);
+        var record = DataContainer<Root>.Data.gameData.record;
+        record.HammerUnlocked = record.HoneyBrushUnlocked = record.HoneyStickUnlocked = record.MagicWandUnlocked = record.ChangeLollipopUnlocked = true;
+        PriveLio.Wallet.Gain(booster, 1);
+        // The booster comes at (5, 5), its whole area on the board.
+        UnityEngine.Random.InitState(4);
+        Enter("WorldScene");
+        Tap("24");
+        Tap("item_" + booster);
+        Tap("OnClickPlay", 3f);
+        var gm = JMFUtils.GM;
         var bd = gm.Boards.Single(b => b.Piece.PD.GetType() == piece);
-        var near = bd.GetBoardsInDirection(JMF_DIRECTION.UPRIGHT, 1).Concat(bd.GetBoardsInDirection(JMF_DIRECTION.DOWNLEFT, 1)).Select(b => b.Piece).ToList();
+        Func<int, int, bool> area = type == SJ_COMBINE_TYPE.B ? (dx, dy) => dx + dy <= 1 : (dx, dy) => dx == dy && dx <= 2;
+        var hit = gm.Boards.Where(b => area(Math.Abs(b.X - bd.X), Math.Abs(b.Y - bd.Y))).Select(b => b.Piece).ToList();
 
         BoardInput.Touch(bd.X, bd.Y);
         Engine.Run(3f);
 
-        Assert.Equal(15, gm.MovesLeft);
+        Gone(gm, hit);
         Assert.Equal(1, gm.SpecialMatchCounts[(int)type]);
-        Assert.DoesNotContain(gm.Boards, b => b.Piece.PD.GetType() == piece);
-        if (type == SJ_COMBINE_TYPE.X)
-            Assert.All(near, p => Assert.DoesNotContain(gm.Boards, b => b.Piece == p));
-        gm.StartGame(NewLevel());
-        gm.StartPlay();
-        Assert.Equal(10, gm.MovesLeft);
+        Assert.Equal(Level(24).allowedMoves, gm.MovesLeft);
+        Back();
+        Tap("Restart", 3f);
+        Assert.DoesNotContain(JMFUtils.GM.Boards, b => b.Piece.PD.GetType() == piece);
+        Assert.Equal(Level(24).allowedMoves, JMFUtils.GM.MovesLeft);
     }
 
     [Fact]
