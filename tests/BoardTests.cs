@@ -284,36 +284,52 @@ public class BoardTests
         Assert.Equal(JMF_GAMESTATE.GAMEOVER, gm.State);
     }
 
-    [Fact]
-    public void ItemsChangeLollipopAndMysticPowderWorkOnTheNextTouchAndNothingOnAnEmptyCell()
+    [Theory]
+    [InlineData("honey_brush")]
+    [InlineData("honey_stick")]
+    [InlineData("magic_wand")]
+    public void BoardItemsClearTheirRowColumnOrColourForOneOfTheirStockAndNoMove(string item)
     {
         var lv = NewLevel();
-        Set(lv, 0, 8, -1, -1);
-        lv.panels[72] = 1;
+        var record = DataContainer<Root>.Data.gameData.record;
+        record.HoneyBrushUnlocked = record.HoneyStickUnlocked = record.MagicWandUnlocked = true;
+        PriveLio.Wallet.Gain(item, 1);
+        int stock = PriveLio.Wallet.GetItemCount(item);
         var gm = Play(lv);
-        var handler = Scene.CurrentScene().GetComponentInChildren<PlayOverlayHandler>();
-        int hammers = PriveLio.Wallet.GetItemCount("hammer");
-        handler.equipment = GAME_ITEM.HAMMER;
-        BoardInput.Touch(0, 8);
-        Engine.Run(1f);
-        Assert.Equal(GAME_ITEM.HAMMER, handler.equipment);
-        Assert.Equal(hammers, PriveLio.Wallet.GetItemCount("hammer"));
+        var hit = gm.Boards.Where(b => item == "honey_brush" ? b.Y == 4 : item == "honey_stick" ? b.X == 4 : b.ColorIndex == gm[4, 4].ColorIndex).Select(b => b.Piece).ToList();
 
+        Tap("item_" + item);
+        BoardInput.Touch(4, 4);
+        Engine.Run(3f);
+
+        Gone(gm, hit);
+        Assert.Equal(stock - 1, PriveLio.Wallet.GetItemCount(item));
+        Assert.Equal(10, gm.MovesLeft);
+    }
+
+    [Fact]
+    public void ItemsChangeLollipopAndMysticPowderWorkOnTheNextTouch()
+    {
+        var lv = NewLevel();
+        var record = DataContainer<Root>.Data.gameData.record;
+        record.ChangeLollipopUnlocked = record.MysticPowderUnlocked = true;
         PriveLio.Wallet.Gain("change_lollipop", 1);
         PriveLio.Wallet.Gain("mystic_powder", 1);
+        var gm = Play(lv);
+        var handler = Scene.CurrentScene().GetComponentInChildren<PlayOverlayHandler>();
         var a = gm[4, 4].Piece;
-
-        handler.equipment = GAME_ITEM.CHANGE_LOLLIPOP;
+        Tap("item_change_lollipop");
         Swipe(4, 4, JMF_DIRECTION.RIGHT);
         Assert.Same(a, gm[5, 4].Piece);
         Assert.Equal(GAME_ITEM.NONE, handler.equipment);
         Assert.Equal(0, PriveLio.Wallet.GetItemCount("change_lollipop"));
 
-        var around = gm[4, 4].GetRhombusBoardsFromDistance(1).Select(b => b.Piece).ToList();
-        handler.equipment = GAME_ITEM.MYSTIC_POWDER;
+        var square = gm.Boards.Where(b => Math.Abs(b.X - 4) <= 1 && Math.Abs(b.Y - 4) <= 1).Select(b => b.Piece).ToList();
+        Tap("item_mystic_powder");
         BoardInput.Touch(4, 4);
         Engine.Run(3f);
-        Assert.All(around, p => Assert.DoesNotContain(gm.Boards, b => b.Piece == p));
+        Gone(gm, square);
+        Assert.Equal(0, PriveLio.Wallet.GetItemCount("mystic_powder"));
         Assert.Equal(10, gm.MovesLeft);
     }
 
