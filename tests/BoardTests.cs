@@ -198,30 +198,44 @@ public class BoardTests
         Assert.True(gm.IsAllBoardStable);
     }
 
-    [Fact]
-    public void SpawnsFollowTheWeightsAndTheCapsOfEachDefinition()
+    [Theory]
+    [InlineData("penguin", 2, 1, "0 1 1 1")]
+    [InlineData("penguin goal", 2, 9, "0 2 2 2")]
+    [InlineData("spiral snow", 2, 3, "0 1 1 2")]
+    [InlineData("spiral snow", 0, 1, "1 1")]
+    [InlineData("ice pop", 0, 2, "2 2")]
+    public void SpawnsComeEveryFewMovesUpToTheirCapsAndNewColoursByTheirWeights(string rule, int every, int cap, string counts)
     {
+        // Column 1 as column 0 and (2, 0) apart: swiping (2, 1) down makes a run at the bottom move after move.
         var lv = NewLevel();
-        lv.easyProbability = new[] { 0, 0, 0, 5, 0, 0 };
-        lv.treasures[(int)TREASURE_TYPE.ICE_POP] = 1;
-        lv.blockerInfos[(int)BLOCKER_TYPE.SPIRALSNOW] = new ImpressionInfo { enable = true, maxCount = 1, minCount = 1, spawnCount = 1 };
-        lv.maxPenguinOnScreen = 1;
-        var gm = Play(lv);
-
-        for (int y = 8; y >= 6; y--)
+        for (int y = 0; y < 9; y++)
         {
-            for (int x = 0; x < 9; x++)
-            {
-                gm[x, y].Hit();
-            }
+            lv.colors[y * 9 + 1] = lv.colors[y * 9];
         }
-        Engine.Run(0.2f);
+        lv.colors[2] = 1;
+        lv.numOfColors = 6;
+        lv.easyProbability = new[] { 1, 1, 1, 1, 1, 0 };
+        lv.movePerPenguin = every;
+        lv.maxPenguinOnScreen = rule.StartsWith("penguin") ? cap : 0;
+        lv.isPenguinGame = rule == "penguin goal";
+        lv.numberOfPenguin = 2;
+        lv.blockerInfos[(int)BLOCKER_TYPE.SPIRALSNOW] = new ImpressionInfo { enable = rule == "spiral snow", interval = every, minCount = 1, maxCount = cap, spawnCount = 1 };
+        lv.treasures[(int)TREASURE_TYPE.ICE_POP] = rule == "ice pop" ? cap : 0;
+        var gm = Play(lv);
+        var laid = gm.Boards.Select(b => b.Piece).ToList();
+        var seen = new List<int>();
 
-        var spawned = gm.Boards.Where(b => b.Y >= 6).Select(b => b.Piece).ToList();
-        Assert.Equal(1, spawned.Count(p => p.PD is SpiralSnowPiece));
-        Assert.Equal(1, spawned.Count(p => p.PD is IcePopPiece));
-        Assert.Equal(1, spawned.Count(p => p.PD is PenguinPiece));
-        Assert.All(spawned.Where(p => p.PD is NormalPiece), p => Assert.Equal(3, p.ColorIndex));
+        foreach (var n in counts.Split(' '))
+        {
+            Swipe(2, 1, JMF_DIRECTION.DOWN);
+            seen.Add(gm.Boards.Count(b => b.Piece.PD is PenguinPiece || b.Piece.PD is SpiralSnowPiece || b.Piece.PD is IcePopPiece));
+        }
+
+        Assert.Equal(counts, string.Join(" ", seen));
+        Assert.Equal(10 - seen.Count, gm.MovesLeft);
+        var colours = gm.Boards.Where(b => b.Piece.PD is NormalPiece && !laid.Contains(b.Piece)).Select(b => b.ColorIndex).ToList();
+        Assert.NotEmpty(colours);
+        Assert.DoesNotContain(5, colours);
     }
 
     [Fact]
