@@ -241,7 +241,7 @@ public class BoardTests
     [Fact]
     public void TreasureAtTheBottomIsCollectedAndCounted()
     {
-        var lv = NewLevel();
+        var lv = NewLevel(true);
         lv.isTreasureGame = true;
         lv.treasures[(int)TREASURE_TYPE.ICE_POP] = 1;
         Set(lv, 0, 1, -1, 11);
@@ -249,8 +249,7 @@ public class BoardTests
         var remain = new List<int>();
         JMFRelay.OnCollectTreasureForDisplay += (t, n) => remain.Add(n);
 
-        gm[0, 0].Hit();
-        Engine.Run(3f);
+        Swipe(2, 1, JMF_DIRECTION.DOWN);
 
         Assert.Equal(1, gm.TreasureCounts[(int)TREASURE_TYPE.ICE_POP]);
         Assert.Equal(new[] { 0 }, remain);
