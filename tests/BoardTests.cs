@@ -125,22 +125,20 @@ public class BoardTests
         }
         Set(lv, 4, 4, 2);
         Set(lv, 4, 5, 0);
+        Set(lv, 5, 2, 1, 4);
         var gm = Play(lv);
 
         BoardInput.Swipe(4, 5, JMF_DIRECTION.DOWN);
         Engine.Run(0.15f);
         Assert.IsType<XPiece>(gm[4, 4].Piece.PD);
 
+        // It falls beside the line piece.
         Engine.Run(3f);
-        var x = gm.Boards.First(b => b.Piece.PD is XPiece);
-        var line = x[JMF_DIRECTION.RIGHT];
-        line.ResetPiece(gm.GetComponent<HorizontalPiece>(), 1);
-        var diagonal = line.GetBoardsInDirection(JMF_DIRECTION.UPRIGHT, -1).Select(b => b.Piece).ToList();
-        Swipe(line.X, line.Y, JMF_DIRECTION.LEFT);
+        var diagonal = gm[5, 2].GetBoardsInDirection(JMF_DIRECTION.UPRIGHT, -1).Select(b => b.Piece).ToList();
+        Swipe(5, 2, JMF_DIRECTION.LEFT);
 
         Assert.Equal(1, gm.SpecialMatchCounts[(int)SJ_COMBINE_TYPE.LX]);
-        Assert.NotEmpty(diagonal);
-        Assert.All(diagonal, p => Assert.DoesNotContain(gm.Boards, b => b.Piece == p));
+        Gone(gm, diagonal);
     }
 
     [Theory]
@@ -293,7 +291,7 @@ public class BoardTests
         Assert.Equal("move", events.First());
         Assert.Equal(new[] { "bonus", "over True 3" }, events.Skip(events.Count - 2));
         Assert.Equal(0, gm.MovesLeft);
-        Assert.True(gm.Score >= 9 * gm.bonusScore);
+        Assert.Equal(60 + 9 * gm.bonusScore, gm.Score);
         Assert.Equal(JMF_GAMESTATE.GAMEOVER, gm.State);
     }
 
