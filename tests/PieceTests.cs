@@ -13,7 +13,7 @@ using static TestGame;
 public class PieceTests
 {
     // Layout indices (CONTRACTS "Order of definitions").
-    const int NORMAL = 0, FIVE = 1, BOMB = 3, HORIZONTAL = 4, VERTICAL = 5, CHAMELEON = 8, JOLLYFISH = 17;
+    const int NORMAL = 0, FIVE = 1, X = 2, BOMB = 3, HORIZONTAL = 4, VERTICAL = 5, CHAMELEON = 8, JOLLYFISH = 17;
     const int SNOWMAN = 2, CAGE = 3, SNOW = 4, CONVEYOR = 11;
 
     [Theory]
@@ -23,6 +23,10 @@ public class PieceTests
     [InlineData(FIVE, NORMAL, SJ_COMBINE_TYPE.R)]
     [InlineData(FIVE, BOMB, SJ_COMBINE_TYPE.BR)]
     [InlineData(FIVE, FIVE, SJ_COMBINE_TYPE.RR)]
+    [InlineData(FIVE, HORIZONTAL, SJ_COMBINE_TYPE.LR)]
+    [InlineData(FIVE, X, SJ_COMBINE_TYPE.RX)]
+    [InlineData(X, BOMB, SJ_COMBINE_TYPE.BX)]
+    [InlineData(X, X, SJ_COMBINE_TYPE.XX)]
     public void SwappedSpecialsCombineIntoTheirPower(int from, int to, SJ_COMBINE_TYPE type)
     {
         var lv = NewLevel(true);
@@ -30,11 +34,13 @@ public class PieceTests
         lv.pieces[4 * 9 + 5] = to;
         var gm = Play(lv);
         int color = gm[5, 4].ColorIndex;
+        // A five turns the colour into the special swapped with it; that colour is in every row, column and diagonal.
         Func<Board, bool> shape = type == SJ_COMBINE_TYPE.LL ? b => b.X == 5 || b.Y == 4
             : type == SJ_COMBINE_TYPE.LB ? b => Math.Abs(b.X - 5) <= 1 || Math.Abs(b.Y - 4) <= 1
             : type == SJ_COMBINE_TYPE.BB ? b => Math.Abs(b.X - 5) + Math.Abs(b.Y - 4) <= 4
-            : type == SJ_COMBINE_TYPE.RR ? b => true
-            : (Func<Board, bool>)(b => b.ColorIndex == color);
+            : type == SJ_COMBINE_TYPE.BX || type == SJ_COMBINE_TYPE.XX ? b => b.X == 5 || b.Y == 4 || Math.Abs(b.X - 5) == Math.Abs(b.Y - 4)
+            : type == SJ_COMBINE_TYPE.R ? b => b.ColorIndex == color
+            : (Func<Board, bool>)(b => true);
         var hit = gm.Boards.Where(shape).Select(b => b.Piece).ToList();
 
         BoardInput.Swipe(4, 4, JMF_DIRECTION.RIGHT);
