@@ -57,15 +57,15 @@ public class PieceTests
     [InlineData(FIVE)]
     public void HitSpecialsClearTheirShape(int special)
     {
+        // The special is in the bottom run; a five, with no colour, goes off by the line piece's hit below it.
         var lv = NewLevel(true);
-        lv.pieces[4 * 9 + 4] = special;
+        lv.pieces[1] = special == FIVE ? VERTICAL : special;
+        lv.pieces[10] = special == FIVE ? FIVE : NORMAL;
         var gm = Play(lv);
         var colors = gm.Boards.Where(b => b.ColorIndex >= 0).GroupBy(b => b.ColorIndex, b => b.Piece).ToList();
-        var hit = special == BOMB ? gm[4, 4].GetRhombusBoardsFromDistance(2).Select(b => b.Piece).ToList()
-            : gm.Boards.Where(b => b.X == 4).Select(b => b.Piece).ToList();
+        var hit = gm.Boards.Where(b => special == BOMB ? Math.Abs(b.X - 1) + b.Y <= 2 : b.X == 1).Select(b => b.Piece).ToList();
 
-        gm[4, 4].Hit();
-        Engine.Run(1.2f);
+        Swipe(2, 1, JMF_DIRECTION.DOWN, 1.6f);
 
         // Every hit has landed, and nothing has fallen into a run yet.
         if (special == FIVE)
