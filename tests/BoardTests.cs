@@ -30,14 +30,13 @@ public class BoardTests
     }
 
     /// <summary>
-    /// The swaps of two coloured pieces, a cell and the one right of or above it, that make a run.
+    /// Whether swapping two coloured pieces side by side or one above the other makes a run.
     /// </summary>
-    static IEnumerable<(int, int)> Moves(GameManager gm)
+    static bool HasMove(int[] c)
     {
-        var c = gm.Boards.Select(b => b.ColorIndex).ToArray();
         return Enumerable.Range(0, 162).Select(k => (k / 2, k / 2 + (k % 2 == 0 ? 1 : 9)))
             .Where(m => m.Item2 < 81 && (m.Item2 > m.Item1 + 1 || m.Item1 % 9 < 8) && c[m.Item1] >= 0 && c[m.Item2] >= 0)
-            .Where(m => { var s = (int[])c.Clone(); s[m.Item1] = c[m.Item2]; s[m.Item2] = c[m.Item1]; return HasRun(s); });
+            .Any(m => { var s = (int[])c.Clone(); s[m.Item1] = c[m.Item2]; s[m.Item2] = c[m.Item1]; return HasRun(s); });
     }
 
     /// <summary>
@@ -189,9 +188,10 @@ public class BoardTests
 
         Assert.Equal(new[] { "shuffle" }, events);
         Assert.Contains("change_block", BMSoundHelper.Played);
+        var colors = gm.Boards.Select(b => b.ColorIndex).ToArray();
         Assert.Equal(6, gm.Boards.Select(b => b.Piece).Where(p => p != null).Distinct().Count());
-        Assert.False(HasRun(gm.Boards.Select(b => b.ColorIndex).ToArray()));
-        Assert.NotEmpty(Moves(gm));
+        Assert.False(HasRun(colors));
+        Assert.True(HasMove(colors));
         Assert.Equal(0, gm.Score);
         Assert.True(gm.IsAllBoardStable);
     }
@@ -299,15 +299,23 @@ public class BoardTests
     [InlineData("honey_brush")]
     [InlineData("honey_stick")]
     [InlineData("magic_wand")]
-    public void BoardItemsClearTheirRowColumnOrColourForOneOfTheirStockAndNoMove(string item)
+    [InlineData("mystic_powder")]
+    public void BoardItemsClearTheirShapeOnTheNextTouchForOneOfTheirStockAndNoMove(string item)
     {
         var lv = NewLevel();
         var record = DataContainer<Root>.Data.gameData.record;
-        record.HoneyBrushUnlocked = record.HoneyStickUnlocked = record.MagicWandUnlocked = true;
+        record.HoneyBrushUnlocked = record.HoneyStickUnlocked = record.MagicWandUnlocked = record.MysticPowderUnlocked = true;
         PriveLio.Wallet.Gain(item, 1);
         int stock = PriveLio.Wallet.GetItemCount(item);
         var gm = Play(lv);
-        var hit = gm.Boards.Where(b => item == "honey_brush" ? b.Y == 4 : item == "honey_stick" ? b.X == 4 : b.ColorIndex == gm[4, 4].ColorIndex).Select(b => b.Piece).ToList();
+        Func<Board, bool> shape = item switch
+        {
+            "honey_brush" => b => b.Y == 4,
+            "honey_stick" => b => b.X == 4,
+            "magic_wand" => b => b.ColorIndex == gm[4, 4].ColorIndex,
+            _ => b => Math.Abs(b.X - 4) <= 1 && Math.Abs(b.Y - 4) <= 1,
+        };
+        var hit = gm.Boards.Where(shape).Select(b => b.Piece).ToList();
 
         Tap("item_" + item);
         BoardInput.Touch(4, 4);
@@ -319,28 +327,20 @@ public class BoardTests
     }
 
     [Fact]
-    public void ItemsChangeLollipopAndMysticPowderWorkOnTheNextTouch()
+    public void ChangeLollipopSwapsTwoPiecesWithoutARunForOneOfItsStockAndNoMove()
     {
         var lv = NewLevel();
-        var record = DataContainer<Root>.Data.gameData.record;
-        record.ChangeLollipopUnlocked = record.MysticPowderUnlocked = true;
+        DataContainer<Root>.Data.gameData.record.ChangeLollipopUnlocked = true;
         PriveLio.Wallet.Gain("change_lollipop", 1);
-        PriveLio.Wallet.Gain("mystic_powder", 1);
         var gm = Play(lv);
-        var handler = Scene.CurrentScene().GetComponentInChildren<PlayOverlayHandler>();
         var a = gm[4, 4].Piece;
+
         Tap("item_change_lollipop");
         Swipe(4, 4, JMF_DIRECTION.RIGHT);
-        Assert.Same(a, gm[5, 4].Piece);
-        Assert.Equal(GAME_ITEM.NONE, handler.equipment);
-        Assert.Equal(0, PriveLio.Wallet.GetItemCount("change_lollipop"));
 
-        var square = gm.Boards.Where(b => Math.Abs(b.X - 4) <= 1 && Math.Abs(b.Y - 4) <= 1).Select(b => b.Piece).ToList();
-        Tap("item_mystic_powder");
-        BoardInput.Touch(4, 4);
-        Engine.Run(3f);
-        Gone(gm, square);
-        Assert.Equal(0, PriveLio.Wallet.GetItemCount("mystic_powder"));
+        Assert.Same(a, gm[5, 4].Piece);
+        Assert.Equal(GAME_ITEM.NONE, Scene.CurrentScene().GetComponentInChildren<PlayOverlayHandler>().equipment);
+        Assert.Equal(0, PriveLio.Wallet.GetItemCount("change_lollipop"));
         Assert.Equal(10, gm.MovesLeft);
     }
 
