@@ -178,10 +178,7 @@ public class BoardTests
     {
         // Six cells in a row, the rest off the board: many deals have no move, so the shuffle deals again.
         var lv = NewLevel();
-        for (int i = 0; i < 81; i++)
-        {
-            lv.panels[i] = i < 6 ? 0 : 1;
-        }
+        lv.panels = Enumerable.Range(0, 81).Select(i => i < 6 ? 0 : 1).ToArray();
         lv.colors = new[] { 0, 1, 0, 2, 1, 0 }.Concat(lv.colors.Skip(6)).ToArray();
         var gm = Play(lv);
         Engine.Run(2f);

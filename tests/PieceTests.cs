@@ -157,11 +157,13 @@ public class PieceTests
         var lv = NewLevel(true);
         lv.blockerInfos[(int)BLOCKER_TYPE.JOLLYFISH] = new ImpressionInfo { enable = true, interval = 1, maxCount = 1, spawnCount = 1 };
         lv.pieces[80] = JOLLYFISH;
-        var gm = Play(lv);
+        DataContainer<Root>.Data.gameData.record.MysticPowderUnlocked = true;
+        PriveLio.Wallet.Gain("mystic_powder", 1);
+        Play(lv);
 
-        BoardInput.Swipe(2, 1, JMF_DIRECTION.DOWN);
-        Engine.Run(3f);
-        gm[8, 8].Hit();
+        Swipe(2, 1, JMF_DIRECTION.DOWN);
+        Tap("item_mystic_powder");
+        BoardInput.Touch(8, 8);
         Engine.Run(3f);
 
         Assert.Equal(0, Jollyfish.TotalCount);
