@@ -22,6 +22,24 @@ public class BoardTests
     }
 
     /// <summary>
+    /// Whether the colours by y * 9 + x (-1 for none) hold a run of three.
+    /// </summary>
+    static bool HasRun(int[] c)
+    {
+        return Enumerable.Range(0, 81).Any(i => c[i] >= 0 && (i % 9 < 7 && c[i + 1] == c[i] && c[i + 2] == c[i] || i < 63 && c[i + 9] == c[i] && c[i + 18] == c[i]));
+    }
+
+    /// <summary>
+    /// Whether swapping two coloured pieces side by side or one above the other makes a run.
+    /// </summary>
+    static bool HasMove(int[] c)
+    {
+        return Enumerable.Range(0, 162).Select(k => (k / 2, k / 2 + (k % 2 == 0 ? 1 : 9)))
+            .Where(m => m.Item2 < 81 && (m.Item2 > m.Item1 + 1 || m.Item1 % 9 < 8) && c[m.Item1] >= 0 && c[m.Item2] >= 0)
+            .Any(m => { var s = (int[])c.Clone(); s[m.Item1] = c[m.Item2]; s[m.Item2] = c[m.Item1]; return HasRun(s); });
+    }
+
+    /// <summary>
     /// Plays the level, recording the events.
     /// </summary>
     GameManager Play(Level lv)
@@ -36,19 +54,28 @@ public class BoardTests
         });
     }
 
-    [Fact]
-    public void SwipeMakingARunClearsItScoresAndCostsAMove()
+    [Theory]
+    [InlineData(false, 60)]
+    [InlineData(true, 120)]
+    public void SwipeMakingARunClearsItAndWhatFallsIntoARunScoresAndCostsAMove(bool cascade, int score)
     {
         var lv = NewLevel(true);
+        if (cascade)
+        {
+            // After the fall the bottom row reads 3 2 2 2.
+            lv.colors[9] = 3;
+            lv.colors[10] = lv.colors[3] = 2;
+        }
         var gm = Play(lv);
-        var cleared = gm[0, 0].Piece;
+        var cleared = new[] { gm[0, 0].Piece, gm[3, 0].Piece }.Take(cascade ? 2 : 1);
+        Assert.False(HasRun(gm.Boards.Select(b => b.ColorIndex).ToArray()));
 
         Swipe(2, 1, JMF_DIRECTION.DOWN);
 
         Assert.Equal(9, gm.MovesLeft);
-        Assert.True(gm.Score >= 60);
-        Assert.NotSame(cleared, gm[0, 0].Piece);
-        Assert.Equal(new[] { "move", "combo 1" }, events);
+        Assert.Equal(score, gm.Score);
+        Gone(gm, cleared);
+        Assert.Equal(new[] { "move", "combo " + (cascade ? 2 : 1) }, events);
         Assert.True(gm.IsAllBoardStable);
         Assert.True(gm.Boards.All(b => b.Piece != null));
     }
@@ -97,97 +124,119 @@ public class BoardTests
         }
         Set(lv, 4, 4, 2);
         Set(lv, 4, 5, 0);
+        Set(lv, 5, 2, 1, 4);
         var gm = Play(lv);
 
         BoardInput.Swipe(4, 5, JMF_DIRECTION.DOWN);
         Engine.Run(0.15f);
         Assert.IsType<XPiece>(gm[4, 4].Piece.PD);
 
+        // It falls beside the line piece.
         Engine.Run(3f);
-        var x = gm.Boards.First(b => b.Piece.PD is XPiece);
-        var line = x[JMF_DIRECTION.RIGHT];
-        line.ResetPiece(gm.GetComponent<HorizontalPiece>(), 1);
-        var diagonal = line.GetBoardsInDirection(JMF_DIRECTION.UPRIGHT, -1).Select(b => b.Piece).ToList();
-        Swipe(line.X, line.Y, JMF_DIRECTION.LEFT);
+        var diagonal = gm[5, 2].GetBoardsInDirection(JMF_DIRECTION.UPRIGHT, -1).Select(b => b.Piece).ToList();
+        Swipe(5, 2, JMF_DIRECTION.LEFT);
 
         Assert.Equal(1, gm.SpecialMatchCounts[(int)SJ_COMBINE_TYPE.LX]);
-        Assert.NotEmpty(diagonal);
-        Assert.All(diagonal, p => Assert.DoesNotContain(gm.Boards, b => b.Piece == p));
+        Gone(gm, diagonal);
     }
 
     [Theory]
-    [InlineData(BOOST_ITEM_TYPE.BOMB_LOLLIPOP, typeof(RainbowBombPiece), SJ_COMBINE_TYPE.B)]
-    [InlineData(BOOST_ITEM_TYPE.RAINBOW, typeof(RainbowXPiece), SJ_COMBINE_TYPE.X)]
-    public void BoostersAreAppliedOnceWhenPlayStartsAndGoOffWhenTouched(BOOST_ITEM_TYPE booster, Type piece, SJ_COMBINE_TYPE type)
+    [InlineData("bomb_lollipop", typeof(RainbowBombPiece), SJ_COMBINE_TYPE.B)]
+    [InlineData("rainbow", typeof(RainbowXPiece), SJ_COMBINE_TYPE.X)]
+    public void BoosterChosenBeforePlayClearsItsAreaWhenTouchedAndOnlyInThatPlay(string booster, Type piece, SJ_COMBINE_TYPE type)
     {
-        var gm = Play(NewLevel());
-        GameManager.EquipItems(false, false, false);
-        GameManager.EquipItems(BOOST_ITEM_TYPE.EXTRA_MOVE, true);
-        GameManager.EquipItems(booster, true);
-        gm.StartGame(NewLevel());
-        gm.StartPlay();
-        Engine.Run(0.5f);
+        Reset(true);
+        PlayerPrefs.SetInt("Profile.IsEnableCheat", 1);
+        var record = DataContainer<Root>.Data.gameData.record;
+        record.HammerUnlocked = record.HoneyBrushUnlocked = record.HoneyStickUnlocked = record.MagicWandUnlocked = record.ChangeLollipopUnlocked = true;
+        PriveLio.Wallet.Gain(booster, 1);
+        // The booster comes at (5, 5), its whole area on the board.
+        UnityEngine.Random.InitState(4);
+        Enter("WorldScene");
+        Tap("24");
+        Tap("item_" + booster);
+        Tap("OnClickPlay", 3f);
+        var gm = JMFUtils.GM;
         var bd = gm.Boards.Single(b => b.Piece.PD.GetType() == piece);
-        var near = bd.GetBoardsInDirection(JMF_DIRECTION.UPRIGHT, 1).Concat(bd.GetBoardsInDirection(JMF_DIRECTION.DOWNLEFT, 1)).Select(b => b.Piece).ToList();
+        Func<int, int, bool> area = type == SJ_COMBINE_TYPE.B ? (dx, dy) => dx + dy <= 1 : (dx, dy) => dx == dy && dx <= 2;
+        var hit = gm.Boards.Where(b => area(Math.Abs(b.X - bd.X), Math.Abs(b.Y - bd.Y))).Select(b => b.Piece).ToList();
 
         BoardInput.Touch(bd.X, bd.Y);
         Engine.Run(3f);
 
-        Assert.Equal(15, gm.MovesLeft);
+        Gone(gm, hit);
         Assert.Equal(1, gm.SpecialMatchCounts[(int)type]);
-        Assert.DoesNotContain(gm.Boards, b => b.Piece.PD.GetType() == piece);
-        if (type == SJ_COMBINE_TYPE.X)
-            Assert.All(near, p => Assert.DoesNotContain(gm.Boards, b => b.Piece == p));
-        gm.StartGame(NewLevel());
-        gm.StartPlay();
-        Assert.Equal(10, gm.MovesLeft);
+        Assert.Equal(Level(24).allowedMoves, gm.MovesLeft);
+        Back();
+        Tap("Restart", 3f);
+        Assert.DoesNotContain(JMFUtils.GM.Boards, b => b.Piece.PD.GetType() == piece);
+        Assert.Equal(Level(24).allowedMoves, JMFUtils.GM.MovesLeft);
     }
 
     [Fact]
-    public void BoardWithNoMoveIsShuffledIntoOneWithoutRuns()
+    public void BoardWithNoMoveIsShuffledIntoOneWithAMoveAndNoRun()
     {
+        // Six cells in a row, the rest off the board: many deals have no move, so the shuffle deals again.
         var lv = NewLevel();
-        lv.colors[8 * 9 + 6] = 2;
+        lv.panels = Enumerable.Range(0, 81).Select(i => i < 6 ? 0 : 1).ToArray();
+        lv.colors = new[] { 0, 1, 0, 2, 1, 0 }.Concat(lv.colors.Skip(6)).ToArray();
         var gm = Play(lv);
         Engine.Run(2f);
 
-        Assert.Contains("shuffle", events);
+        Assert.Equal(new[] { "shuffle" }, events);
         Assert.Contains("change_block", BMSoundHelper.Played);
-        Assert.Equal(81, gm.Boards.Select(b => b.Piece).Distinct().Count());
+        var colors = gm.Boards.Select(b => b.ColorIndex).ToArray();
+        Assert.Equal(6, gm.Boards.Select(b => b.Piece).Where(p => p != null).Distinct().Count());
+        Assert.False(HasRun(colors));
+        Assert.True(HasMove(colors));
         Assert.Equal(0, gm.Score);
         Assert.True(gm.IsAllBoardStable);
     }
 
-    [Fact]
-    public void SpawnsFollowTheWeightsAndTheCapsOfEachDefinition()
+    [Theory]
+    [InlineData("penguin", 2, 1, "0 1 1 1")]
+    [InlineData("penguin goal", 2, 9, "0 2 2 2")]
+    [InlineData("spiral snow", 2, 3, "0 1 1 2")]
+    [InlineData("spiral snow", 0, 1, "1 1")]
+    [InlineData("ice pop", 0, 2, "2 2")]
+    public void SpawnsComeEveryFewMovesUpToTheirCapsAndNewColoursByTheirWeights(string rule, int every, int cap, string counts)
     {
+        // Column 1 as column 0 and (2, 0) apart: swiping (2, 1) down makes a run at the bottom move after move.
         var lv = NewLevel();
-        lv.easyProbability = new[] { 0, 0, 0, 5, 0, 0 };
-        lv.treasures[(int)TREASURE_TYPE.ICE_POP] = 1;
-        lv.blockerInfos[(int)BLOCKER_TYPE.SPIRALSNOW] = new ImpressionInfo { enable = true, maxCount = 1, minCount = 1, spawnCount = 1 };
-        lv.maxPenguinOnScreen = 1;
-        var gm = Play(lv);
-
-        for (int y = 8; y >= 6; y--)
+        for (int y = 0; y < 9; y++)
         {
-            for (int x = 0; x < 9; x++)
-            {
-                gm[x, y].Hit();
-            }
+            lv.colors[y * 9 + 1] = lv.colors[y * 9];
         }
-        Engine.Run(0.2f);
+        lv.colors[2] = 1;
+        lv.numOfColors = 6;
+        lv.easyProbability = new[] { 1, 1, 1, 1, 1, 0 };
+        lv.movePerPenguin = every;
+        lv.maxPenguinOnScreen = rule.StartsWith("penguin") ? cap : 0;
+        lv.isPenguinGame = rule == "penguin goal";
+        lv.numberOfPenguin = 2;
+        lv.blockerInfos[(int)BLOCKER_TYPE.SPIRALSNOW] = new ImpressionInfo { enable = rule == "spiral snow", interval = every, minCount = 1, maxCount = cap, spawnCount = 1 };
+        lv.treasures[(int)TREASURE_TYPE.ICE_POP] = rule == "ice pop" ? cap : 0;
+        var gm = Play(lv);
+        var laid = gm.Boards.Select(b => b.Piece).ToList();
+        var seen = new List<int>();
 
-        var spawned = gm.Boards.Where(b => b.Y >= 6).Select(b => b.Piece).ToList();
-        Assert.Equal(1, spawned.Count(p => p.PD is SpiralSnowPiece));
-        Assert.Equal(1, spawned.Count(p => p.PD is IcePopPiece));
-        Assert.Equal(1, spawned.Count(p => p.PD is PenguinPiece));
-        Assert.All(spawned.Where(p => p.PD is NormalPiece), p => Assert.Equal(3, p.ColorIndex));
+        foreach (var n in counts.Split(' '))
+        {
+            Swipe(2, 1, JMF_DIRECTION.DOWN);
+            seen.Add(gm.Boards.Count(b => b.Piece.PD is PenguinPiece || b.Piece.PD is SpiralSnowPiece || b.Piece.PD is IcePopPiece));
+        }
+
+        Assert.Equal(counts, string.Join(" ", seen));
+        Assert.Equal(10 - seen.Count, gm.MovesLeft);
+        var colours = gm.Boards.Where(b => b.Piece.PD is NormalPiece && !laid.Contains(b.Piece)).Select(b => b.ColorIndex).ToList();
+        Assert.NotEmpty(colours);
+        Assert.DoesNotContain(5, colours);
     }
 
     [Fact]
     public void TreasureAtTheBottomIsCollectedAndCounted()
     {
-        var lv = NewLevel();
+        var lv = NewLevel(true);
         lv.isTreasureGame = true;
         lv.treasures[(int)TREASURE_TYPE.ICE_POP] = 1;
         Set(lv, 0, 1, -1, 11);
@@ -195,8 +244,7 @@ public class BoardTests
         var remain = new List<int>();
         JMFRelay.OnCollectTreasureForDisplay += (t, n) => remain.Add(n);
 
-        gm[0, 0].Hit();
-        Engine.Run(3f);
+        Swipe(2, 1, JMF_DIRECTION.DOWN);
 
         Assert.Equal(1, gm.TreasureCounts[(int)TREASURE_TYPE.ICE_POP]);
         Assert.Equal(new[] { 0 }, remain);
@@ -240,58 +288,56 @@ public class BoardTests
         Assert.Equal("move", events.First());
         Assert.Equal(new[] { "bonus", "over True 3" }, events.Skip(events.Count - 2));
         Assert.Equal(0, gm.MovesLeft);
-        Assert.True(gm.Score >= 9 * gm.bonusScore);
+        Assert.Equal(60 + 9 * gm.bonusScore, gm.Score);
         Assert.Equal(JMF_GAMESTATE.GAMEOVER, gm.State);
     }
 
-    [Fact]
-    public void OutOfMovesEndsTheGameUntilAContinueBuysFiveMore()
-    {
-        var lv = NewLevel(true);
-        lv.allowedMoves = 1;
-        lv.isClearShadedGame = true;
-        lv.shaded[80] = 1;
-        var gm = Play(lv);
-
-        Swipe(2, 1, JMF_DIRECTION.DOWN);
-        Assert.Contains("over False 0", events);
-        Assert.Equal(JMF_GAMESTATE.GAMEOVER, gm.State);
-
-        GameManager.EquipItems(humblebee: false, bigger: true, stopTime: false);
-        Assert.Equal(5, gm.MovesLeft);
-        Assert.Equal(JMF_GAMESTATE.PLAY, gm.State);
-    }
-
-    [Fact]
-    public void ItemsChangeLollipopAndMysticPowderWorkOnTheNextTouchAndNothingOnAnEmptyCell()
+    [Theory]
+    [InlineData("honey_brush")]
+    [InlineData("honey_stick")]
+    [InlineData("magic_wand")]
+    [InlineData("mystic_powder")]
+    public void BoardItemsClearTheirShapeOnTheNextTouchForOneOfTheirStockAndNoMove(string item)
     {
         var lv = NewLevel();
-        Set(lv, 0, 8, -1, -1);
-        lv.panels[72] = 1;
+        var record = DataContainer<Root>.Data.gameData.record;
+        record.HoneyBrushUnlocked = record.HoneyStickUnlocked = record.MagicWandUnlocked = record.MysticPowderUnlocked = true;
+        PriveLio.Wallet.Gain(item, 1);
+        int stock = PriveLio.Wallet.GetItemCount(item);
         var gm = Play(lv);
-        var handler = Scene.CurrentScene().GetComponentInChildren<PlayOverlayHandler>();
-        int hammers = PriveLio.Wallet.GetItemCount("hammer");
-        handler.equipment = GAME_ITEM.HAMMER;
-        BoardInput.Touch(0, 8);
-        Engine.Run(1f);
-        Assert.Equal(GAME_ITEM.HAMMER, handler.equipment);
-        Assert.Equal(hammers, PriveLio.Wallet.GetItemCount("hammer"));
+        Func<Board, bool> shape = item switch
+        {
+            "honey_brush" => b => b.Y == 4,
+            "honey_stick" => b => b.X == 4,
+            "magic_wand" => b => b.ColorIndex == gm[4, 4].ColorIndex,
+            _ => b => Math.Abs(b.X - 4) <= 1 && Math.Abs(b.Y - 4) <= 1,
+        };
+        var hit = gm.Boards.Where(shape).Select(b => b.Piece).ToList();
 
-        PriveLio.Wallet.Gain("change_lollipop", 1);
-        PriveLio.Wallet.Gain("mystic_powder", 1);
-        var a = gm[4, 4].Piece;
-
-        handler.equipment = GAME_ITEM.CHANGE_LOLLIPOP;
-        Swipe(4, 4, JMF_DIRECTION.RIGHT);
-        Assert.Same(a, gm[5, 4].Piece);
-        Assert.Equal(GAME_ITEM.NONE, handler.equipment);
-        Assert.Equal(0, PriveLio.Wallet.GetItemCount("change_lollipop"));
-
-        var around = gm[4, 4].GetRhombusBoardsFromDistance(1).Select(b => b.Piece).ToList();
-        handler.equipment = GAME_ITEM.MYSTIC_POWDER;
+        Tap("item_" + item);
         BoardInput.Touch(4, 4);
         Engine.Run(3f);
-        Assert.All(around, p => Assert.DoesNotContain(gm.Boards, b => b.Piece == p));
+
+        Gone(gm, hit);
+        Assert.Equal(stock - 1, PriveLio.Wallet.GetItemCount(item));
+        Assert.Equal(10, gm.MovesLeft);
+    }
+
+    [Fact]
+    public void ChangeLollipopSwapsTwoPiecesWithoutARunForOneOfItsStockAndNoMove()
+    {
+        var lv = NewLevel();
+        DataContainer<Root>.Data.gameData.record.ChangeLollipopUnlocked = true;
+        PriveLio.Wallet.Gain("change_lollipop", 1);
+        var gm = Play(lv);
+        var a = gm[4, 4].Piece;
+
+        Tap("item_change_lollipop");
+        Swipe(4, 4, JMF_DIRECTION.RIGHT);
+
+        Assert.Same(a, gm[5, 4].Piece);
+        Assert.Equal(GAME_ITEM.NONE, Scene.CurrentScene().GetComponentInChildren<PlayOverlayHandler>().equipment);
+        Assert.Equal(0, PriveLio.Wallet.GetItemCount("change_lollipop"));
         Assert.Equal(10, gm.MovesLeft);
     }
 

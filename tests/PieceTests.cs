@@ -13,7 +13,7 @@ using static TestGame;
 public class PieceTests
 {
     // Layout indices (CONTRACTS "Order of definitions").
-    const int NORMAL = 0, FIVE = 1, BOMB = 3, HORIZONTAL = 4, VERTICAL = 5, CHAMELEON = 8, JOLLYFISH = 17;
+    const int NORMAL = 0, FIVE = 1, X = 2, BOMB = 3, HORIZONTAL = 4, VERTICAL = 5, CHAMELEON = 8, JOLLYFISH = 17;
     const int SNOWMAN = 2, CAGE = 3, SNOW = 4, CONVEYOR = 11;
 
     [Theory]
@@ -23,6 +23,10 @@ public class PieceTests
     [InlineData(FIVE, NORMAL, SJ_COMBINE_TYPE.R)]
     [InlineData(FIVE, BOMB, SJ_COMBINE_TYPE.BR)]
     [InlineData(FIVE, FIVE, SJ_COMBINE_TYPE.RR)]
+    [InlineData(FIVE, HORIZONTAL, SJ_COMBINE_TYPE.LR)]
+    [InlineData(FIVE, X, SJ_COMBINE_TYPE.RX)]
+    [InlineData(X, BOMB, SJ_COMBINE_TYPE.BX)]
+    [InlineData(X, X, SJ_COMBINE_TYPE.XX)]
     public void SwappedSpecialsCombineIntoTheirPower(int from, int to, SJ_COMBINE_TYPE type)
     {
         var lv = NewLevel(true);
@@ -30,11 +34,13 @@ public class PieceTests
         lv.pieces[4 * 9 + 5] = to;
         var gm = Play(lv);
         int color = gm[5, 4].ColorIndex;
+        // A five turns the colour into the special swapped with it; that colour is in every row, column and diagonal.
         Func<Board, bool> shape = type == SJ_COMBINE_TYPE.LL ? b => b.X == 5 || b.Y == 4
             : type == SJ_COMBINE_TYPE.LB ? b => Math.Abs(b.X - 5) <= 1 || Math.Abs(b.Y - 4) <= 1
             : type == SJ_COMBINE_TYPE.BB ? b => Math.Abs(b.X - 5) + Math.Abs(b.Y - 4) <= 4
-            : type == SJ_COMBINE_TYPE.RR ? b => true
-            : (Func<Board, bool>)(b => b.ColorIndex == color);
+            : type == SJ_COMBINE_TYPE.BX || type == SJ_COMBINE_TYPE.XX ? b => b.X == 5 || b.Y == 4 || Math.Abs(b.X - 5) == Math.Abs(b.Y - 4)
+            : type == SJ_COMBINE_TYPE.R ? b => b.ColorIndex == color
+            : (Func<Board, bool>)(b => true);
         var hit = gm.Boards.Where(shape).Select(b => b.Piece).ToList();
 
         BoardInput.Swipe(4, 4, JMF_DIRECTION.RIGHT);
@@ -51,15 +57,15 @@ public class PieceTests
     [InlineData(FIVE)]
     public void HitSpecialsClearTheirShape(int special)
     {
+        // The special is in the bottom run; a five, with no colour, goes off by the line piece's hit below it.
         var lv = NewLevel(true);
-        lv.pieces[4 * 9 + 4] = special;
+        lv.pieces[1] = special == FIVE ? VERTICAL : special;
+        lv.pieces[10] = special == FIVE ? FIVE : NORMAL;
         var gm = Play(lv);
         var colors = gm.Boards.Where(b => b.ColorIndex >= 0).GroupBy(b => b.ColorIndex, b => b.Piece).ToList();
-        var hit = special == BOMB ? gm[4, 4].GetRhombusBoardsFromDistance(2).Select(b => b.Piece).ToList()
-            : gm.Boards.Where(b => b.X == 4).Select(b => b.Piece).ToList();
+        var hit = gm.Boards.Where(b => special == BOMB ? Math.Abs(b.X - 1) + b.Y <= 2 : b.X == 1).Select(b => b.Piece).ToList();
 
-        gm[4, 4].Hit();
-        Engine.Run(1.2f);
+        Swipe(2, 1, JMF_DIRECTION.DOWN, 1.6f);
 
         // Every hit has landed, and nothing has fallen into a run yet.
         if (special == FIVE)
@@ -151,11 +157,13 @@ public class PieceTests
         var lv = NewLevel(true);
         lv.blockerInfos[(int)BLOCKER_TYPE.JOLLYFISH] = new ImpressionInfo { enable = true, interval = 1, maxCount = 1, spawnCount = 1 };
         lv.pieces[80] = JOLLYFISH;
-        var gm = Play(lv);
+        DataContainer<Root>.Data.gameData.record.MysticPowderUnlocked = true;
+        PriveLio.Wallet.Gain("mystic_powder", 1);
+        Play(lv);
 
-        BoardInput.Swipe(2, 1, JMF_DIRECTION.DOWN);
-        Engine.Run(3f);
-        gm[8, 8].Hit();
+        Swipe(2, 1, JMF_DIRECTION.DOWN);
+        Tap("item_mystic_powder");
+        BoardInput.Touch(8, 8);
         Engine.Run(3f);
 
         Assert.Equal(0, Jollyfish.TotalCount);
