@@ -1075,7 +1075,8 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Deals the movable coloured pieces out again, each where it makes no run, until a move exists.
+	/// Deals the movable coloured pieces out again, each where it makes no run, until no run stands
+	/// and a move exists.
 	/// </summary>
 	void Shuffle()
 	{
@@ -1095,7 +1096,7 @@ public class GameManager : MonoBehaviour
 				bd.Piece = piece;
 				piece.Owner = bd;
 			}
-			if (HasPossibleMove())
+			if (FindRuns().Count == 0 && HasPossibleMove())
 				break;
 		}
 

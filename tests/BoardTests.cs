@@ -173,13 +173,16 @@ public class BoardTests
         Assert.Equal(Level(24).allowedMoves, JMFUtils.GM.MovesLeft);
     }
 
-    [Fact]
-    public void BoardWithNoMoveIsShuffledIntoOneWithAMoveAndNoRun()
+    [Theory]
+    [InlineData("0 1 0 2 1 0")]
+    [InlineData("1 2 1 0 1 0")]
+    public void BoardWithNoMoveIsShuffledIntoOneWithAMoveAndNoRun(string row)
     {
-        // Six cells in a row, the rest off the board: many deals have no move, so the shuffle deals again.
+        // Six cells in a row, the rest off the board: many deals have no move or make a run, so the
+        // shuffle deals again.
         var lv = NewLevel();
         lv.panels = Enumerable.Range(0, 81).Select(i => i < 6 ? 0 : 1).ToArray();
-        lv.colors = new[] { 0, 1, 0, 2, 1, 0 }.Concat(lv.colors.Skip(6)).ToArray();
+        lv.colors = row.Split(' ').Select(int.Parse).Concat(lv.colors.Skip(6)).ToArray();
         var gm = Play(lv);
         Engine.Run(2f);
 
