@@ -26,22 +26,21 @@ public class DataTests
         {
             var main = StartMainScene();
             Assert.Equal("Data Set : A", main.dataSelector.text);
-            int movesA = Level(1).allowedMoves;
+            Assert.Equal(21, Level(1).allowedMoves);
 
             Assert.True(Program.Tap("DataSelector"));
             Assert.Equal("Data Set : B", main.dataSelector.text);
-            int movesB = Level(1).allowedMoves;
-            Assert.NotEqual(movesA, movesB);
+            Assert.Equal(26, Level(1).allowedMoves);
             Assert.True(Level(1).Opened);
 
             Restart();
             main = StartMainScene();
             Assert.Equal("Data Set : B", main.dataSelector.text);
-            Assert.Equal(movesB, Level(1).allowedMoves);
+            Assert.Equal(26, Level(1).allowedMoves);
 
             Assert.True(Program.Tap("DataSelector"));
             Assert.Equal("Data Set : A", main.dataSelector.text);
-            Assert.Equal(movesA, Level(1).allowedMoves);
+            Assert.Equal(21, Level(1).allowedMoves);
         });
     }
 

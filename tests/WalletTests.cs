@@ -54,8 +54,8 @@ public class WalletTests
         Assert.True(Program.Tap("COIN_PACK_2"));
         Assert.Equal(2300, Wallet.GetItemCount("coin"));
         Engine.Step(1f / 30f);
-        Assert.NotEqual("500", store.coin.text);
-        Assert.NotEqual("2,300", store.coin.text);
+        // A tenth of the gap a frame.
+        Assert.Equal("680", store.coin.text);
         Engine.Run(3f);
         Assert.Equal("2,300", store.coin.text);
 
