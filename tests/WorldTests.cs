@@ -69,7 +69,11 @@ public class WorldTests
         Engine.Step(0.1f);
         Assert.IsType<PlaySceneHandler>(Scene.CurrentScene());
 
+        // Back on the map from play, a level opens its popup again.
         Enter();
+        Tap("1");
+        Assert.Equal("PlayReadyPopup", Top());
+        Tap("Close");
         Back();
         Assert.IsType<MainSceneHandler>(Scene.CurrentScene());
     }
