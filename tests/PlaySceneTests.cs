@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Reflection;
 using Data;
@@ -167,31 +166,30 @@ public class PlaySceneTests
         record.HammerUnlocked = record.HoneyBrushUnlocked = record.HoneyStickUnlocked = record.MagicWandUnlocked = record.ChangeLollipopUnlocked = true;
         PlayerPrefs.SetInt("Profile.IsEnableCheat", 1);
         Enter("WorldScene");
-        var ready = (Action<int>)(n => Tap(n.ToString(), 2f));
 
-        ready(9);
+        Tap("9", 2f);
         var items = Popup<PlayReadyPopupHandler>().items;
         Assert.All(items, i => Assert.Equal("item_lock", i.name));
         Tap("item_lock");
         Assert.False(items[0].isOn);
         Tap("Close");
 
-        ready(10);
+        Tap("10", 2f);
         Assert.True(Popup<PlayReadyPopupHandler>().tutorialRoot.activeSelf);
         Assert.Equal(5, Wallet.GetItemCount("extra_move"));
         Tap("Mask");
         Assert.True(items[0].isOn);
         Tap("Close");
-        ready(10);
+        Tap("10", 2f);
         Assert.False(Popup<PlayReadyPopupHandler>().tutorialRoot.activeSelf);
         Assert.Equal(5, Wallet.GetItemCount("extra_move"));
         Tap("Close");
 
-        ready(21);
+        Tap("21", 2f);
         Assert.Equal(new[] { "item_rainbow", "item_extra_move", "item_lock" }, items.Take(3).Select(i => i.name));
         Tap("Close");
 
-        ready(24);
+        Tap("24", 2f);
         Assert.Equal(new[] { "item_bomb_lollipop", "item_rainbow", "item_extra_move" }, items.Take(3).Select(i => i.name));
         Tap("item_rainbow");
         Tap("item_extra_move");
@@ -199,7 +197,7 @@ public class PlaySceneTests
         Assert.Equal(1, Wallet.GetItemCount("rainbow"));
         Assert.Equal("WorldScene", Current());
 
-        ready(24);
+        Tap("24", 2f);
         Tap("item_rainbow");
         Tap("item_extra_move");
         Tap("OnClickPlay", 3f);
