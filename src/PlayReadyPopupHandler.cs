@@ -602,6 +602,7 @@ public class PlayReadyPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 			Sequence sequence = new Sequence(new SequenceParms().OnComplete(() =>
 			{
 				Scene.Unlock();
+				locked = false;
 				itemMask.SetActive(true);
 				hand.SetActive(true);
 				HOTween.To(hand.transform, 0.3f, new TweenParms().Prop("localPosition", new Vector3(0, 0.2f, 0), true).Loops(-1, LoopType.Yoyo));
