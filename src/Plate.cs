@@ -17,7 +17,7 @@ public class Plate : BMRecycler
         // steps.
         HOTween.Complete(transform);
         var param = new TweenParms()
-            .Prop("localRotation", new PlugQuaternion(new Vector3(0f, 0f, angle), EaseType.Linear, false));
+            .Prop("localRotation", new PlugQuaternion(new Vector3(0f, 0f, angle), EaseType.Linear, true));
         HOTween.To(transform, 0.5f, param);
     }   
 }

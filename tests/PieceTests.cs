@@ -149,6 +149,11 @@ public class PieceTests
         Assert.Same(cham.sprites[3], cham.GetComponent<SpriteRenderer>().sprite);
         Assert.Equal(0, cham.NextIndex);
         Assert.Equal(90f, plate.localRotation.eulerAngles.z, 1);
+
+        // Each move turns it a quarter further.
+        BoardInput.Swipe(7, 7, JMF_DIRECTION.UP);
+        Engine.Run(3f);
+        Assert.Equal(180f, plate.localRotation.eulerAngles.z, 1);
     }
 
     [Fact]
