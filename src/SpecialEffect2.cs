@@ -136,14 +136,16 @@ public class SpecialEffect2 : MonoBehaviour
 
 	public void ShowEffectLineBomb(int index)
 	{
+		List<tk2dSlicedSprite> _lines = new List<tk2dSlicedSprite> ();
+		_lines.Add (lines [0]);
+		_lines.Add (lines [1]);
+		// LineReset hides the bomb root, so the lines are set up before the bomb is shown.
+		LineReset (_lines, index, 180, 200);
+
 		BombReset ();
 		bombs [0].Play ();
 		bombs [1].Play ();
 
-		List<tk2dSlicedSprite> _lines = new List<tk2dSlicedSprite> ();
-		_lines.Add (lines [0]);
-		_lines.Add (lines [1]);
-		LineReset (_lines, index, 180, 200);
 		Play (_lines, 180, 1500);
 	}
 

@@ -44,7 +44,11 @@ public class PieceTests
         var hit = gm.Boards.Where(shape).Select(b => b.Piece).ToList();
 
         BoardInput.Swipe(4, 4, JMF_DIRECTION.RIGHT);
-        Engine.Run(4f);
+        Engine.Run(0.5f);
+        // The line bomb's effect shows its bomb with its lines.
+        if (type == SJ_COMBINE_TYPE.LB)
+            Assert.NotNull(GameObject.Find("bomb"));
+        Engine.Run(3.5f);
 
         Gone(gm, hit);
         Assert.Equal(1, gm.SpecialMatchCounts[(int)type]);
