@@ -24,6 +24,11 @@ public class PopCoin : BMRecycler
     {
         base.Reset();
 
+        // The last use's fade may still run past its return to the pool at 1.0 s; it stops here
+        // so it can't fade this use.
+        HOTween.Kill(text);
+        HOTween.Kill(sign);
+
         // Starts at zero scale so nothing shows until SetScale sets the real size.
         transform.localScale = Vector3.zero;
         coin.transform.localScale = Vector3.one;

@@ -44,6 +44,13 @@ public class RuleTests
 
         var scales = new[] { 40, 41, 99, 100, -150 }.Select(n => { pop.SetScale(n); return pop.transform.localScale.x; });
         Assert.Equal(new[] { 1.3f, 1.6f, 1.6f, 2.0f, 2.0f }, scales);
+
+        // Back in the pool at 1 s and taken again, it is not faded by the last use's fade.
+        pop.Animate();
+        Engine.Run(1.05f);
+        Assert.Same(pop, BMPool.GetItem<PopCoin>("PopCoin"));
+        Engine.Run(0.2f);
+        Assert.Equal(new[] { 1f, 1f }, new[] { pop.text.color.a, pop.sign.color.a });
     }
 
     [Fact]
