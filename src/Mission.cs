@@ -37,9 +37,9 @@ public class Mission : MonoBehaviour
 		// ICE
 		if (GM.CurrentLevel.isClearShadedGame)
 		{
-			// Once all four slots are used, this returns at once, and SettingTargetObject at the
-			// end is never reached, so slot positions and unused slots stay as they were.
-			if (index >= MAX_COUNT) { return; }
+			// Once all four slots are used, the slots are laid out and the later goals are left
+			// out.
+			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 
 			multiTargets[index].SetActive(true);
 			
@@ -57,7 +57,7 @@ public class Mission : MonoBehaviour
 		// SNOWMAN;
 		if (GM.CurrentLevel.isClearChocolateGame)
 		{
-			if (index >= MAX_COUNT) { return; }
+			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 
 			multiTargets[index].SetActive(true);
 
@@ -75,7 +75,7 @@ public class Mission : MonoBehaviour
 		// BLOCKER
 		if (GM.CurrentLevel.isClearBlockerGame)
 		{
-			if (index >= MAX_COUNT) { return; }
+			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 
 			int temp = 0;
 			for (int i = 0; i < GM.CurrentLevel.blockers.Length; i++)
@@ -108,7 +108,7 @@ public class Mission : MonoBehaviour
 		// CAGE;
 		if (GM.CurrentLevel.isClearCageGame)
 		{
-			if (index >= MAX_COUNT) { return; }
+			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 
 			multiTargets[index].SetActive(true);
 			
@@ -126,7 +126,7 @@ public class Mission : MonoBehaviour
 		// SNOW
 		if (GM.CurrentLevel.isClearSnowGame)
 		{
-			if (index >= MAX_COUNT) { return; }
+			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 
 			multiTargets[index].SetActive(true);
 
@@ -144,7 +144,7 @@ public class Mission : MonoBehaviour
 		// COLORICING;
 		if (GM.CurrentLevel.isClearIcingGame)
 		{
-			if (index >= MAX_COUNT) { return; }
+			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 
 			multiTargets[index].SetActive(true);
 			
@@ -162,7 +162,7 @@ public class Mission : MonoBehaviour
 		// TIMEBOMB;
 		if (GM.CurrentLevel.isClearTimeBombGame)
 		{
-			if (index >= MAX_COUNT) { return; }
+			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 
 			multiTargets[index].SetActive(true);
 			
@@ -180,7 +180,7 @@ public class Mission : MonoBehaviour
 		// MYSTERY;
 		if (GM.CurrentLevel.isClearMysteryGame)
 		{
-			if (index >= MAX_COUNT) { return; }
+			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 
 			multiTargets[index].SetActive(true);
 			
@@ -198,7 +198,7 @@ public class Mission : MonoBehaviour
 		// GET TYPES
 		if (GM.CurrentLevel.isGetTypesGame)
 		{
-			if (index >= MAX_COUNT) { return; }
+			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 
 			int temp = 0;
 			for (int i = 0; i < GM.CurrentLevel.numToGet.Length; i++)
@@ -229,7 +229,7 @@ public class Mission : MonoBehaviour
 		// TREARSURE;
 		if (GM.CurrentLevel.isTreasureGame)
 		{
-			if (index >= MAX_COUNT) { return; }
+			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 
 			int temp = 0;
 			for (int i = 0; i < GM.CurrentLevel.treasures.Length; i++)
@@ -260,7 +260,7 @@ public class Mission : MonoBehaviour
 		// SPECIAL JEWEL;
 		if (GM.CurrentLevel.isSpecialJewelGame)
 		{
-			if (index >= MAX_COUNT) { return; }
+			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 
 			int temp = 0;
 			for (int i = 0; i < GM.CurrentLevel.specialJewels.Length; i++)
@@ -298,7 +298,7 @@ public class Mission : MonoBehaviour
 		// PENGUIN;
 		if (GM.CurrentLevel.isPenguinGame)
 		{
-			if (index >= MAX_COUNT) { return; }
+			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 
 			multiTargets[index].SetActive(true);
 			
@@ -316,7 +316,7 @@ public class Mission : MonoBehaviour
 		// YETI;
 		if (GM.CurrentLevel.isYetiGame)
 		{
-			if (index >= MAX_COUNT) { return; }
+			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 
 			multiTargets[index].SetActive(true);
 	
@@ -334,7 +334,7 @@ public class Mission : MonoBehaviour
 		// CAKE;
 		if (GM.CurrentLevel.isClearCakeGame)
 		{
-			if (index >= MAX_COUNT) { return; }
+			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 			
 			multiTargets[index].SetActive(true);
 					
@@ -352,7 +352,7 @@ public class Mission : MonoBehaviour
 		// CHAMELEON;
 		if (GM.CurrentLevel.isClearChameleonGame)
 		{
-			if (index >= MAX_COUNT) { return; }
+			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 			
 			multiTargets[index].SetActive(true);
 					
@@ -367,8 +367,8 @@ public class Mission : MonoBehaviour
 			index++;
 		}
 
-		// Positions the filled slots and hides the rest. The slots are only reset here, so slots
-		// left on from an earlier call are switched off at this point.
+		// Positions the filled slots and hides the rest, so slots left on from an earlier call are
+		// switched off at this point.
 		SettingTargetObject();
 	}
 

@@ -279,6 +279,18 @@ public class BoardTests
     }
 
     [Fact]
+    public void GoalStripCentresAtMostFourGoals()
+    {
+        var lv = NewLevel();
+        lv.isClearShadedGame = lv.isClearChocolateGame = lv.isClearCageGame = lv.isClearSnowGame = lv.isClearIcingGame = true;
+        Play(lv);
+        var mission = Scene.CurrentScene().GetComponentInChildren<PlayOverlayHandler>().mission;
+
+        Assert.Equal(new[] { "ICE", "SNOWMAN", "CAGE", "SNOW" }, mission.targetMode);
+        Assert.Equal(new[] { -1.665, -0.555, 0.555, 1.665 }, mission.multiTargets.Where(t => t.activeSelf).Select(t => Math.Round(t.transform.localPosition.x, 3)));
+    }
+
+    [Fact]
     public void MetGoalsTurnMovesIntoPointsAndEndWithTheGrade()
     {
         var lv = NewLevel(true);
