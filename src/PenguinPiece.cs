@@ -108,7 +108,9 @@ public class PenguinPiece : PieceDefinition
             return false;
         }
         
-        if (Penguin.TotalCount < Mathf.Max(0, JMFUtils.GM.CurrentLevel.maxPenguinOnScreen))
+        // At least one penguin on screen, as SpiralSnowPiece keeps its minimum; more wait for
+        // spawnableCount.
+        if (Penguin.TotalCount < 1)
         {
             spawnableCount--;
             spawned = true;

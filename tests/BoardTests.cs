@@ -199,6 +199,7 @@ public class BoardTests
     [Theory]
     [InlineData("penguin", 2, 1, "0 1 1 1")]
     [InlineData("penguin goal", 2, 9, "0 2 2 2")]
+    [InlineData("penguin", 1, 9, "1 2")]
     [InlineData("spiral snow", 2, 3, "0 1 1 2")]
     [InlineData("spiral snow", 0, 1, "1 1")]
     [InlineData("ice pop", 0, 2, "2 2")]
