@@ -1089,9 +1089,8 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 
 		_rewardSeq.Insert(delayTime, HOTween.To(go.transform, duration, parms));
 		
-		// Reads targetSprite.scale with no null check, while endPosition falls back to the origin
-		// when the icon is missing.
-		parms = new TweenParms().Prop("localScale", targetSprite.scale * 2.0f).Ease(EaseType.EaseInQuad);
+		// Like endPosition, the scale falls back when the icon is missing: the piece keeps its own.
+		parms = new TweenParms().Prop("localScale", targetSprite != null ? targetSprite.scale * 2.0f : orgScale).Ease(EaseType.EaseInQuad);
 		_rewardSeq.Insert(delayTime, HOTween.To(go.transform, duration, parms));
 		
 		_rewardSeq.Play();
