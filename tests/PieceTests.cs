@@ -45,7 +45,7 @@ public class PieceTests
 
         BoardInput.Swipe(4, 4, JMF_DIRECTION.RIGHT);
         Engine.Run(0.5f);
-        // The line bomb's effect shows its bomb with its lines.
+        // The line bomb's effect shows its bomb, not only its lines.
         if (type == SJ_COMBINE_TYPE.LB)
             Assert.NotNull(GameObject.Find("bomb"));
         Engine.Run(3.5f);
