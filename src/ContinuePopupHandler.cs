@@ -354,7 +354,7 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
 
         // Slots are 1.11 apart, and the first is placed at -0.555 * (n - 1) so the row is centred.
         // For example, three goals sit at x = -1.11, 0 and 1.11.
-        Vector3 missionPosition = new Vector3(-0.555f * (float)(index - 1), 0, 0);
+        Vector3 missionPosition = new Vector3(-0.555f * (index - 1), 0, 0);
         for (int i = 0, iend = missions.Length; i < iend; ++i) {
             if (i < index) {
                 missions[i].transform.localPosition = missionPosition;

@@ -65,7 +65,7 @@ public class LevelItem : BMRecycler
         this.level = _level;
 
         // Stars are shown only for levels that are both opened and cleared.
-        if (_level.Opened == true && ((ContextHolder<Level.Record>)_level).record.Cleared)
+        if (_level.Opened == true && _level.record.Cleared)
         {
             emptyStars.SetActive(true);
 
@@ -76,7 +76,7 @@ public class LevelItem : BMRecycler
                 stars[i].gameObject.SetActive(true);
                 if (stars[i].gameObject.activeSelf)
                 {
-                    if (i < ((ContextHolder<Level.Record>)_level).record.Grade)
+                    if (i < _level.record.Grade)
                     {
                         stars[i].gameObject.SetActive(true);
                         stars[i].spriteName = "score_star_01";
@@ -149,7 +149,7 @@ public class LevelItem : BMRecycler
     {
         PriveLio.Diagnostics.Debugger.Assert(episode != null);
 
-        if (((ContextHolder<Episode.Record>)episode).record.IsOpened == true)
+        if (episode.record.IsOpened == true)
         {
             sign.gameObject.SetActive(false);
         }
@@ -162,7 +162,7 @@ public class LevelItem : BMRecycler
     {
         PriveLio.Diagnostics.Debugger.Assert(episode != null);
 
-        if (((ContextHolder<Episode.Record>)episode).record.GainedReward == true)
+        if (episode.record.GainedReward == true)
         {
             jewelBox.SetActive(false);
         }

@@ -50,7 +50,7 @@ public class MainSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
     {
         // Players who have not cleared the very first level go straight into it instead of the
         // world map.
-        if (((ContextHolder<Data.Level.Record>)DataContainer<Data.Root>.Data.themes[0].episodes[0].levels[0]).record.Cleared == true)
+        if (DataContainer<Data.Root>.Data.themes[0].episodes[0].levels[0].record.Cleared == true)
         {
             Scene.ChangeTo("WorldScene", "NONE");
         }

@@ -48,7 +48,7 @@ public class RainbowXPiece : PieceDefinition
 			
 			//  gen BlockCrash
 			{
-				var	blockCrash = BMPool.GetItem< BlockCrash >( "BlockCrash", (Transform)null );
+				var	blockCrash = BMPool.GetItem< BlockCrash >( "BlockCrash" );
 				blockCrash.ShowEffectRainbowX ( gp.Owner.Position );
 			}
 

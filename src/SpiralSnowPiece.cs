@@ -63,7 +63,7 @@ public class SpiralSnowPiece : BlockerPiece
 	{
 		//  gen BlockCrash
 		{
-			var	blockCrash = BMPool.GetItem< BlockCrash >( "BlockCrash", (Transform)null );
+			var	blockCrash = BMPool.GetItem< BlockCrash >( "BlockCrash" );
 			blockCrash.ShowEffectSpiralSnow ( gp.Position );
 		}
 		

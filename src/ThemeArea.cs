@@ -21,7 +21,7 @@ public class ThemeArea : MonoBehaviour
 			} 
 			else 
 			{
-				return GetRequireLevelCount ((THEME_AREA)(area-1));
+				return GetRequireLevelCount (area-1);
 			}
 		}
 	}
@@ -57,7 +57,7 @@ public class ThemeArea : MonoBehaviour
 				buttonImage.spriteName = "btn_episode_open" + (((int)area)+1).ToString ();
 				boxCollider.enabled = true;
 			} else {
-				int beforeRequiredLevel = GetRequireLevelCount ((THEME_AREA)(area-1));
+				int beforeRequiredLevel = GetRequireLevelCount (area-1);
 				if (theme.ClearedLevelCount >= beforeRequiredLevel) {
 					buttonImage.spriteName = "btn_episode_open" + (((int)area)+1).ToString ();
 					boxCollider.enabled = true;
