@@ -52,17 +52,17 @@ public class RainbowXPiece : PieceDefinition
 				blockCrash.ShowEffectRainbowX ( gp.Owner.Position );
 			}
 
-			var	l0 = gp.Owner.GetBoardsInDirection( JMF_DIRECTION.UPRIGHT, 2 );
-			var	l1 = gp.Owner.GetBoardsInDirection( JMF_DIRECTION.UPLEFT, 2 );
-			var	l2 = gp.Owner.GetBoardsInDirection( JMF_DIRECTION.DOWNLEFT, 2 );
-			var	l3 = gp.Owner.GetBoardsInDirection( JMF_DIRECTION.DOWNRIGHT, 2 );
+			var	upRight = gp.Owner.GetBoardsInDirection( JMF_DIRECTION.UPRIGHT, 2 );
+			var	upLeft = gp.Owner.GetBoardsInDirection( JMF_DIRECTION.UPLEFT, 2 );
+			var	downLeft = gp.Owner.GetBoardsInDirection( JMF_DIRECTION.DOWNLEFT, 2 );
+			var	downRight = gp.Owner.GetBoardsInDirection( JMF_DIRECTION.DOWNRIGHT, 2 );
 			
 			// Sequence delay is 0 and nothing is skipped, so every diagonal cell is hit at
 			// startDelay, together with the owner cell.
-			DestroyBySequencial( l0, startDelay, 0.0f, false, 0 );
-			DestroyBySequencial( l1, startDelay, 0.0f, false, 0 );
-			DestroyBySequencial( l2, startDelay, 0.0f, false, 0 );
-			DestroyBySequencial( l3, startDelay, 0.0f, false, 0 );
+			DestroyBySequencial( upRight, startDelay, 0.0f, false, 0 );
+			DestroyBySequencial( upLeft, startDelay, 0.0f, false, 0 );
+			DestroyBySequencial( downLeft, startDelay, 0.0f, false, 0 );
+			DestroyBySequencial( downRight, startDelay, 0.0f, false, 0 );
 		}
 		
 		GM.CollectSpecialJewel( gp.Owner, gp.PD, SJ_COMBINE_TYPE.X );

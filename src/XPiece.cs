@@ -170,32 +170,32 @@ public class XPiece : PieceDefinition
 			if(IsMergeEffect(item))
 				continue;
 			
-			GameObject effectObj1 = BMPool.GetItem(item.Piece.GO.name);
+			GameObject linkObj = BMPool.GetItem(item.Piece.GO.name);
 			
 			// Pooled by prefab name, so a chameleon copy must be recolored to match the piece it
 			// stands for.
 			if(item.Piece.PD is ChameleonPiece)
 			{
-				Chameleon cham = effectObj1.GetComponent<Chameleon>();
+				Chameleon cham = linkObj.GetComponent<Chameleon>();
 				
 				cham.ChangeColor(item.Piece.ColorIndex);
 			}
 			
-			effectObj1.transform.parent = GM.gameObject.transform;
+			linkObj.transform.parent = GM.gameObject.transform;
 			
-			effectObj1.transform.position = item.Piece.GO.transform.position;
+			linkObj.transform.position = item.Piece.GO.transform.position;
 			
 			_seq = DOTween.Sequence();
 			
-			_seq.Insert(0f, effectObj1.transform.DOScale(originalScale * 1.5f, 0.15f).SetEase(Ease.Linear));
+			_seq.Insert(0f, linkObj.transform.DOScale(originalScale * 1.5f, 0.15f).SetEase(Ease.Linear));
 			
-			_seq.Insert(0.3f, effectObj1.transform.DOMove(originalPosition, 0.2f).SetEase(Ease.Linear));
+			_seq.Insert(0.3f, linkObj.transform.DOMove(originalPosition, 0.2f).SetEase(Ease.Linear));
 			
-			_seq.Insert(0.3f, effectObj1.transform.DOScale(originalScale, 0.05f).SetEase(Ease.Linear));
+			_seq.Insert(0.3f, linkObj.transform.DOScale(originalScale, 0.05f).SetEase(Ease.Linear));
 			
 			_seq.OnComplete(() =>
 			                {
-				BMPool.Abandon(effectObj1);
+				BMPool.Abandon(linkObj);
 			});
 		}
 		
@@ -204,30 +204,30 @@ public class XPiece : PieceDefinition
 			if(IsMergeEffect(item))
 				continue;
 			
-			GameObject effectObj2 = BMPool.GetItem(item.Piece.GO.name);
+			GameObject linkObj = BMPool.GetItem(item.Piece.GO.name);
 			
 			if(item.Piece.PD is ChameleonPiece)
 			{
-				Chameleon cham = effectObj2.GetComponent<Chameleon>();
+				Chameleon cham = linkObj.GetComponent<Chameleon>();
 				
 				cham.ChangeColor(item.Piece.ColorIndex);
 			}
 			
-			effectObj2.transform.parent = GM.gameObject.transform;
+			linkObj.transform.parent = GM.gameObject.transform;
 			
-			effectObj2.transform.position = item.Piece.GO.transform.position;
+			linkObj.transform.position = item.Piece.GO.transform.position;
 			
 			_seq = DOTween.Sequence();
 			
-			_seq.Insert(0f, effectObj2.transform.DOScale(originalScale * 1.5f, 0.15f).SetEase(Ease.Linear));
+			_seq.Insert(0f, linkObj.transform.DOScale(originalScale * 1.5f, 0.15f).SetEase(Ease.Linear));
 			
-			_seq.Insert(0.3f, effectObj2.transform.DOMove(originalPosition, 0.2f).SetEase(Ease.Linear));
+			_seq.Insert(0.3f, linkObj.transform.DOMove(originalPosition, 0.2f).SetEase(Ease.Linear));
 			
-			_seq.Insert(0.3f, effectObj2.transform.DOScale(originalScale, 0.05f).SetEase(Ease.Linear));
+			_seq.Insert(0.3f, linkObj.transform.DOScale(originalScale, 0.05f).SetEase(Ease.Linear));
 			
 			_seq.OnComplete(() =>
 			                {
-				BMPool.Abandon(effectObj2);
+				BMPool.Abandon(linkObj);
 			});
 		}
 	}
@@ -326,13 +326,13 @@ public class XPiece : PieceDefinition
 		}
 
 		// Diagonal hits all land at startDelay with no stagger, unlike rows and columns.
-		List<Board> ul = bd.GetBoardsInDirection(JMF_DIRECTION.UPRIGHT, -1);
-		List<Board> ur = bd.GetBoardsInDirection(JMF_DIRECTION.UPLEFT, -1);
+		List<Board> ur = bd.GetBoardsInDirection(JMF_DIRECTION.UPRIGHT, -1);
+		List<Board> ul = bd.GetBoardsInDirection(JMF_DIRECTION.UPLEFT, -1);
 		List<Board> dl = bd.GetBoardsInDirection(JMF_DIRECTION.DOWNLEFT, -1);
 		List<Board> dr = bd.GetBoardsInDirection(JMF_DIRECTION.DOWNRIGHT, -1);
 		
-		DestroyBySequencial(ul, startDelay, 0f, false, 0);
 		DestroyBySequencial(ur, startDelay, 0f, false, 0);
+		DestroyBySequencial(ul, startDelay, 0f, false, 0);
 		DestroyBySequencial(dl, startDelay, 0f, false, 0);
 		DestroyBySequencial(dr, startDelay, 0f, false, 0);
 	}
