@@ -110,8 +110,8 @@ public class LevelEditorSceneHandler : SingletonMonoBehaviour<LevelEditorSceneHa
 
             // The whole level is serialized back, so any field Data.Level does not declare is
             // dropped from the file.
-            var tier = JsonWriter.Serialize(level);
-            File.WriteAllText(filePath, tier);
+            var json = JsonWriter.Serialize(level);
+            File.WriteAllText(filePath, json);
             Debug.Log("LevelEditorSceneHandler.SaveLevelToFile : " + filePath);
         }
     }
@@ -371,8 +371,8 @@ new int[] {18,18,0,24,22,18}
                 // The row array itself is assigned, not a copy.
                 level.easyProbability = probabilityDatas[i];
 
-                var tier = JsonWriter.Serialize(level);
-                File.WriteAllText(filePath, tier);
+                var json = JsonWriter.Serialize(level);
+                File.WriteAllText(filePath, json);
                 Debug.Log("LevelEditorSceneHandler.SaveLevelToFile : " + filePath);
             }
         }
@@ -389,8 +389,8 @@ new int[] {18,18,0,24,22,18}
 
                 level.easyProbability = probabilityDatas[i];
 
-                var tier = JsonWriter.Serialize(level);
-                File.WriteAllText(filePath, tier);
+                var json = JsonWriter.Serialize(level);
+                File.WriteAllText(filePath, json);
                 Debug.Log("LevelEditorSceneHandler.SaveLevelToFile : " + filePath);
             }
         }
