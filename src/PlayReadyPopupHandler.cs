@@ -28,10 +28,10 @@ public class PlayReadyPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	{
 		Director.InspectPublicField(this);
 
-		int num = missions.Length;
-		missionIcons = new tk2dSprite[num];
-		missionTexts = new tk2dTextMesh[num];
-		for (int i = 0; i < num; i++)
+		int count = missions.Length;
+		missionIcons = new tk2dSprite[count];
+		missionTexts = new tk2dTextMesh[count];
+		for (int i = 0; i < count; i++)
 		{
 			missionIcons[i] = missions[i].transform.Find("Icon").GetComponent<tk2dSprite>();
 			missionTexts[i] = missions[i].transform.Find("Text").GetComponent<tk2dTextMesh>();
@@ -55,8 +55,8 @@ public class PlayReadyPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		// An episode reward notice is shown only when this is the episode's final level and its
 		// reward has not been taken yet.
 		Data.Episode ep = DataContainer<Data.Root>.Data.GetEpisode(DataContainer<Data.Root>.Data.currentTheme, level);
-		int levelCount = ep.levels.Count - 1;		
-		if (level == ep.levels[levelCount]
+		int lastIndex = ep.levels.Count - 1;		
+		if (level == ep.levels[lastIndex]
 			&& ep.record.GainedReward == false)
 		{			
 			episodeReward.SetActive(true);
@@ -381,7 +381,7 @@ public class PlayReadyPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 			{
 				if (level.specialJewels[i] <= 0) continue;
 
-				// The rainbow-with-line icon uses a smaller scale than other special jewels.
+				// The rainbow icon uses a smaller scale than other special jewels.
 				if (i == (int)SJ_COMBINE_TYPE.R)
 				{
 					missionIcons[index].gameObject.transform.localScale = Vector3.one * 0.7f;
@@ -440,8 +440,7 @@ public class PlayReadyPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		// Active slots are centred on x = 0 with 2.4 spacing: for 3 goals the start is -2.4,
 		// giving -2.4, 0, 2.4.
 		Vector3 startPos = new Vector3((-1.2f) * (index-1), 0, 0);
-		int out_of_index = missions.Length;
-		for (int i = 0; i < out_of_index; i++)
+		for (int i = 0; i < missions.Length; i++)
 		{
 			if (i < index)
 			{
@@ -463,8 +462,7 @@ public class PlayReadyPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	#region | Booster |
 	void ResetBoosterItem()
 	{
-		int num = items.Length;
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < items.Length; i++)
 		{
 			items[i].SetUI(false);
 			items[i].UpdateBooster(false);
@@ -525,7 +523,7 @@ public class PlayReadyPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		}
 
 		// Total UI show reset
-		for (int i = 0, num=items.Length; i < num; ++i)
+		for (int i = 0, len=items.Length; i < len; ++i)
 		{
 			items[i].SetUI(false);
 
