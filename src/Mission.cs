@@ -77,7 +77,6 @@ public class Mission : MonoBehaviour
 		{
 			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 
-			int temp = 0;
 			for (int i = 0; i < GM.CurrentLevel.blockers.Length; i++)
 			{
 				if (GM.CurrentLevel.blockers[i] <= 0) { continue; }
@@ -89,7 +88,6 @@ public class Mission : MonoBehaviour
 				targetMode.Add("BLOCKER_" + (BLOCKER_TYPE)i);
 				SetTargetInfo(multiTargets[index], iconName, targetCount, 0.7f);
 				
-				temp++;
 				index++;
 				
 				// All four slots are full, so later blocker types are skipped with no key. Their
@@ -200,7 +198,7 @@ public class Mission : MonoBehaviour
 		{
 			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 
-			int temp = 0;
+			int slotCount = 0;
 			for (int i = 0; i < GM.CurrentLevel.numToGet.Length; i++)
 			{
 				if (GM.CurrentLevel.numToGet[i] <= 0) { continue; }
@@ -212,7 +210,7 @@ public class Mission : MonoBehaviour
 				targetMode.Add("JEWEL_" + i);
 				SetTargetInfo(multiTargets[index], iconName, targetCount, 0.7f);
 				
-				temp++;
+				slotCount++;
 				index++;
 				
 				if (index >= MAX_COUNT) { break; }
@@ -220,7 +218,7 @@ public class Mission : MonoBehaviour
 
 			// Subscribes only when at least one jewel slot was created. Entries with a count of
 			// zero or less make no slot and no key.
-			if (temp > 0)
+			if (slotCount > 0)
 			{
 				JMFRelay.OnCollectJewel += OnCollectJewel;
 			}
@@ -231,7 +229,6 @@ public class Mission : MonoBehaviour
 		{
 			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 
-			int temp = 0;
 			for (int i = 0; i < GM.CurrentLevel.treasures.Length; i++)
 			{
 				if (GM.CurrentLevel.treasures[i] <= 0) { continue; }
@@ -243,7 +240,6 @@ public class Mission : MonoBehaviour
 				targetMode.Add("INGREDIENT_" + (TREASURE_TYPE)i);
 				SetTargetInfo(multiTargets[index], iconName, targetCount, 0.7f);
 				
-				temp++;
 				index++;
 				
 				if (index >= MAX_COUNT) { break; }
@@ -262,7 +258,7 @@ public class Mission : MonoBehaviour
 		{
 			if (index >= MAX_COUNT) { SettingTargetObject(); return; }
 
-			int temp = 0;
+			int slotCount = 0;
 			for (int i = 0; i < GM.CurrentLevel.specialJewels.Length; i++)
 			{
 				if (GM.CurrentLevel.specialJewels[i] <= 0) { continue; }
@@ -272,9 +268,8 @@ public class Mission : MonoBehaviour
 				iconName = MissionHelper.GetSpecialJewelSpriteName((SJ_COMBINE_TYPE)i);
 				targetCount = GM.CurrentLevel.specialJewels[i];
 				targetMode.Add("SPECIAL_JEWEL_" + (SJ_COMBINE_TYPE)i);
-				// Entry 7 of the combine types is drawn at a smaller scale than the other special
-				// jewels.
-				if (i == 7)
+				// The rainbow is drawn at a smaller scale than the other special jewels.
+				if (i == (int)SJ_COMBINE_TYPE.R)
 				{ 
 					SetTargetInfo(multiTargets[index], iconName, targetCount, 0.7f);
 				}
@@ -283,13 +278,13 @@ public class Mission : MonoBehaviour
 					SetTargetInfo(multiTargets[index], iconName, targetCount, 0.85f);
 				}
 
-				temp++;
+				slotCount++;
 				index++;
 				
 				if (index >= MAX_COUNT) { break; }
 			}
 
-			if (temp > 0)
+			if (slotCount > 0)
 			{
 				JMFRelay.OnCollectSpecialJewel += OnCollectSpecialJewel;
 			}
@@ -910,14 +905,12 @@ public class Mission : MonoBehaviour
 
 	private int GetTargetIndexByMode(string mode)
 	{
-		int retval = -1;
-
 		for (int i = 0; i < targetMode.Count; i++)
 		{
 			if (targetMode[i] == mode) { return i; }
 		}
 
-		return retval;
+		return -1;
 	}
 
 	private void SettingTargetObject() 
