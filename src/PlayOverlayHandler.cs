@@ -261,16 +261,16 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 		Board _bd = JMFUtils.GM[pt];
 		_bd.Hit(1.2f);
 		
-		Vector3 vt = GameObject.Find("item_hammer").transform.position;
-		vt.z = vt.z - 1;
+		Vector3 fromPos = GameObject.Find("item_hammer").transform.position;
+		fromPos.z = fromPos.z - 1;
 		
 		// Turns the board position into this overlay's space by taking off the scene, camera and
-		// overlay offsets, so the hammer effect starts over the tapped cell.
-		Vector3 startPoint =  JMFUtils.GM[pt].Position - (Scene.CurrentScene().gameObject.transform.position + Scene.SceneCamera.transform.localPosition - transform.position);
-		startPoint.z = startPoint.z - 1;
+		// overlay offsets, so the hammer flies from its button to the tapped cell.
+		Vector3 toPos =  JMFUtils.GM[pt].Position - (Scene.CurrentScene().gameObject.transform.position + Scene.SceneCamera.transform.localPosition - transform.position);
+		toPos.z = toPos.z - 1;
 		
 		BlockCrash _bc = BMPool.GetItem<BlockCrash>("BlockCrash");
-		_bc.PlayHammer(vt, startPoint);
+		_bc.PlayHammer(fromPos, toPos);
 	
 		Scene.SendMessage<PlaySceneHandler>("MarkOnUseItem", "Hammer");
 	}
@@ -925,8 +925,8 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 		TweenParms move = new TweenParms().Prop("localPosition", upPosition).Ease(EaseType.EaseOutQuad);
 		sequence.Insert(0.0f, HOTween.To(winningConditionGainLabel.transform, duration, move));
 			
-		TweenParms move2 = new TweenParms().Prop("color", new Color(1f, 1f, 1f, 0f)).Ease(EaseType.EaseInCirc);
-		sequence.Insert(0.0f, HOTween.To(winningConditionGainLabel, duration, move2));
+		TweenParms fade = new TweenParms().Prop("color", new Color(1f, 1f, 1f, 0f)).Ease(EaseType.EaseInCirc);
+		sequence.Insert(0.0f, HOTween.To(winningConditionGainLabel, duration, fade));
 			
 		sequence.Play();
 		
@@ -983,8 +983,8 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 			
 		// Moves the piece from the scene camera's space to this overlay's camera space through
 		// screen coordinates.
-		Vector3 tempPos = Scene.SceneCamera.WorldToScreenPoint(go.transform.position);
-		Vector3 fromPos = cam.ScreenToWorldPoint( tempPos );
+		Vector3 screenPos = Scene.SceneCamera.WorldToScreenPoint(go.transform.position);
+		Vector3 fromPos = cam.ScreenToWorldPoint( screenPos );
 		
 		BlockCrash _bc;
 		
@@ -1060,17 +1060,15 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 		// 출발점에서 튀어오르는 곳, 끝지점 계산		
         Sequence _rewardSeq = new Sequence(new SequenceParms().OnComplete(delegate() {
 		}));
-       	// A random side bend for the flight; flyHeight moves X and flyWidth moves Y, and a coin
-       	// flip picks left or right of the start.
-       	float flyHeight = Random.Range(0.5f, 2f);
-        float flyWidth = Random.Range(1f, 2f);
-        int rnd1 = Random.Range(0, 2);
-        bool isDir = (rnd1)==0 ? true : false;
+       	// A random side bend for the flight; a coin flip picks left or right of the start.
+       	float flyWidth = Random.Range(0.5f, 2f);
+        float flyHeight = Random.Range(1f, 2f);
+        bool isDir = Random.Range(0, 2) == 0;
         if(!isDir)
-        	flyHeight = -flyHeight;
+        	flyWidth = -flyWidth;
 		
 		Vector3[] path = new Vector3[2];
-		path[0] = new Vector3(startPosition.x+flyHeight, startPosition.y-flyWidth, startPosition.z);
+		path[0] = new Vector3(startPosition.x+flyWidth, startPosition.y-flyHeight, startPosition.z);
     	path[1] = endPosition;
 
 		float delayTime = Random.Range(0.0f, 0.2f);
