@@ -64,8 +64,7 @@ public class DailyPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
                                                   else if (index == 2) {
                                                       // Range with int arguments excludes the maximum, so
                                                       // this gives 0 or 1 with equal odds.
-                                                      int rnum = UnityEngine.Random.Range(0, 2);
-                                                      if(rnum == 0) {
+                                                      if(UnityEngine.Random.Range(0, 2) == 0) {
                                                         dailyCells[rn].Reset(DAILY_ITEM_TYPE.HONEY_BRUSH, 1);
                                                       }
                                                       else {
