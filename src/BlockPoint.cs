@@ -49,10 +49,10 @@ public class BlockPoint : BMRecycler
 
         // The text rises 1 unit over 0.4 s and fades out from 0.7 to 1.0 s. Then it returns itself
         // to the pool.
-        Sequence sid = DOTween.Sequence();
-        sid.Append(text.transform.DOLocalMoveY(1, 0.4f).SetEase(Ease.Linear));
-        sid.Insert(0.7f, DOTween.To(() => text.color, x => text.color = x, col, 0.3f));
-        sid.OnComplete(() => 
+        Sequence seq = DOTween.Sequence();
+        seq.Append(text.transform.DOLocalMoveY(1, 0.4f).SetEase(Ease.Linear));
+        seq.Insert(0.7f, DOTween.To(() => text.color, x => text.color = x, col, 0.3f));
+        seq.OnComplete(() => 
             {
                 BMPool.Abandon(this.gameObject);
             });

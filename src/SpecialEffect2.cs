@@ -161,8 +161,8 @@ public class SpecialEffect2 : MonoBehaviour
 		List<tk2dSlicedSprite> _lines = new List<tk2dSlicedSprite> ();
 		_lines.Add (lines [2]);
 		_lines.Add (lines [3]);
-		// Always uses colour index 4 and a shorter 400 length.
-		LineReset (_lines, 4, 60, 200);
+		// Always uses the purple line and a shorter 400 length.
+		LineReset (_lines, (int)JEWEL_COLOR.PURPLE, 60, 200);
 		Play (_lines, 60, 400);
 	}
 
